@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CoinHeader : MonoBehaviour {
+
+    void Start () {
+        
+    }
+
+    void Update()
+    {
+    }
+
+}

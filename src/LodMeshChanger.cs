@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class LodMeshChanger : MonoBehaviour
+{
+    MeshFilter _meshFilter;
+
+    public MeshFilter meshFilter
+    {
+        get
+        {
+            if (_meshFilter == null)
+            {
+                _meshFilter = GetComponent<MeshFilter>();
+            }
+            return _meshFilter;
+        }
+    }
+
+    public Mesh[] lodMeshes;
+
+    public bool hideIfNoLod;
+
+    public int currentLod = 0;
+
+    public void ChangeLod(int lod)
+    {
+        if (meshFilter == null || lodMeshes.Length == 0 || !isActiveAndEnabled) return;
+        if (currentLod == lod) return;
+        EnableTagedChildren(lod == 0);
+        ChangeMeshLod(lod);
+    }
+
+    void ChangeMeshLod(int lod)
+    {
+        currentLod = lod;
+        if (lod >= lodMeshes.Length && hideIfNoLod)
+        {
+            gameObject.SetActive(false);
+        }
+        else
+        {
+            meshFilter.mesh = lodMeshes[(lod >= lodMeshes.Length ? lodMeshes.Length - 1 : lod)];
+        }
+
+    }
+
+    void EnableTagedChildren(bool enabled)
+    {
+        foreach (Transform t in transform)
+        {
+            if (t.gameObject.CompareTag("Interior"))
+            {
+                t.gameObject.SetActive(enabled);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Equipment;
+
+public class PlayerStats
+{
+    public float GetGatheringRate(Collectable collectable)
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using WorldGenerator;
+public class RandomStructureData : StructureDataProvider
+{
+    public int randMin;
+    public int randMax;
+    
+    public override void Init(StructureDataKeeper dataKeeper, StructureSupervisor supervisor)
+    {
+        base.Init(dataKeeper, supervisor);
+    }
+
+    public override List<StructureInstanceData> GetOrCreateStructuresForData(ChunkIndex index, Color[,] biomData, int sizeReal)
+    {
+        if (index.ToString().Equals("3_0_1")) Debug.LogError("debug");
+        var list = GetStructuresForIndex(index);
+        if (list == null || list.Count == 0 || dataKeeper.ShouldRandomize(index))
+        {
+            RandomizeStrutures(index, list, biomData, sizeReal);
+            dataKeeper.SetRandomized(index);
+        }
+        dataKeeper.SaveStructuresForIndex(list, index);
+        return list;
+    }
+
+    public override List<StructureInstanceData> GetStructuresForIndex(ChunkIndex index)
+    {
+        return dataKeeper.LoadStructuresForIndex(index);
+    }
+
+    void RandomizeStrutures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
+    {
+        var rand = RandomNumbers.RNG.GetRandom(index.GetHashCode());
+
+        var matchSize = (float)biomData.GetLength(0) / sizeReal;
+        var length = rand.Range(randMin, randMax);
+
+        var limits = new Dictionary<string, int>();
+
+        for (int i = 0; i < length; i++)
+        {
+            var pos = new Vector2(rand.Range(0f, sizeReal - 2), rand.Range(0f, sizeReal - 2));
+            var posOnTexture = Vector2i.RoundVec2(pos * matchSize);
+
+            var pixelType = PixelColorsProvider.ColorToPixelType(
+                biomData[
+                    Mathf.Min(biomData.GetLength(0) - 1, posOnTexture.x),
+                    Mathf.Min(biomData.GetLength(0) - 1, posOnTexture.y)]);
+
+            var structureData = supervisor.GetRandomStructure(pixelType);
+            var structure = structureData.structureInfo;
+
+            if (structure != null)
+            {
+                if (limits.ContainsKey(structure.structName) && limits[structure.structName] > structure.limitPerChunk)
+                {
+                    continue;
+                }
+                list.Add(new StructureInstanceData(structure.structName,
+                                           pos,
+                                           structureData.offset,
+                                           structure.GetRandomRotation(rand),
+                                           pixelType,
+                                           structure.GetScale(rand)));
+                limits.AddToValueOrCreate(structure.structName, 1);
+            }
+        }
+    }
+
+}

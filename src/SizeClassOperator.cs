@@ -1,0 +1,13 @@
+using Common.Utils;
+using UnityEngine;
+public static class SizeClassOperator
+{
+    public static SizeClass GetSmaller(SizeClass sizeClass)
+    {
+        var value = (int)sizeClass;
+        if (value == 0) return SizeClass.Small;
+        return (SizeClass)(value - 1);
+    }
+
+
+}

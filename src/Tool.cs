@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Tool : MonoBehaviour
+{
+    public PlayerTool type;
+    public Sprite icon;
+}
