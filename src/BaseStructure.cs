@@ -3,6 +3,7 @@ using Common.Utils;
 using Menu;
 using UnityEngine;
 using Structures;
+using WorldGenerator;
 
 public class BaseStructure : WorldRepresentation
 {

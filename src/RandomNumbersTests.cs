@@ -6,8 +6,8 @@ public class RandomNumbersTests : MonoBehaviour
 	[ContextMenu("Test Noises Speed")]
 	public void TestNoisesSpeed()
 	{
-		RandomNumbers.NoiseProvider perlin = RNG.GetNoise<RandomNumbers.PerlinProvider>();
-		RandomNumbers.NoiseProvider simplex = RNG.GetNoise<RandomNumbers.SimplexProvider>();
+		RandomNumbers.NoiseProvider perlin = RNG.GetNoise<RandomNumbers.PerlinProvider>(1);
+		RandomNumbers.NoiseProvider simplex = RNG.GetNoise<RandomNumbers.SimplexProvider>(2);
 
 		TestNoiseSpeed("Perlin", perlin, 10);
 		TestNoiseSpeed("Simplex", simplex, 10);

@@ -31,7 +31,7 @@ public class RandomStructureData : StructureDataProvider
 
     void RandomizeStrutures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
     {
-        var rand = RandomNumbers.RNG.GetRandom(index.GetHashCode());
+        var rand = RNG.GetRandom(index.GetHashCode());
 
         var matchSize = (float)biomData.GetLength(0) / sizeReal;
         var length = rand.Range(randMin, randMax);

@@ -31,7 +31,7 @@ public class RandomStructureGroup : StructureGroup
             return;
         }
 
-        var rand = RandomNumbers.RNG.GetRandom(GetHashCode());
+        randomGen = RNG.GetRandom(GetHashCode());
         CreateSpawningPositions();
     }
     void CreateSpawningPositions()

@@ -32,7 +32,7 @@ public class RandomStructureProvider : StructureDataProvider
     {
         var matchSize = (float)biomData.GetLength(0) / sizeReal;
 
-        var rand = RandomNumbers.RNG.GetRandom(index.GetHashCode());
+        var rand = RNG.GetRandom(index.GetHashCode());
         var length = rand.Range(randMin, randMax);
 
         var limits = new Dictionary<string, int>();

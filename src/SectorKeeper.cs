@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Common.Managers;
 using UnityEngine;
+using Structures;
 using VectorExtensions;
 using WorldGenerator;
 

@@ -31,7 +31,7 @@ public class StructureInstanceData : ISerializationCallbackReceiver
 
     public string ingamePlaceableName = String.Empty;
 
-    public StructureInstanceData(string name, Vector2 placePosition, Vector3 positionOffset, float yRot, PixelColorsProvider.PixelType biom, Vector3 scale, bool shouldSave, string owner = null)
+    public StructureInstanceData(string name, Vector2 placePosition, Vector3 positionOffset, float yRot, PixelColorsProvider.PixelType biom, Vector3 scale, bool shouldSave = false, string owner = null)
     {
         this.prefabID = name;
         this.placePosition = placePosition;

@@ -18,6 +18,30 @@ public class TestReadSectorAsset : MonoBehaviour {
     [ContextMenu("Run test")]
     void Test()
     {
+        // Heights on the left (black 0 to white 1), the world colours on the right.
+        Color[] heights = asset.heightmaps[0].GetPixels(x, y, w, h);
+        Color[] colors = testOnlyHeights ? null : asset.biomesTextures[0].GetPixels(x, y, w, h);
+        Texture2D texture = new Texture2D(testOnlyHeights ? w : 2 * w, h, TextureFormat.RGBA32, false);
+        texture.filterMode = FilterMode.Point;
+        float min = float.MaxValue, max = float.MinValue;
+        for (int j = 0; j < h; j++)
+        {
+            for (int i = 0; i < w; i++)
+            {
+                Color c = heights[j * w + i];
+                float height = System.BitConverter.ToSingle(new byte[] { (byte)Mathf.RoundToInt(c.a * 255), (byte)Mathf.RoundToInt(c.b * 255), (byte)Mathf.RoundToInt(c.g * 255), (byte)Mathf.RoundToInt(c.r * 255) }, 0);
+                min = Mathf.Min(min, height);
+                max = Mathf.Max(max, height);
+                texture.SetPixel(i, j, Color.Lerp(Color.black, Color.white, height));
+                if (!testOnlyHeights)
+                {
+                    texture.SetPixel(w + i, j, colors[j * w + i]);
+                }
+            }
+        }
 
+        texture.Apply();
+        GetComponent<SpriteRenderer>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one / 2.0f);
+        Debug.Log($"Read {w}x{h} at ({x}, {y}): heights {min} to {max}");
     }
 }

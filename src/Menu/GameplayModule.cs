@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 namespace Menu
 {
-    public enum GameplayModules {Placing, ConstructionSite, RecipeUse, MobInteraction, MobRiding, MinigameInteraction, NPCInteraction, RestockStand}
+    public enum GameplayModules {Placing, ConstructionSite, RecipeUse, MobInteraction, MobRiding, MinigameInteraction, NPCInteraction, RestockStand, StructurePlacing, FurniturePlacing, TerrainEditing, Riding = MobRiding}
     
     public class GameplayModule : MonoBehaviour
     {

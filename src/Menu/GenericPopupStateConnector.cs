@@ -75,6 +75,8 @@ namespace Menu
 
             okButton.gameObject.transform.parent.gameObject.SetActive(onOk != null);
             cancelButton.gameObject.transform.parent.gameObject.SetActive(onCancel != null);
+            okButton.onClick.RemoveAllListeners();
+            cancelButton.onClick.RemoveAllListeners();
 
             if (onOk != null)
             {

@@ -221,6 +221,10 @@ namespace WorldGenerator
 
         public void Save()
         {
+            Sector sector = GenerateSector();
+            SectorAsset asset = SectorAssetFiles.Create(sector, GenerateTexture(sector, SectorDrawer.RenderMode.WORLD),
+                GenerateTexture(sector, SectorDrawer.RenderMode.HEIGHT_MAP), landSeed, detailsSeed);
+            SectorAssetFiles.Save(asset, pathToSave, fileName);
         }
     }
 }

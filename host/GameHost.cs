@@ -1,0 +1,218 @@
+// Runs the start program's commands against the scene that SceneBuilder builds: the player's hands and the
+// editor's buttons (frames, tap, call, set, shot, screen, quit).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public class GameHost
+    {
+        private readonly TextWriter output;
+
+        public GameHost(string dataPath, bool editor, TextWriter output)
+        {
+            this.output = output;
+            EngineLoop.Reset();
+            Directory.CreateDirectory(dataPath);
+            EngineLoop.Init(Path.GetFullPath(dataPath));
+            Application.isEditor = editor;
+            if (editor)
+            {
+                SceneBuilder.BuildEditor();
+            }
+            else
+            {
+                SceneBuilder.BuildGame();
+            }
+        }
+
+        /// <summary>Runs one command; false when the program should stop.</summary>
+        public bool Run(string line)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                return true;
+            }
+            switch (words[0])
+            {
+                case "frames":
+                    Frames(int.Parse(words[1]));
+                    break;
+                case "tap":
+                    Tap(words[1]);
+                    break;
+                case "call":
+                    Call(words[1], words[2]);
+                    break;
+                case "set":
+                    Set(words[1], words[2], string.Join(" ", words.Skip(3)));
+                    break;
+                case "shot":
+                    Shot(words[1], words[2]);
+                    break;
+                case "screen":
+                    output.Write(Screen());
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    output.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+            return true;
+        }
+
+        public void Quit()
+        {
+            EngineLoop.Quit();
+        }
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.Frame();
+            }
+        }
+
+        /// <summary>A click on the named UI object: its Button's listeners run.</summary>
+        public void Tap(string name)
+        {
+            Button button = Find(name, true)?.GetComponent<Button>();
+            if (button == null)
+            {
+                output.WriteLine("no visible button " + name);
+                return;
+            }
+            button.onClick.Invoke();
+        }
+
+        /// <summary>An editor button: a public or [ContextMenu] method of a component on the object.</summary>
+        public void Call(string objectName, string method)
+        {
+            foreach (Component component in Components(objectName))
+            {
+                MethodInfo info = component.GetType().GetMethod(method,
+                    BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                if (info != null && (info.IsPublic || info.GetCustomAttribute<ContextMenu>() != null))
+                {
+                    info.Invoke(component, null);
+                    return;
+                }
+            }
+            output.WriteLine("no method " + method + " on " + objectName);
+        }
+
+        /// <summary>An inspector field: an enum by name, a number, a bool or a string.</summary>
+        public void Set(string objectName, string fieldPath, string value)
+        {
+            foreach (Component component in Components(objectName))
+            {
+                if (SceneBuilder.SetField(component, fieldPath, value))
+                {
+                    return;
+                }
+            }
+            output.WriteLine("no field " + fieldPath + " on " + objectName);
+        }
+
+        /// <summary>Writes the texture the object shows as a PNG file.</summary>
+        public void Shot(string objectName, string file)
+        {
+            GameObject go = Find(objectName, false);
+            Texture2D texture = go == null ? null : Shown(go);
+            if (texture == null)
+            {
+                output.WriteLine("no texture on " + objectName);
+                return;
+            }
+            File.WriteAllBytes(file, texture.EncodeToPNG());
+            output.WriteLine("wrote " + file + " (" + texture.width + "x" + texture.height + ")");
+        }
+
+        /// <summary>The current state and the visible UI: names, texts, values.</summary>
+        public string Screen()
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            text.AppendLine("state: " + SceneBuilder.CurrentStateName());
+            Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
+            if (canvas != null)
+            {
+                Describe(canvas.transform, 0, text);
+            }
+            return text.ToString();
+        }
+
+        private static void Describe(Transform node, int depth, System.Text.StringBuilder text)
+        {
+            if (!node.gameObject.activeSelf)
+            {
+                return;
+            }
+            string line = new string(' ', depth * 2) + node.name;
+            Text label = node.GetComponent<Text>();
+            if (label != null && !string.IsNullOrEmpty(label.text))
+            {
+                line += " \"" + label.text + "\"";
+            }
+            Slider slider = node.GetComponent<Slider>();
+            if (slider != null)
+            {
+                line += " value=" + slider.value.ToString(CultureInfo.InvariantCulture);
+            }
+            if (node.GetComponent<Button>() != null)
+            {
+                line += " [button]";
+            }
+            text.AppendLine(line);
+            foreach (Transform child in node)
+            {
+                Describe(child, depth + 1, text);
+            }
+        }
+
+        private static Texture2D Shown(GameObject go)
+        {
+            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+            if (sprite != null && sprite.sprite != null)
+            {
+                return sprite.sprite.texture;
+            }
+            RawImage raw = go.GetComponent<RawImage>();
+            if (raw != null)
+            {
+                return raw.texture as Texture2D;
+            }
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null)
+            {
+                return image.sprite.texture;
+            }
+            Renderer renderer = go.GetComponent<Renderer>();
+            return renderer?.material?.mainTexture as Texture2D;
+        }
+
+        private static IEnumerable<Component> Components(string objectName)
+        {
+            GameObject go = Find(objectName, false);
+            return go == null ? Enumerable.Empty<Component>() : go.GetComponents<Component>();
+        }
+
+        /// <summary>The named object; a visible one first.</summary>
+        public static GameObject Find(string name, bool visibleOnly)
+        {
+            List<GameObject> all = UnityEngine.Object.FindObjectsOfType<Transform>()
+                .Concat(SceneBuilder.roots.Where(g => g != null).SelectMany(g => g.GetComponentsInChildren<Transform>(true)))
+                .Select(t => t.gameObject).Where(g => g.name == name).ToList();
+            GameObject visible = all.FirstOrDefault(g => g.activeInHierarchy);
+            return visible != null || visibleOnly ? visible : all.FirstOrDefault();
+        }
+    }
+}

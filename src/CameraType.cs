@@ -1,0 +1,8 @@
+/// <summary>
+/// The player's camera modes.
+/// </summary>
+public enum CameraType
+{
+    FirstPerson,
+    ThirdPerson
+}

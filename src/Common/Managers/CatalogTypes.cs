@@ -1,0 +1,11 @@
+namespace Common.Managers
+{
+    /// <summary>
+    /// Categories of the building catalog.
+    /// </summary>
+    public enum CatalogTypes
+    {
+        Editor,
+        Mobs
+    }
+}

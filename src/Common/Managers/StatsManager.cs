@@ -1,0 +1,36 @@
+// Stand-in for the game's analytics: it sends nothing. It holds the reporters the game asks for,
+// and they only keep what they are told.
+using System.Collections.Generic;
+using BrarimexCommon;
+
+namespace Common.Managers
+{
+    /// <summary>
+    /// Analytics manager; gives access to its stat reporters.
+    /// </summary>
+    public class StatsManager : Manager
+    {
+        /// <summary>
+        /// The stat reporters.
+        /// </summary>
+        private readonly List<object> reporters = new List<object> { new FPSStatReporter() };
+
+        /// <summary>
+        /// Finds the reporter of type T; false when there is none.
+        /// </summary>
+        public bool TryToGetReporter<T>(out T reporter) where T : class
+        {
+            foreach (object candidate in reporters)
+            {
+                reporter = candidate as T;
+                if (reporter != null)
+                {
+                    return true;
+                }
+            }
+
+            reporter = null;
+            return false;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Small helpers on GameObject.
+/// </summary>
+public static class GameObjectExtensions
+{
+    /// <summary>
+    /// The component T of the object, disabled or not; added when the object has none.
+    /// </summary>
+    public static T GetOrAddComponent<T>(this GameObject gameObject) where T : Component
+    {
+        T component = gameObject.GetComponent<T>();
+        if (component == null)
+        {
+            component = gameObject.AddComponent<T>();
+        }
+
+        return component;
+    }
+
+    /// <summary>
+    /// Whether the object itself is switched on.
+    /// </summary>
+    public static bool IsActive(this GameObject gameObject)
+    {
+        return gameObject.activeSelf;
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows an object while the player looks at this one: PlayerRaycaster calls ShowModule when
+/// its ray starts hitting it and HideModule when it stops.
+/// </summary>
+public class ModuleOnHover : MonoBehaviour
+{
+    public GameObject module;
+
+    public void ShowModule()
+    {
+        module.SetActive(true);
+    }
+
+    public void HideModule()
+    {
+        module.SetActive(false);
+    }
+}

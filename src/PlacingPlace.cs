@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a structure may be placed.
+/// </summary>
+public enum PlacingPlace
+{
+    Ground,
+    Water
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The tools the player gathers resources with.
+/// </summary>
+public enum PlayerTool
+{
+}

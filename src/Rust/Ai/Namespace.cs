@@ -1,0 +1,4 @@
+// The namespace Rust.Ai is imported by first-commit files, though none of its types is used there.
+namespace Rust.Ai
+{
+}

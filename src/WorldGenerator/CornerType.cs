@@ -1,0 +1,11 @@
+namespace WorldGenerator
+{
+    public enum CornerType
+    {
+        OCEAN,
+        LAND,
+        BEACH,
+        LAKE,
+        RIVER
+    }
+}

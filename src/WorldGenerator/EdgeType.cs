@@ -1,0 +1,10 @@
+namespace WorldGenerator
+{
+    public enum EdgeType
+    {
+        OCEAN,
+        LAND,
+        BEACH,
+        RIVER
+    }
+}
