@@ -6,6 +6,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,6 +42,19 @@ namespace Host
             {
                 return true;
             }
+            try
+            {
+                return Run(words);
+            }
+            catch (Exception exception)
+            {
+                output.WriteLine(words[0] + " failed: " + (exception.InnerException ?? exception).Message);
+                return true;
+            }
+        }
+
+        private bool Run(string[] words)
+        {
             switch (words[0])
             {
                 case "frames":
@@ -115,7 +130,16 @@ namespace Host
         {
             foreach (Component component in Components(objectName))
             {
-                if (SceneBuilder.SetField(component, fieldPath, value))
+                JToken token;
+                try
+                {
+                    token = JToken.Parse(value);
+                }
+                catch (JsonReaderException)
+                {
+                    token = new JValue(value);
+                }
+                if (SceneData.SetMember(component, fieldPath, token))
                 {
                     return;
                 }

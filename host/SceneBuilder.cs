@@ -49,9 +49,11 @@ namespace Host
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 
+        /// <summary>The editor-tools scene: the world generator and its test components.</summary>
         public static void BuildEditor()
         {
-            throw new NotImplementedException();
+            roots.Clear();
+            SceneData.Load("editor");
         }
 
         /// <summary>The name of the state on top of the state machine.</summary>
@@ -89,42 +91,6 @@ namespace Host
                     field.SetValue(component, value);
                 }
             }
-        }
-
-        /// <summary>Sets a field (a dotted path goes into nested values) from text.</summary>
-        public static bool SetField(object target, string path, string value)
-        {
-            string[] parts = path.Split('.');
-            object owner = target;
-            for (int i = 0; i < parts.Length; i++)
-            {
-                FieldInfo field = owner?.GetType().GetField(parts[i],
-                    BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-                if (field == null)
-                {
-                    return false;
-                }
-                if (i == parts.Length - 1)
-                {
-                    field.SetValue(owner, Convert(value, field.FieldType));
-                    return true;
-                }
-                owner = field.GetValue(owner);
-            }
-            return false;
-        }
-
-        public static object Convert(string value, Type type)
-        {
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, value, true);
-            }
-            if (type == typeof(string))
-            {
-                return value;
-            }
-            return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         public static GameObject Root(string name, params Type[] components)

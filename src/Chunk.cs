@@ -72,6 +72,7 @@ public class Chunk : MonoBehaviour, IIndexable
     public void Generate(ChunkIndex index, ChunkInitDTO dataObject, int lod)
     {
         this.index = index;
+        currentLodNumber = lod;
         dto = dataObject;
         waterPos = new Vector3(0, dto.oceanHeight, 0);
         RemoveWater();

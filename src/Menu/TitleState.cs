@@ -1,5 +1,6 @@
 namespace Menu
 {
+    using Common.Managers;
     using Common.Managers.States;
 
     /// <summary>
@@ -20,8 +21,7 @@ namespace Menu
         /// </summary>
         private void OnPlay()
         {
-            // Manager.Get<StateMachineManager>().SetState<InitializationState>(null) comes with the issue that brings the world in.
-            throw new System.NotImplementedException();
+            Manager.Get<StateMachineManager>().SetState<InitializationState>(null);
         }
     }
 }

@@ -32,5 +32,20 @@ namespace Common.Managers
             reporter = null;
             return false;
         }
+
+        /// <summary>
+        /// Reports the tier of visited districts the player has reached; the stand-in sends
+        /// nothing.
+        /// </summary>
+        public void LowpolyDistrictsVisited(int tierReached, int softCurrency, int unused)
+        {
+        }
+
+        /// <summary>
+        /// Reports that a passive placeable was placed in the world; the stand-in sends nothing.
+        /// </summary>
+        public void PassivePlaceablePlaced()
+        {
+        }
     }
 }
