@@ -48,7 +48,7 @@ namespace Host
             }
             catch (Exception exception)
             {
-                output.WriteLine(words[0] + " failed: " + (exception.InnerException ?? exception).Message);
+                output.WriteLine(words[0] + " failed: " + (exception.InnerException ?? exception));
                 return true;
             }
         }

@@ -46,6 +46,7 @@ namespace Host
                 Child(states.transform, type.Name).AddComponent(type);
             }
 
+            SceneData.Load("world", "player", "menu");
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 

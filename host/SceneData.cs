@@ -1,8 +1,8 @@
 // Loads a scene data file (src/Resources/Scene/NAME.json), standing in for the scenes and prefabs the
-// editor would save: object name -> { parent, active, tag, layer, position, localPosition, components,
-// "Component.field": value }. A value is a number, a bool, a string (an enum by name, an object of the
-// scene by name, or a resource path), an array (a vector or colour, or a list), or an object with
-// "type" (an asset or a plain value built with those fields).
+// editor would save: object name -> { parent, active, tag, layer, position, localPosition,
+// components: { Component: { field: value } } }. A value is a number, a bool, a string (an enum by name,
+// an object of the scene by name, or a resource path), an array (a vector or colour, or a list), or an
+// object with "type" (an asset or a plain value built with those fields).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,12 +19,14 @@ namespace Host
     {
         private static readonly Assembly[] assemblies = { typeof(SectorAsset).Assembly, typeof(GameObject).Assembly };
         private static readonly Dictionary<string, GameObject> named = new Dictionary<string, GameObject>();
+        private static readonly Dictionary<string, UnityEngine.Object> assets = new Dictionary<string, UnityEngine.Object>();
 
         /// <summary>Builds the objects of the given data files, sets their fields, then wakes them, as a
         /// scene does: every field is set before any Awake.</summary>
         public static void Load(params string[] files)
         {
             named.Clear();
+            assets.Clear();
             List<(GameObject, JObject)> loaded = new List<(GameObject, JObject)>();
             HashSet<GameObject> created = new HashSet<GameObject>();
             foreach (string file in files)
@@ -46,9 +48,9 @@ namespace Host
             }
             foreach ((GameObject go, JObject spec) in loaded)
             {
-                foreach (JToken component in spec["components"] ?? new JArray())
+                foreach (JProperty component in Components(spec))
                 {
-                    Type type = FindType((string)component);
+                    Type type = FindType(component.Name);
                     if (go.GetComponent(type) == null)
                     {
                         go.AddComponent(type);
@@ -65,12 +67,13 @@ namespace Host
                 {
                     FillSerializable(component);
                 }
-                foreach (JProperty property in spec.Properties().Where(p => p.Name.Contains('.')))
+                foreach (JProperty component in Components(spec))
                 {
-                    int dot = property.Name.IndexOf('.');
-                    Type type = FindType(property.Name.Substring(0, dot));
-                    Component component = go.GetComponent(type);
-                    SetMember(component, property.Name.Substring(dot + 1), property.Value);
+                    Component target = go.GetComponent(FindType(component.Name));
+                    foreach (JProperty field in ((JObject)component.Value).Properties())
+                    {
+                        SetMember(target, field.Name, field.Value);
+                    }
                 }
             }
             foreach ((GameObject go, JObject spec) in loaded)
@@ -80,6 +83,11 @@ namespace Host
                     go.SetActive((bool?)spec["active"] ?? true);
                 }
             }
+        }
+
+        private static IEnumerable<JProperty> Components(JObject spec)
+        {
+            return ((JObject)spec["components"] ?? new JObject()).Properties();
         }
 
         private static void Place(GameObject go, JObject spec)
@@ -197,6 +205,10 @@ namespace Host
             {
                 return Find(text)?.GetComponent(type);
             }
+            if (assets.TryGetValue(text, out UnityEngine.Object asset) && type.IsInstanceOfType(asset))
+            {
+                return asset;
+            }
             if (type == typeof(SectorAsset))
             {
                 return SectorAssetFiles.LoadFromResources(text);
@@ -271,12 +283,18 @@ namespace Host
             {
                 result = Activator.CreateInstance(type);
             }
+            if (result is UnityEngine.Object built && spec["name"] != null)
+            {
+                assets[(string)spec["name"]] = built;
+            }
             FillSerializable(result);
             foreach (JProperty property in spec.Properties())
             {
                 if (property.Name != "type" && property.Name != "shader" && property.Name != "resource")
                 {
-                    SetMember(result, property.Name, property.Value);
+                    // "Type.field" names a field that a key of the data format ("type") would hide.
+                    string name = property.Name.StartsWith(type.Name + ".") ? property.Name.Substring(type.Name.Length + 1) : property.Name;
+                    SetMember(result, name, property.Value);
                 }
             }
             return result;

@@ -5,8 +5,9 @@ using UnityEngine;
 
 /// <summary>
 /// Writes files off the main thread. Saves are written one at a time in the order they were asked
-/// for, and each file is written beside its target and then moved over it, so a reader never sees
-/// a half-written file.
+/// for, each beside its target and then moved over it, so a reader never sees a half-written file.
+/// The writer is a foreground thread: a program that ends keeps running until the last save is on
+/// disk.
 /// </summary>
 public static class AsyncFileSave
 {
@@ -24,7 +25,9 @@ public static class AsyncFileSave
             }
             writing = true;
         }
-        ThreadPool.QueueUserWorkItem(state => WritePending());
+        Thread writer = new Thread(WritePending);
+        writer.IsBackground = false;
+        writer.Start();
     }
 
     private static void WritePending()
@@ -50,7 +53,7 @@ public static class AsyncFileSave
                 File.WriteAllBytes(temporaryPath, info.bytes);
                 File.Move(temporaryPath, path, true);
             }
-            catch (IOException exception)
+            catch (System.Exception exception)
             {
                 Debug.LogError(exception);
             }

@@ -23,8 +23,6 @@ public class PlayerController : MonoBehaviour
     public Vector3 defaultStartPosition;
     public float defaultRot;
 
-    public CameraType startCameraType = CameraType.FirstPerson;
-
     public InputReader inputReader;
     public PlayerRaycaster playerRaycaster;
     public PlayerGraphic playerGraphic;
@@ -50,7 +48,7 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Puts the body at the start position facing defaultRot, keeps it under limitHeight, and
-    /// starts walking with the start camera.
+    /// starts walking in first person.
     /// </summary>
     public void InitController(float limitHeight)
     {
@@ -63,7 +61,8 @@ public class PlayerController : MonoBehaviour
         playerRaycaster.Init(OnInteractableStatusChange, OnModuleStatusChange);
 
         ChangeMovementType(MovementModeInformation.GetSimpleType(MovementMode.Walking));
-        SetCamera(startCameraType, Quaternion.Euler(0f, defaultRot, 0f));
+        // First person: its look controller sits on this object, where InputReader looks for it.
+        SetCamera(CameraType.FirstPerson, Quaternion.Euler(0f, defaultRot, 0f));
     }
 
     /// <summary>

@@ -29,8 +29,10 @@ namespace UnityEngine
             behaviours.Add(behaviour);
         }
 
-        /// <summary>One frame: time advances, Start for behaviours that have not started, physics, Update,
+        /// <summary>One frame: time advances, Start for behaviours that have not started, FixedUpdate and physics, Update,
         /// coroutines, LateUpdate, end-of-frame coroutines, then the objects destroyed meanwhile are finished.</summary>
+        private static float fixedPending;
+
         public static void Frame()
         {
             Time.Advance(FrameStep);
@@ -43,7 +45,21 @@ namespace UnityEngine
                     Messages.Invoke(b, b.messages.Start);
                 }
             }
-            Physics.Simulate(Time.deltaTime);
+            // Unity's fixed steps: FixedUpdate, then the physics step, as often as the frame's time holds them.
+            fixedPending += Time.deltaTime;
+            while (fixedPending >= Time.fixedDeltaTime)
+            {
+                fixedPending -= Time.fixedDeltaTime;
+                for (int i = 0; i < behaviours.Count; i++)
+                {
+                    MonoBehaviour b = behaviours[i];
+                    if (b.messages.FixedUpdate != null && b.started && Runs(b))
+                    {
+                        Messages.Invoke(b, b.messages.FixedUpdate);
+                    }
+                }
+                Physics.Simulate(Time.fixedDeltaTime);
+            }
             int count = behaviours.Count;
             for (int i = 0; i < count; i++)
             {
@@ -115,6 +131,7 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.ResetCache();
             Physics.Reset();
+            fixedPending = 0f;
             Resources.ClearCache();
             Application.isEditor = false;
         }

@@ -19,6 +19,7 @@ namespace UnityEngine
             internal MethodInfo OnEnable;
             internal MethodInfo Start;
             internal MethodInfo Update;
+            internal MethodInfo FixedUpdate;
             internal MethodInfo LateUpdate;
             internal MethodInfo OnDestroy;
         }
@@ -39,6 +40,7 @@ namespace UnityEngine
                         OnEnable = Find(type, "OnEnable", 0),
                         Start = Find(type, "Start", 0),
                         Update = Find(type, "Update", 0),
+                        FixedUpdate = Find(type, "FixedUpdate", 0),
                         LateUpdate = Find(type, "LateUpdate", 0),
                         OnDestroy = Find(type, "OnDestroy", 0),
                     };
