@@ -166,6 +166,15 @@ namespace Host
         {
             System.Text.StringBuilder text = new System.Text.StringBuilder();
             text.AppendLine("state: " + SceneBuilder.CurrentStateName());
+            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+            Chunk[] chunks = UnityEngine.Object.FindObjectsOfType<Chunk>();
+            if (player != null && chunks.Length > 0)
+            {
+                text.AppendLine("player at " + player.playerObject.transform.position);
+                text.AppendLine("chunks: " + chunks.Length + ", lod " + string.Join(" ", chunks.GroupBy(c => c.currentLodNumber)
+                    .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
+                text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
+            }
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
             {

@@ -1,5 +1,6 @@
-// Builds what the game's scenes would hold: managers, the canvas with each state's connector and its widgets,
-// the state objects, and (from data files under src/Resources/Scene/) the inspector values.
+// Builds what the game's scenes would hold: the canvas with each state's connector and its widgets, the
+// state objects, and, from the data files under src/Resources/Scene/, the managers, the world, the player
+// and the gameplay UI with their inspector values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,14 +23,7 @@ namespace Host
         public static void BuildGame()
         {
             roots.Clear();
-            GameObject managers = Root("Managers");
-            foreach (Type type in Concrete(typeof(Manager)))
-            {
-                managers.AddComponent(type);
-            }
-
             GameObject canvasObject = Root("Canvas", typeof(RectTransform), typeof(Canvas));
-            Manager.Get<CanvasManager>().canvas = canvasObject.GetComponent<Canvas>();
             Type connectorBase = game.GetTypes().First(t => t.Name == "UIConnector");
             foreach (Type type in Concrete(connectorBase))
             {
@@ -46,7 +40,7 @@ namespace Host
                 Child(states.transform, type.Name).AddComponent(type);
             }
 
-            SceneData.Load("world", "player", "menu");
+            SceneData.Load("boot", "world", "player", "menu");
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 
@@ -109,7 +103,7 @@ namespace Host
         }
 
         /// <summary>Concrete, non-generic types of the game deriving from the base; a type with a concrete
-        /// subclass stands for it (one object under two names, as ModelManager for AbstractModelManager).</summary>
+        /// subclass stands for it.</summary>
         private static IEnumerable<Type> Concrete(Type baseType)
         {
             List<Type> types = game.GetTypes()

@@ -114,15 +114,17 @@ namespace Host
             }
         }
 
-        /// <summary>Unity's serializer never leaves a serializable plain field null: nor does the loader.</summary>
+        /// <summary>Unity's serializer never leaves a list or a serializable class of the game null: nor does
+        /// the loader.</summary>
         private static void FillSerializable(object target)
         {
             foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 Type type = field.FieldType;
-                if (field.GetValue(target) == null && type.IsClass && !type.IsAbstract && type.IsSerializable
-                    && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type != typeof(string)
-                    && !typeof(Delegate).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+                bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+                bool plain = type.IsClass && !type.IsAbstract && type.IsSerializable && type.Assembly != typeof(object).Assembly
+                    && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
+                if (field.GetValue(target) == null && (list || plain))
                 {
                     field.SetValue(target, Activator.CreateInstance(type));
                 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Common.Managers;
 
 /// <summary>
@@ -5,6 +6,11 @@ using Common.Managers;
 /// </summary>
 public class PlaceableManager : Manager
 {
+    /// <summary>
+    /// Pays the placeables' income into the currency bank.
+    /// </summary>
+    public PassiveIncomeController passiveIncome;
+
     public PlaceableObject GetByName(string placeableName)
     {
         throw new System.NotImplementedException();
@@ -54,6 +60,22 @@ public class PlaceableManager : Manager
     /// Finishes the placeable's construction at once.
     /// </summary>
     public void OnObjectSkipButton(PlaceableObject placeable)
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// The placeables the player has built.
+    /// </summary>
+    public List<PlaceableObject> GetBuiltPlaceables()
+    {
+        throw new System.NotImplementedException();
+    }
+
+    /// <summary>
+    /// The value each resource type earns, summed over the built placeables.
+    /// </summary>
+    public Dictionary<ManagedResource, int> GetResourceValues()
     {
         throw new System.NotImplementedException();
     }

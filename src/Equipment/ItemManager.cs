@@ -13,6 +13,16 @@ namespace Equipment
         public CollectableKeeper collectableKeeper = new CollectableKeeper();
 
         /// <summary>
+        /// The items the player owns.
+        /// </summary>
+        public PlayerItems playerItems;
+
+        /// <summary>
+        /// All the items of the game.
+        /// </summary>
+        public ItemContainer itemContrainer = new ItemContainer();
+
+        /// <summary>
         /// How long, in seconds, gathering the collectable takes.
         /// </summary>
         public float GetGatherTime(Collectable collectable)

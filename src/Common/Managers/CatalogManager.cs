@@ -22,5 +22,21 @@ namespace Common.Managers
             }
             category.AddRange(structures);
         }
+
+        /// <summary>
+        /// The tint shown for the category when it has no sprite.
+        /// </summary>
+        public UnityEngine.Color GetDebugColor(CatalogTypes type)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        /// <summary>
+        /// The category's icon.
+        /// </summary>
+        public UnityEngine.Sprite GetSpriteForCategory(CatalogTypes type)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }
