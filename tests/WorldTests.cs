@@ -16,8 +16,25 @@ public class WorldTests
         GameHost host = new GameHost(data, false, TextWriter.Null);
         host.Frames(1000);
         host.Tap("playButton");
-        host.Frames(300);
+        Settle(host);
         return host;
+    }
+
+    /// <summary>Chunk meshes are built on the thread pool: runs frames until the world stops changing.</summary>
+    private static void Settle(GameHost host)
+    {
+        string last = null;
+        for (int i = 0; i < 40; i++)
+        {
+            host.Frames(60);
+            string now = string.Join(",", Chunks()) + Structures().Length;
+            if (now == last)
+            {
+                return;
+            }
+            last = now;
+            System.Threading.Thread.Sleep(20);
+        }
     }
 
     private static string NewData()
@@ -71,7 +88,7 @@ public class WorldTests
         GameHost host = Enter(NewData());
         string[] before = Chunks();
         WorldSupervisor.instance.playerController.playerObject.transform.position += new Vector3(400, 0, 0);
-        host.Frames(300);
+        Settle(host);
         string[] after = Chunks();
 
         Assert.Contains(after, c => !before.Contains(c));
@@ -90,7 +107,11 @@ public class WorldTests
         int pixel = Enumerable.Range(0, before.Length).First(i => before[i] != edited[i]);
         host.Frames(400);
         host.Quit();
-        System.Threading.Thread.Sleep(500);
+        string saved = Path.Combine(data, "HeightMaps", "Primordial", "heightMap.png");
+        for (int i = 0; i < 100 && !File.Exists(saved); i++)
+        {
+            System.Threading.Thread.Sleep(50);
+        }
 
         Enter(data);
         Assert.Equal(edited[pixel], WorldSupervisor.instance.sectorKeeper.GetHeightMapTexture().GetPixels()[pixel]);

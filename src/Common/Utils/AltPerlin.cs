@@ -8,29 +8,11 @@ namespace Common.Utils
     /// </summary>
     public class AltPerlin
     {
-        private readonly int[] p = new int[512];
+        private readonly int[] p;
 
         public AltPerlin(int seed)
         {
-            int[] source = new int[256];
-            for (int i = 0; i < source.Length; i++)
-            {
-                source[i] = i;
-            }
-
-            DeterministicRNG random = new DeterministicRNG(seed);
-            for (int i = source.Length - 1; i > 0; i--)
-            {
-                int j = random.Next(0, i + 1);
-                int swap = source[i];
-                source[i] = source[j];
-                source[j] = swap;
-            }
-
-            for (int i = 0; i < p.Length; i++)
-            {
-                p[i] = source[i & 255];
-            }
+            p = DeterministicRNG.Permutation(seed);
         }
 
         private static double Fade(double t)

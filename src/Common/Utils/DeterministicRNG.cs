@@ -13,6 +13,35 @@ namespace Common.Utils
             state = (ulong)(uint)seed;
         }
 
+        /// <summary>
+        /// The numbers 0..255 shuffled by the seed, written twice (512 entries), as gradient noises index them.
+        /// </summary>
+        public static int[] Permutation(int seed)
+        {
+            int[] source = new int[256];
+            for (int i = 0; i < source.Length; i++)
+            {
+                source[i] = i;
+            }
+
+            DeterministicRNG random = new DeterministicRNG(seed);
+            for (int i = source.Length - 1; i > 0; i--)
+            {
+                int j = random.Next(0, i + 1);
+                int swap = source[i];
+                source[i] = source[j];
+                source[j] = swap;
+            }
+
+            int[] permutation = new int[512];
+            for (int i = 0; i < permutation.Length; i++)
+            {
+                permutation[i] = source[i & 255];
+            }
+
+            return permutation;
+        }
+
         private ulong NextULong()
         {
             state += 0x9E3779B97F4A7C15UL;

@@ -20,29 +20,11 @@ namespace Common.Utils
         private const double F3 = 1.0 / 3.0;
         private const double G3 = 1.0 / 6.0;
 
-        private readonly int[] perm = new int[512];
+        private readonly int[] perm;
 
         public SimplexNoise(int seed)
         {
-            int[] source = new int[256];
-            for (int i = 0; i < source.Length; i++)
-            {
-                source[i] = i;
-            }
-
-            DeterministicRNG random = new DeterministicRNG(seed);
-            for (int i = source.Length - 1; i > 0; i--)
-            {
-                int j = random.Next(0, i + 1);
-                int swap = source[i];
-                source[i] = source[j];
-                source[j] = swap;
-            }
-
-            for (int i = 0; i < perm.Length; i++)
-            {
-                perm[i] = source[i & 255];
-            }
+            perm = DeterministicRNG.Permutation(seed);
         }
 
         // Floors through double and long and keeps the lowest 8 bits, so huge inputs stay safe.
