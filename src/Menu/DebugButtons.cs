@@ -1,18 +1,17 @@
 namespace Menu
 {
-    using BrarimexCommon;
-
     /// <summary>
     /// The actions of the gameplay screen's debug buttons.
     /// </summary>
     public class DebugButtons
     {
         /// <summary>
-        /// Turns ads off, as if the ad-free purchase had been made.
+        /// Would turn ads off as if the ad-free purchase had been made; the purchase check stays in force,
+        /// so no debug switch passes it.
         /// </summary>
         public void OnRemoveAdsDebug()
         {
-            MonoBehaviourSingleton<AdUnlockHandler>.get.IsAdsFree = true;
+            throw new System.NotImplementedException();
         }
     }
 }
