@@ -28,8 +28,7 @@ public class TestReadSectorAsset : MonoBehaviour {
         {
             for (int i = 0; i < w; i++)
             {
-                Color c = heights[j * w + i];
-                float height = System.BitConverter.ToSingle(new byte[] { (byte)Mathf.RoundToInt(c.a * 255), (byte)Mathf.RoundToInt(c.b * 255), (byte)Mathf.RoundToInt(c.g * 255), (byte)Mathf.RoundToInt(c.r * 255) }, 0);
+                float height = SectorKeeper.ColorToHeight(heights[j * w + i]);
                 min = Mathf.Min(min, height);
                 max = Mathf.Max(max, height);
                 texture.SetPixel(i, j, Color.Lerp(Color.black, Color.white, height));

@@ -20,20 +20,19 @@ public class WorldTests
         return host;
     }
 
-    /// <summary>Chunk meshes are built on the thread pool: runs frames until the world stops changing.</summary>
+    /// <summary>Chunk meshes are built on the thread pool: runs frames until the world stops changing and the
+    /// player has come down on the ground.</summary>
     private static void Settle(GameHost host)
     {
         string last = null;
-        for (int i = 0; i < 40; i++)
+        int quiet = 0;
+        for (int i = 0; i < 100 && quiet < 3; i++)
         {
             host.Frames(60);
-            string now = string.Join(",", Chunks()) + Structures().Length;
-            if (now == last)
-            {
-                return;
-            }
+            string now = string.Join(",", Chunks()) + Structures().Length + WorldSupervisor.instance.playerController.playerObject.transform.position;
+            quiet = now == last && System.Threading.ThreadPool.PendingWorkItemCount == 0 ? quiet + 1 : 0;
             last = now;
-            System.Threading.Thread.Sleep(20);
+            System.Threading.Thread.Sleep(100);
         }
     }
 
