@@ -122,7 +122,8 @@ namespace Host
             {
                 Type type = field.FieldType;
                 bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
-                bool plain = type.IsClass && !type.IsAbstract && type.IsSerializable && type.Assembly != typeof(object).Assembly
+                bool plain = type.IsClass && !type.IsAbstract && Attribute.IsDefined(type, typeof(SerializableAttribute))
+                    && type.Assembly != typeof(object).Assembly
                     && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
                 if (field.GetValue(target) == null && (list || plain))
                 {
@@ -295,7 +296,8 @@ namespace Host
                 if (property.Name != "type" && property.Name != "shader" && property.Name != "resource")
                 {
                     // "Type.field" names a field that a key of the data format ("type") would hide.
-                    string name = property.Name.StartsWith(type.Name + ".") ? property.Name.Substring(type.Name.Length + 1) : property.Name;
+                    string name = property.Name.StartsWith(type.Name + ".")
+                        ? property.Name.Substring(type.Name.Length + 1) : property.Name;
                     SetMember(result, name, property.Value);
                 }
             }
