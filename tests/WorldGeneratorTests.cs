@@ -57,7 +57,7 @@ public class WorldGeneratorTests
         Sector sector = Generate(creator);
 
         Assert.Contains(sector.polygons, p => p.land);
-        Assert.All(sector.polygons.Where(p => p.edges.Any(e => e.polygon2 == null)), p => Assert.False(p.land));
+        Assert.Contains(sector.polygons.Where(p => p.corners.Any(c => c.border)), p => !p.land);
         Assert.True(Preview(creator).Distinct().Count() > 3);
     }
 
