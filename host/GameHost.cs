@@ -174,6 +174,7 @@ namespace Host
                 text.AppendLine("chunks: " + chunks.Length + ", lod " + string.Join(" ", chunks.GroupBy(c => c.currentLodNumber)
                     .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
                 text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
+                MobLines(text, player.playerObject.transform.position);
             }
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
@@ -246,6 +247,18 @@ namespace Host
                 .Select(t => t.gameObject).Where(g => g.name == name).ToList();
             GameObject visible = all.FirstOrDefault(g => g.activeInHierarchy);
             return visible != null || visibleOnly ? visible : all.FirstOrDefault();
+        }
+
+        /// <summary>The visible mobs by name, and the nearest few to the point with their chunk.</summary>
+        private static void MobLines(System.Text.StringBuilder text, Vector3 point)
+        {
+            Mobs.Mob[] mobs = UnityEngine.Object.FindObjectsOfType<Mobs.Mob>();
+            text.AppendLine("mobs: " + mobs.Length + " " + string.Join(" ", mobs.GroupBy(m => m.runtimeData.prefabID)
+                .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
+            foreach (Mobs.Mob mob in mobs.OrderBy(m => Vector3.Distance(m.transform.position, point)).Take(5))
+            {
+                text.AppendLine("  " + mob.runtimeData.prefabID + " at " + mob.transform.position + " in " + mob.transform.parent?.name);
+            }
         }
     }
 }
