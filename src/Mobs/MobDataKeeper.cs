@@ -15,6 +15,7 @@ namespace Mobs
         {
             _loadedData = new Dictionary<ChunkIndex, List<MobInstanceData>>();
             dirt = new Dictionary<ChunkIndex, bool>();
+            LoadFromFile();
         }
 
         private List<MobInstanceData> GetIndexMobs(ChunkIndex chunkIndex)
@@ -42,6 +43,14 @@ namespace Mobs
             SaveToFile();
         }
 
+        /// <summary>
+        /// Whether the chunk's mobs are kept, from this run or from its file.
+        /// </summary>
+        public bool ContainsIndex(ChunkIndex index)
+        {
+            return _loadedData.ContainsKey(index);
+        }
+
         public List<MobInstanceData> LoadMobsForIndex(ChunkIndex index)
         {
 
@@ -66,12 +75,59 @@ namespace Mobs
             return string.Format("{0}/{1}_mobs_{2}.json", GetMobsFolder(), WorldSupervisor.instance.worldName, index);
         }
 
+        /// <summary>
+        /// Reads the mobs of every chunk of this world that has a file, so a chunk keeps the
+        /// mobs it had when the world was played last.
+        /// </summary>
         public void LoadFromFile()
         {
+            if (!Directory.Exists(GetMobsFolder()))
+            {
+                return;
+            }
+
+            string pattern = string.Format("{0}_mobs_*.json", WorldSupervisor.instance.worldName);
+            foreach (string path in Directory.GetFiles(GetMobsFolder(), pattern))
+            {
+                var saved = JsonUtility.FromJson<SavedChunkMobs>(File.ReadAllText(path));
+                if (saved != null && saved.index != null && !_loadedData.ContainsKey(saved.index))
+                {
+                    _loadedData[saved.index] = saved.mobs ?? new List<MobInstanceData>();
+                }
+            }
         }
 
+        /// <summary>
+        /// Writes the mobs of each chunk changed since the last write to the chunk's file.
+        /// </summary>
         public void SaveToFile()
         {
+            CheckAndCreateFolder();
+            foreach (var index in new List<ChunkIndex>(dirt.Keys))
+            {
+                if (!dirt[index])
+                {
+                    continue;
+                }
+
+                var saved = new SavedChunkMobs();
+                saved.index = index;
+                saved.mobs = _loadedData[index];
+                string path = GetFilePath(index);
+                File.WriteAllText(path + ".tmp", JsonUtility.ToJson(saved));
+                File.Move(path + ".tmp", path, true);
+                dirt[index] = false;
+            }
+        }
+
+        /// <summary>
+        /// The content of a chunk's file.
+        /// </summary>
+        [Serializable]
+        private class SavedChunkMobs
+        {
+            public ChunkIndex index;
+            public List<MobInstanceData> mobs;
         }
     }
 }

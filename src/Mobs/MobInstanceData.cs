@@ -8,7 +8,7 @@ namespace Mobs
 	public class MobInstanceData
 	{
 		public string prefabID;
-		private Vector2 _placePosition;
+		[SerializeField] private Vector2 _placePosition;
 		public PixelColorsProvider.PixelType biom;
 		public Vector3 positionOffset;
 		public float yRot;

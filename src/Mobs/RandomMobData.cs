@@ -2,8 +2,8 @@
  * Scatters creatures over a chunk and saves them. A random count of spots is picked inside the
  * chunk, and each spot's biome pixel decides which mob the supervisor offers, within a per-name
  * limit. Names that spawned often enough may then be gathered into a herd around one randomly
- * chosen member. The final list is saved through dataKeeper and returned; GetMobsForIndex reads it
- * back later.
+ * chosen member. The final list is saved through dataKeeper and returned; a chunk that has kept
+ * mobs gets them back instead.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,10 +19,11 @@ namespace Mobs {
         }
 
         public override List<MobInstanceData> GetOrCreateMobsForData(ChunkIndex index, Color[,] biomData, int sizeReal) {
-            List<MobInstanceData> mobslist = new List<MobInstanceData>();
+            List<MobInstanceData> mobslist = GetMobsForIndex(index);
 
-            // The freshly created list is always empty here, so every call generates a new set.
-            if (mobslist == null || mobslist.Count == 0) {
+            // A chunk whose mobs are kept gets them back (no mobs at all is kept too); another gets
+            // a new random set.
+            if (!dataKeeper.ContainsIndex(index)) {
                 Dictionary<string, int> mobCount = RandomizeMobs(mobslist, biomData, sizeReal);
                 GroupMobs(mobslist, mobCount, sizeReal);
             }

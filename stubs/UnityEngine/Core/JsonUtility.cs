@@ -94,6 +94,9 @@ namespace UnityEngine
                 property.Writable = true;
                 property.Ignored = false;
                 property.ValueProvider = new FieldValueProvider(field);
+                // A value read is set into the field, never filled into the one the field holds (or the empty
+                // one GetValue hands out for null).
+                property.ObjectCreationHandling = ObjectCreationHandling.Replace;
                 return property;
             }
 
