@@ -1,30 +1,81 @@
+using System.Collections.Generic;
 using Common.Managers;
+using Mobs;
 using UnityEngine;
 
 /// <summary>
-/// Saves and restores the transforms of runtime-spawned objects (mobs) per chunk. Every caller
-/// asks Manager.Contains first, so the world runs without one in the scene; keeping those
-/// transforms is a later job.
+/// Keeps the transforms of the objects spawned at runtime per chunk: the mobs, whose prefabs
+/// MobsSupervisor registers. When a chunk despawns, where each of its mobs stands and how it is
+/// turned are kept under the chunk's index; when the chunk is built again they are given back
+/// to the mobs' records (the chunk's generator places the mobs it has not created yet by them,
+/// and its provider writes them to the chunk's file) and to the mobs already there. A new
+/// gameplay forgets what a former one kept.
 /// </summary>
 public class SaveTransformManager : Manager
 {
+    private readonly Dictionary<GameObject, bool> runtimePrefabs = new Dictionary<GameObject, bool>();
+    private readonly Dictionary<ChunkIndex, Dictionary<MobInstanceData, (Vector3 position, float yRot)>> kept =
+        new Dictionary<ChunkIndex, Dictionary<MobInstanceData, (Vector3 position, float yRot)>>();
+
     public void ChunkSpawned(Chunk chunk)
     {
-        throw new System.NotImplementedException();
+        Dictionary<MobInstanceData, (Vector3 position, float yRot)> positions;
+        if (!kept.TryGetValue(chunk.index, out positions))
+        {
+            return;
+        }
+
+        kept.Remove(chunk.index);
+        WorldCreatorConfig config = WorldSupervisor.instance.worldConfig;
+        foreach (var pair in positions)
+        {
+            MobInstanceData data = pair.Key;
+            data.placePosition = chunk.index.RealPositionToGrid(pair.Value.position, config.sizeOfChunk, config.dataSize + 1);
+            data.yRot = pair.Value.yRot;
+            Mob mob;
+            if (chunk.mobGenerator.mobs.TryGetValue(data.GetHashCode(), out mob) && mob != null && mob.CanChangeParent())
+            {
+                mob.Place(pair.Value.position, false);
+            }
+        }
     }
 
+    /// <summary>
+    /// Keeps the transforms of the chunk's mobs that stand on it.
+    /// </summary>
     public void ChunkDespawned(Chunk chunk)
     {
-        throw new System.NotImplementedException();
+        WorldCreatorConfig config = WorldSupervisor.instance.worldConfig;
+        var positions = new Dictionary<MobInstanceData, (Vector3 position, float yRot)>();
+        foreach (Mob mob in chunk.mobGenerator.mobs.Values)
+        {
+            bool spawnedAtRuntime;
+            if (mob == null || mob.transform.parent != chunk.transform
+                || !runtimePrefabs.TryGetValue(mob.mobInfo.prefab, out spawnedAtRuntime) || !spawnedAtRuntime)
+            {
+                continue;
+            }
+
+            Vector2 grid = chunk.index.RealPositionToGrid(mob.transform.position, config.sizeOfChunk, config.dataSize + 1);
+            if (grid.x >= 0 && grid.y >= 0 && grid.x < config.dataSize && grid.y < config.dataSize)
+            {
+                positions[mob.runtimeData] = (mob.transform.position, mob.transform.eulerAngles.y);
+            }
+        }
+
+        kept[chunk.index] = positions;
     }
 
     public void OnGameplayStarted()
     {
-        throw new System.NotImplementedException();
+        kept.Clear();
     }
 
+    /// <summary>
+    /// Registers a prefab whose instances are spawned at runtime, so their transforms are kept.
+    /// </summary>
     public void AddRuntimePrefab(GameObject prefab, bool spawnedAtRuntime)
     {
-        throw new System.NotImplementedException();
+        runtimePrefabs[prefab] = spawnedAtRuntime;
     }
 }

@@ -140,12 +140,13 @@ public class MobTests : IClassFixture<MobWorld>
         Assert.Empty(spawn(new ChunkIndex(52, 0, 50), 8));
     }
 
-    /// <summary>A visible mob of the world, put on the ground at the offset from the player, running its own tree.</summary>
-    private Mob PlaceMob(Vector3 offset)
+    /// <summary>A visible mob of a chunk near the player, put on the ground at the offset from its chunk's centre,
+    /// or from the player, running its own tree.</summary>
+    private static Mob PlaceMob(Vector3 offset, bool fromPlayer)
     {
-        Vector3 player = WorldSupervisor.instance.GetPlayerPosition();
-        Assert.True(Physics.Raycast(player + offset + Vector3.up * 100, Vector3.down, out RaycastHit ground, 300, LayerConst.GetTerrainLayerMask()));
-        Mob mob = UnityEngine.Object.FindObjectsOfType<Mob>().First();
+        Mob mob = UnityEngine.Object.FindObjectsOfType<Mob>().First(m => m.transform.parent.GetComponent<MeshCollider>()?.enabled == true);
+        Vector3 from = fromPlayer ? WorldSupervisor.instance.GetPlayerPosition() : mob.transform.parent.position;
+        Assert.True(Physics.Raycast(from + offset + Vector3.up * 200, Vector3.down, out RaycastHit ground, 400, LayerConst.GetTerrainLayerMask()));
         mob.Place(ground.point, false);
         return mob;
     }
@@ -158,7 +159,7 @@ public class MobTests : IClassFixture<MobWorld>
     [Fact]
     public void AWanderingMobTurnsAwayFromAnObstacleWalksToItsTargetAndAFollowingOneComesToThePlayer()
     {
-        Mob mob = PlaceMob(new Vector3(4, 0, 4));
+        Mob mob = PlaceMob(new Vector3(4, 0, 4), false);
         ParallelNode top = new ParallelNode();
         new MovementWander { wanderWaitFrom = 0.5f, wanderWaitTo = 1f, wanderDistanceFrom = 3f, wanderDistanceTo = 6f }.ConstructLogic(mob, top);
         typeof(Mob).GetField("behaviour", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mob, top);
@@ -188,8 +189,18 @@ public class MobTests : IClassFixture<MobWorld>
         Assert.InRange(Flat(mob.transform.position, target), 0f, navigator.stoppingDistance + 0.1f);
         Assert.True(Physics.Raycast(mob.transform.position + Vector3.up, Vector3.down, out RaycastHit ground, 2f, LayerConst.GetTerrainLayerMask()));
 
+        // The chunk going keeps where its mobs stood; they are put back there when it is built again.
+        Chunk chunk = mob.transform.parent.GetComponent<Chunk>();
+        Vector3 stood = mob.transform.position;
+        Common.Managers.Manager.Get<SaveTransformManager>().ChunkDespawned(chunk);
+        mob.Place(stood + Vector3.right, false);
+        Common.Managers.Manager.Get<SaveTransformManager>().ChunkSpawned(chunk);
+        Assert.Equal(stood, mob.transform.position);
+        chunk.GetPositionsFromGrid(17, mob.runtimeData.placePosition, out Vector2 cell, out Vector3 spot);
+        Assert.InRange(Flat(spot, stood), 0f, 0.01f);
+
         // Far from the player, a following mob comes close.
-        mob = PlaceMob(new Vector3(-16, 0, 12));
+        mob = PlaceMob(new Vector3(-16, 0, 12), true);
         mob.SwitchFollow();
         world.host.Frames(900);
         Assert.InRange(Flat(mob.transform.position, WorldSupervisor.instance.GetPlayerPosition()), 0f, 10f);
