@@ -7,9 +7,9 @@ using UnityEngine;
 /// Keeps the transforms of the objects spawned at runtime per chunk: the mobs, whose prefabs
 /// MobsSupervisor registers. When a chunk despawns, where each of its mobs stands and how it is
 /// turned are kept under the chunk's index; when the chunk is built again they are given back
-/// to the mobs' records (the chunk's generator places the mobs it has not created yet by them,
-/// and its provider writes them to the chunk's file) and to the mobs already there. A new
-/// gameplay forgets what a former one kept.
+/// to the mobs already there and to the mobs' records, by which the chunk's generator places the
+/// mobs it has not created yet (and which go to the chunk's file when its mobs are next saved).
+/// A new gameplay forgets what a former one kept.
 /// </summary>
 public class SaveTransformManager : Manager
 {
