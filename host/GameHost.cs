@@ -72,6 +72,9 @@ namespace Host
                 case "shot":
                     Shot(words[1], words[2]);
                     break;
+                case "key":
+                    Key(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+                    break;
                 case "screen":
                     output.Write(Screen());
                     break;
@@ -175,12 +178,40 @@ namespace Host
                     .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
                 text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
             }
+            DescribeItems(text);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
             {
                 Describe(canvas.transform, 0, text);
             }
             return text.ToString();
+        }
+
+        /// <summary>Holds a key (a KeyCode name) down for N frames.</summary>
+        public void Key(string key, int frames)
+        {
+            KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), key, true);
+            Input.SetKey(code, true);
+            Frames(frames);
+            Input.SetKey(code, false);
+        }
+
+        /// <summary>What the player aims at, the player mode's modules and the bag.</summary>
+        private static void DescribeItems(System.Text.StringBuilder text)
+        {
+            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+            Equipment.PlayerItems items = Common.Managers.Manager.Get<Equipment.ItemManager>()?.playerItems;
+            if (player == null || player.currentPlayerMode == null || items == null)
+            {
+                return;
+            }
+            Interactable aim = player.playerRaycaster.currentVisibleObject;
+            if (aim != null)
+            {
+                text.AppendLine("aim: " + aim.name + " " + aim.GetInteractionInfo() + (aim.CanInteract() ? "" : " (cannot interact)"));
+            }
+            text.AppendLine("modules: " + string.Join(" ", player.currentPlayerMode.modulesToActivate.Keys));
+            text.AppendLine("bag: " + string.Join(", ", items.storage.GetDict().Where(p => p.Value > 0).Select(p => p.Key + " " + p.Value)));
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)

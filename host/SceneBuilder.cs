@@ -40,7 +40,7 @@ namespace Host
                 Child(states.transform, type.Name).AddComponent(type);
             }
 
-            SceneData.Load("boot", "world", "player", "menu");
+            SceneData.Load("boot", "items", "world", "player", "menu");
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 

@@ -115,8 +115,9 @@ namespace Host
         }
 
         /// <summary>Unity's serializer never leaves a list or a serializable class of the game null: nor does
-        /// the loader.</summary>
-        private static void FillSerializable(object target)
+        /// the loader (in an asset built from data, also a class without a parameterless constructor, left
+        /// uninitialized as Unity leaves it).</summary>
+        private static void FillSerializable(object target, bool asset = false)
         {
             foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -124,10 +125,12 @@ namespace Host
                 bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
                 bool plain = type.IsClass && !type.IsAbstract && Attribute.IsDefined(type, typeof(SerializableAttribute))
                     && type.Assembly != typeof(object).Assembly
-                    && !typeof(UnityEngine.Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null;
-                if (field.GetValue(target) == null && (list || plain))
+                    && !typeof(UnityEngine.Object).IsAssignableFrom(type);
+                bool constructed = type.GetConstructor(Type.EmptyTypes) != null;
+                if (field.GetValue(target) == null && (list || (plain && (constructed || asset))))
                 {
-                    field.SetValue(target, Activator.CreateInstance(type));
+                    field.SetValue(target, constructed || list ? Activator.CreateInstance(type)
+                        : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
                 }
             }
         }
@@ -290,7 +293,7 @@ namespace Host
             {
                 assets[(string)spec["name"]] = built;
             }
-            FillSerializable(result);
+            FillSerializable(result, true);
             foreach (JProperty property in spec.Properties())
             {
                 if (property.Name != "type" && property.Name != "shader" && property.Name != "resource")

@@ -13,6 +13,11 @@ namespace Equipment
 		public Sprite graphic;
 		public PlayerTool toolToGather;
 		public PixelColorsProvider.PixelType biom;
+		/// <summary>
+		/// Seconds the player gathers it, and seconds until it grows back once gathered.
+		/// </summary>
+		public float gatherTime = 1f;
+		public float growTime = 60f;
 		
 		public void Init(string itemName, ItemTypes type, PixelColorsProvider.PixelType biom)
 		{

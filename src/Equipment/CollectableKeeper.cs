@@ -1,7 +1,10 @@
+using Common.Managers;
+
 namespace Equipment
 {
     /// <summary>
-    /// Keeps the gathered resources of the world, each with its time until it grows back.
+    /// Keeps the gathered resources of the world, each with its time until it grows back, as saved
+    /// background timers of the TimerManager, so the time runs on across restarts.
     /// </summary>
     public class CollectableKeeper
     {
@@ -10,7 +13,20 @@ namespace Equipment
         /// </summary>
         public float GetTimeLeft(string resourceId)
         {
-            throw new System.NotImplementedException();
+            return Manager.Get<TimerManager>().GetTimeLeft(GetTimerKey(resourceId));
+        }
+
+        /// <summary>
+        /// Marks the resource gathered for the given seconds.
+        /// </summary>
+        public void Collect(string resourceId, float growTime)
+        {
+            Manager.Get<TimerManager>().SetTimer(GetTimerKey(resourceId), growTime, true, true);
+        }
+
+        private static string GetTimerKey(string resourceId)
+        {
+            return "collectable." + resourceId;
         }
     }
 }

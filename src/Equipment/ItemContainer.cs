@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Equipment
@@ -5,16 +6,29 @@ namespace Equipment
     /// <summary>
     /// All the items of the game, found by name.
     /// </summary>
+    [System.Serializable]
     public class ItemContainer
     {
+        public List<ItemGroup> groups = new List<ItemGroup>();
+
         public Item GetItem(string itemName)
         {
-            throw new System.NotImplementedException();
+            foreach (ItemGroup group in groups)
+            {
+                Item item = group.items.Find(i => i.itemName == itemName);
+                if (item != null)
+                {
+                    return item;
+                }
+            }
+
+            return null;
         }
 
         public Sprite GetResourceSprite(string itemName)
         {
-            throw new System.NotImplementedException();
+            Item item = GetItem(itemName);
+            return item == null ? null : item.GetImageRep();
         }
     }
 }

@@ -1,4 +1,5 @@
 using Common.Managers;
+using PlayerGoals;
 
 namespace Equipment
 {
@@ -18,16 +19,32 @@ namespace Equipment
         public PlayerItems playerItems;
 
         /// <summary>
+        /// What a new player starts with.
+        /// </summary>
+        public ItemPack startingPack;
+
+        /// <summary>
+        /// The gather goals of the districts.
+        /// </summary>
+        public GatherGoals playerGoals = new GatherGoals();
+
+        /// <summary>
         /// All the items of the game.
         /// </summary>
         public ItemContainer itemContrainer = new ItemContainer();
+
+        public override void Init()
+        {
+            playerItems = PlayerItems.Init(startingPack);
+            playerGoals.Load();
+        }
 
         /// <summary>
         /// How long, in seconds, gathering the collectable takes.
         /// </summary>
         public float GetGatherTime(Collectable collectable)
         {
-            throw new System.NotImplementedException();
+            return collectable.gatherTime;
         }
     }
 }

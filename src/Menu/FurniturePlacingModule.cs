@@ -3,21 +3,21 @@ namespace Menu
     /// <summary>
     /// The gameplay module that places a structure freely in front of the player.
     /// </summary>
-    public class FurniturePlacingModule : GameplayModule
+    public class FurniturePlacingModule : PlacingModule
     {
         public static void ActivateMode(BaseStructure structure, FurniturePlacingModuleStartData startData)
         {
-            throw new System.NotImplementedException();
+            ActivateMode(PlayerMode.GetFurnitureMode(structure), startData);
         }
 
         public static void PickedUpStructure(StructureInstanceData structureData, ChunkIndex chunkIndex)
         {
-            throw new System.NotImplementedException();
+            PickedUp(structureData);
         }
 
         public static void DisableMode()
         {
-            throw new System.NotImplementedException();
+            DisableMode(GameplayModules.FurniturePlacing);
         }
     }
 }

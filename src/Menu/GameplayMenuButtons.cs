@@ -9,7 +9,7 @@ namespace Menu
     {
         public void OpenBagState()
         {
-            throw new System.NotImplementedException();
+            Manager.Get<StateMachineManager>().PushState<BagState>();
         }
 
         public void OpenPauseState()
@@ -19,7 +19,7 @@ namespace Menu
 
         public void OpenCatalogState()
         {
-            throw new System.NotImplementedException();
+            Manager.Get<StateMachineManager>().PushState<CatalogState>();
         }
 
         public void OpenMapState()
@@ -29,7 +29,7 @@ namespace Menu
 
         public void OpenBuildState()
         {
-            throw new System.NotImplementedException();
+            Manager.Get<StateMachineManager>().PushState<CatalogState>(new CatalogStartParameter { build = true });
         }
 
         public void OpenManageState()

@@ -1,23 +1,33 @@
 namespace Menu
 {
+    using UnityEngine;
+
     /// <summary>
-    /// The gameplay module that places a structure on the isometric grid.
+    /// The gameplay module that places a structure on the isometric grid: the position snaps to
+    /// the grid of the chunk data.
     /// </summary>
-    public class StructurePlacerModule : GameplayModule
+    public class StructurePlacerModule : PlacingModule
     {
         public static void ActivateMode(BaseStructure structure, FurniturePlacingModuleStartData startData)
         {
-            throw new System.NotImplementedException();
+            ActivateMode(PlayerMode.GetStructureMode(structure), startData);
         }
 
         public static void PickedUpStructure(StructureInstanceData structureData, ChunkIndex chunkIndex)
         {
-            throw new System.NotImplementedException();
+            PickedUp(structureData);
         }
 
         public static void DisableMode()
         {
-            throw new System.NotImplementedException();
+            DisableMode(GameplayModules.StructurePlacing);
+        }
+
+        protected override Vector3 GetPlacePosition(Vector3 point)
+        {
+            WorldCreatorConfig config = WorldSupervisor.instance.worldConfig;
+            float step = config.sizeOfChunk / (float)config.dataSize;
+            return new Vector3(Mathf.Round(point.x / step) * step, point.y, Mathf.Round(point.z / step) * step);
         }
     }
 }

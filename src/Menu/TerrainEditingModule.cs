@@ -1,18 +1,71 @@
 namespace Menu
 {
+    using Structures;
+    using UnityEngine;
+    using UnityEngine.UI;
+
     /// <summary>
-    /// The gameplay module that raises and lowers the terrain.
+    /// The gameplay module that raises and lowers the terrain: the ground under the aim goes up or
+    /// down by a step in the height map, and its chunk is built again.
     /// </summary>
     public class TerrainEditingModule : GameplayModule
     {
+        public Button raiseButton;
+        public Button lowerButton;
+        public Button closeButton;
+        public float heightStep = 1f;
+        public float editDistance = 20f;
+
+        /// <summary>
+        /// The side, in cells of the chunk data, of the square one edit changes.
+        /// </summary>
+        public int brushSize = 2;
+
         public static void ActivateMode()
         {
-            throw new System.NotImplementedException();
+            WorldSupervisor.instance.GetPlayerScript().ChangePlayerMode(PlayerMode.GetTerrainEditingMode());
         }
 
         public static void DeactivateMode()
         {
-            throw new System.NotImplementedException();
+            PlayerController player = WorldSupervisor.instance.GetPlayerScript();
+            if (player.currentPlayerMode != null && player.currentPlayerMode.modulesToActivate.ContainsKey(GameplayModules.TerrainEditing))
+            {
+                player.ChangePlayerMode(new PlayerMode());
+            }
+        }
+
+        public override void Init(GameplayState gameplay)
+        {
+            base.Init(gameplay);
+            raiseButton.onClick.AddListener(() => Edit(heightStep));
+            lowerButton.onClick.AddListener(() => Edit(-heightStep));
+            closeButton.onClick.AddListener(DeactivateMode);
+        }
+
+        /// <summary>
+        /// Moves the ground under the aim by the given height.
+        /// </summary>
+        public void Edit(float height)
+        {
+            Transform view = CameraCache.mainCamera.transform;
+            RaycastHit hit;
+            if (!Physics.Raycast(view.position, view.forward, out hit, editDistance, LayerConst.GetTerrainLayerMask()))
+            {
+                return;
+            }
+
+            WorldSupervisor world = WorldSupervisor.instance;
+            int size = world.worldConfig.sizeOfChunk;
+            ChunkIndex index = ChunkIndex.GetFromPosition(hit.point, size);
+            Chunk chunk = world.chunkCreator.chunkIndexToChunk[index];
+            Vector3 local = hit.point - chunk.transform.position + new Vector3(size, 0f, size) * 0.5f;
+            Vector2 cell = new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size);
+            Rect region = new Rect(Mathf.Floor(cell.x - brushSize * 0.5f), Mathf.Floor(cell.y - brushSize * 0.5f), brushSize, brushSize);
+
+            world.sectorKeeper.UseAffectedRegion(index, new AffectedRegion(null, region) { posY = hit.point.y + height });
+            world.sectorKeeper.SetMapDirty();
+            chunk.CreateChunk(chunk.currentLodNumber);
         }
     }
 }

@@ -3,10 +3,16 @@ using System.Collections.Generic;
 namespace Common.Managers
 {
     /// <summary>
-    /// Keeps the structures the building catalog offers, by category.
+    /// Keeps the structures the building catalog offers, by category, and the categories' looks.
     /// </summary>
     public class CatalogManager : Manager
     {
+        /// <summary>
+        /// Per category, in the order of CatalogTypes.
+        /// </summary>
+        public UnityEngine.Color[] debugColors;
+        public UnityEngine.Sprite[] categorySprites;
+
         private Dictionary<CatalogTypes, List<BaseStructure>> categories = new Dictionary<CatalogTypes, List<BaseStructure>>();
 
         /// <summary>
@@ -24,11 +30,24 @@ namespace Common.Managers
         }
 
         /// <summary>
+        /// The categories that hold structures.
+        /// </summary>
+        public IEnumerable<CatalogTypes> GetCategories()
+        {
+            return categories.Keys;
+        }
+
+        public List<BaseStructure> GetCategory(CatalogTypes type)
+        {
+            return categories[type];
+        }
+
+        /// <summary>
         /// The tint shown for the category when it has no sprite.
         /// </summary>
         public UnityEngine.Color GetDebugColor(CatalogTypes type)
         {
-            throw new System.NotImplementedException();
+            return debugColors[(int)type];
         }
 
         /// <summary>
@@ -36,7 +55,7 @@ namespace Common.Managers
         /// </summary>
         public UnityEngine.Sprite GetSpriteForCategory(CatalogTypes type)
         {
-            throw new System.NotImplementedException();
+            return categorySprites[(int)type];
         }
     }
 }

@@ -1,0 +1,74 @@
+namespace Menu
+{
+    using System.Collections.Generic;
+    using Common.Managers;
+    using Common.Managers.States;
+    using Equipment;
+
+    /// <summary>
+    /// Starts the catalog on the placeables the player can build instead of its categories.
+    /// </summary>
+    public class CatalogStartParameter : StartParameter
+    {
+        public bool build;
+    }
+
+    /// <summary>
+    /// The catalog: choosing a category lists its structures, and choosing a structure starts
+    /// placing it, taken from the bag, or bought for its cost when the bag has none.
+    /// </summary>
+    public class CatalogState : LowPolyState<CatalogStateConnector>
+    {
+        public override void StartState(StartParameter parameter)
+        {
+            base.StartState(parameter);
+            CatalogStartParameter start = parameter as CatalogStartParameter;
+            if (start != null && start.build)
+            {
+                connector.Init(new CatalogTypes[0], OnCategoryChosen, Close);
+                connector.ShowItems(GetBuildStructures(), OnStructureChosen);
+            }
+            else
+            {
+                connector.Init(Manager.Get<CatalogManager>().GetCategories(), OnCategoryChosen, Close);
+            }
+        }
+
+        /// <summary>
+        /// The structures of the placeables the player can build: PlaceableManager's (issue 11).
+        /// </summary>
+        private List<BaseStructure> GetBuildStructures()
+        {
+            throw new System.NotImplementedException();
+        }
+
+        private void OnCategoryChosen(CatalogTypes type)
+        {
+            connector.ShowItems(Manager.Get<CatalogManager>().GetCategory(type), OnStructureChosen);
+        }
+
+        private void OnStructureChosen(BaseStructure structure)
+        {
+            PlayerItems items = Manager.Get<ItemManager>().playerItems;
+            if (items.ItemCount(structure.structName) > 0)
+            {
+                StartPlacing(structure);
+            }
+            else
+            {
+                items.BuyItem(structure.structName, structure.structureCost, 1, () => StartPlacing(structure));
+            }
+        }
+
+        private void StartPlacing(BaseStructure structure)
+        {
+            Close();
+            structure.OnEnablePlacing(null, false);
+        }
+
+        private void Close()
+        {
+            Manager.Get<StateMachineManager>().PopState();
+        }
+    }
+}
