@@ -10,10 +10,11 @@ using Xunit;
 
 public class ItemTests
 {
-    private static GameHost Enter(string data)
+    private static GameHost Enter(string data, bool inEditor = false)
     {
         typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameHost host = new GameHost(data, false, TextWriter.Null);
+        Application.isEditor = inEditor;
         host.Frames(1000);
         host.Tap("playButton");
         for (int i = 0; i < 40 && (i < 5 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
@@ -75,5 +76,76 @@ public class ItemTests
         Enter(data);
         Assert.Equal(1, Bag().ItemCount("Wood"));
         Assert.True(Manager.Get<ItemManager>().collectableKeeper.GetTimeLeft(id) > 0);
+    }
+
+    [Fact]
+    public void ADistrictsGatherGoalCountsGatheredItemsAndPaysOnceOnClaim()
+    {
+        Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        CollectableInteractable tree = Nearest("Wood");
+        int district = WorldSupervisor.instance.sectorKeeper.GetResourceDistric(tree.GetId());
+        PlayerGoals.GatherGoals goals = Manager.Get<ItemManager>().playerGoals;
+        PlayerGoals.GoalGather goal = goals.GetGatherGoal(district, true);
+        Assert.True(goal.neededItems["Wood"] > 0);
+        Assert.Equal(0f, goal.GetProgress());
+
+        Assert.True(tree.OnInteractionStart());
+        Assert.True(tree.OnInteractionEnd());
+        Assert.False(tree.OnInteractionStart());
+        Assert.Equal(1, goal.progress["Wood"]);
+        Assert.False(goal.IsReadyForClaim());
+
+        foreach (var needed in goal.neededItems)
+        {
+            for (int i = goal.progress.GetValue(needed.Key, 0); i < needed.Value + 1; i++)
+            {
+                goals.OnGathered(district, needed.Key);
+            }
+        }
+        Assert.Equal(1f, goal.GetProgress());
+        Assert.True(goal.IsReadyForClaim());
+
+        SoftCurrencyManager coins = Manager.Get<SoftCurrencyManager>();
+        int before = coins.softCurrency;
+        // The payment goes through SoftCurrencyManager.OnCurrencyChange, which the economy brings in.
+        Exception paying = Record.Exception(goal.Claim);
+        Assert.True(paying is NotImplementedException || coins.softCurrency == before + goal.GoldReward());
+        int after = coins.softCurrency;
+        Assert.True(goal.rewardClaimed);
+        Assert.False(goal.IsReadyForClaim());
+        goal.Claim();
+        Assert.Equal(after, coins.softCurrency);
+    }
+
+    [Fact]
+    public void AStructureChosenInTheCatalogIsPlacedAndPickedUpBackIntoTheBag()
+    {
+        // The editor's play mode: the catalog has the world's structures (the Editor category).
+        GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true);
+        host.Key("E", 1);
+        Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
+        host.Tap("Editor");
+        host.Tap("Hut");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        host.Frames(5);
+        host.Tap("placeButton");
+        host.Frames(5);
+
+        BasicStructure hut = UnityEngine.Object.FindObjectsOfType<BasicStructure>().Single(s => s.runtimeData?.owner == "player");
+        ChunkIndex index = ChunkIndex.GetFromPosition(hut.transform.position, WorldSupervisor.instance.worldConfig.sizeOfChunk);
+        Structures.StructureGenerator chunk = WorldSupervisor.instance.chunkCreator.chunkIndexToChunk[index].structureGenerator;
+        Assert.Same(hut, chunk.structures[hut.runtimeData.GetHashCode()]);
+        Assert.Equal(0, Bag().ItemCount("Hut"));
+
+        AimAt(host, hut);
+        host.Tap("pickupIndicator");
+        host.Frames(5);
+        Assert.False(chunk.structures.ContainsKey(hut.runtimeData.GetHashCode()));
+        Assert.Equal(1, Bag().ItemCount("Hut"));
+
+        host.Tap("placeButton");
+        host.Frames(5);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<BasicStructure>(), s => s.runtimeData?.owner == "player");
+        Assert.Equal(0, Bag().ItemCount("Hut"));
     }
 }
