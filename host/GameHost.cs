@@ -211,6 +211,10 @@ namespace Host
                 text.AppendLine("aim: " + aim.name + " " + aim.GetInteractionInfo() + (aim.CanInteract() ? "" : " (cannot interact)"));
             }
             text.AppendLine("modules: " + string.Join(" ", player.currentPlayerMode.modulesToActivate.Keys));
+            foreach (BasicStructure own in UnityEngine.Object.FindObjectsOfType<BasicStructure>().Where(s => s.runtimeData?.owner == "player"))
+            {
+                text.AppendLine("own: " + own.name + " at " + own.transform.position);
+            }
             text.AppendLine("bag: " + string.Join(", ", items.storage.GetDict().Where(p => p.Value > 0).Select(p => p.Key + " " + p.Value)));
         }
 
