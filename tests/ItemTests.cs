@@ -38,16 +38,16 @@ public class ItemTests
             .OrderBy(c => (c.transform.position - player).sqrMagnitude).First();
     }
 
-    /// <summary>Puts the player 2.5 m south of the object and turns the view to it.</summary>
-    private static void AimAt(GameHost host, Component target)
+    /// <summary>Puts the player at the offset from the object (1 m up, to fall onto the ground) and turns the view to it.</summary>
+    private static void AimAt(GameHost host, Component target, Vector3 offset)
     {
         PlayerController player = WorldSupervisor.instance.playerController;
-        player.playerObject.transform.position = target.transform.position + new Vector3(0, 1, -2.5f);
+        player.playerObject.transform.position = target.transform.position + offset + Vector3.up;
         host.Frames(30);
         Vector3 look = target.transform.position + Vector3.up * 1.5f - CameraCache.mainCamera.transform.position;
         MouseLookController mouseLook = player.GetComponent<MouseLookController>();
-        mouseLook.x = 0;
-        mouseLook.y = -Mathf.Atan2(look.y, look.z) * Mathf.Rad2Deg;
+        mouseLook.x = Mathf.Atan2(look.x, look.z) * Mathf.Rad2Deg;
+        mouseLook.y = -Mathf.Atan2(look.y, new Vector2(look.x, look.z).magnitude) * Mathf.Rad2Deg;
         host.Frames(10);
     }
 
@@ -58,9 +58,13 @@ public class ItemTests
         GameHost host = Enter(data);
         CollectableInteractable tree = Nearest("Wood");
         string id = tree.GetId();
-        AimAt(host, tree);
+        AimAt(host, tree, new Vector3(0, 0, -2.5f));
         Assert.Same(tree, WorldSupervisor.instance.playerController.playerRaycaster.currentVisibleObject);
         Assert.Contains("Interact", host.Screen());
+
+        // The player's tools hold an axe and no pickaxe: stone is refused.
+        Assert.True(tree.CanInteract());
+        Assert.False(Nearest("Stone").CanInteract());
 
         host.Tap("Interact");
         host.Frames(60);
@@ -137,7 +141,8 @@ public class ItemTests
         Assert.Same(hut, chunk.structures[hut.runtimeData.GetHashCode()]);
         Assert.Equal(0, Bag().ItemCount("Hut"));
 
-        AimAt(host, hut);
+        // From the side: the door (an interactable of its own) is on the south.
+        AimAt(host, hut, new Vector3(3f, 0, 0));
         host.Tap("pickupIndicator");
         host.Frames(5);
         Assert.False(chunk.structures.ContainsKey(hut.runtimeData.GetHashCode()));

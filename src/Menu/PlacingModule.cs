@@ -18,7 +18,7 @@ namespace Menu
         public float rotateStep = 90f;
 
         /// <summary>
-        /// What ActivateMode was given, and the structure last picked up with its chunk.
+        /// What ActivateMode was given, and the structure last picked up (placed again with its data).
         /// </summary>
         protected static FurniturePlacingModuleStartData startData;
         protected static StructureInstanceData pickedUp;
