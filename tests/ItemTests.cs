@@ -68,7 +68,9 @@ public class ItemTests
 
         host.Tap("Interact");
         host.Frames(60);
+        // Held for the gather time, the buttons covered.
         Assert.Equal(0, Bag().ItemCount("Wood"));
+        Assert.NotNull(GameHost.Find("blende", true));
         host.Frames(90);
 
         Assert.Equal(1, Bag().ItemCount("Wood"));
@@ -122,7 +124,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void AStructureChosenInTheCatalogIsPlacedAndPickedUpBackIntoTheBag()
+    public void AStructureChosenInTheCatalogIsPlacedPickedUpIntoTheBagAndItsDoorAnimates()
     {
         // The editor's play mode: the catalog has the world's structures (the Editor category).
         GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true);
@@ -150,7 +152,29 @@ public class ItemTests
 
         host.Tap("placeButton");
         host.Frames(5);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<BasicStructure>(), s => s.runtimeData?.owner == "player");
+        hut = UnityEngine.Object.FindObjectsOfType<BasicStructure>().Single(s => s.runtimeData?.owner == "player");
         Assert.Equal(0, Bag().ItemCount("Hut"));
+
+        AimAt(host, hut, new Vector3(0, 0, -4.5f));
+        host.Tap("Interact");
+        host.Frames(5);
+        Assert.Equal("EmptyState", SceneBuilder.CurrentStateName());
+        host.Frames(90);
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+    }
+
+    [Fact]
+    public void KeyTTurnsTerrainEditingOnAndRaisingLiftsTheGroundUnderTheAim()
+    {
+        GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        Transform player = WorldSupervisor.instance.playerController.playerObject.transform;
+        float ground = player.position.y;
+        WorldSupervisor.instance.playerController.GetComponent<MouseLookController>().y = 89;
+        host.Key("T", 1);
+        host.Tap("terrainRaiseButton");
+        host.Frames(120);
+        Assert.InRange(player.position.y - ground, 0.5f, 2f);
+        host.Tap("terrainCloseButton");
+        Assert.Empty(WorldSupervisor.instance.playerController.currentPlayerMode.modulesToActivate);
     }
 }
