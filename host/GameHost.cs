@@ -175,12 +175,31 @@ namespace Host
                     .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
                 text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
             }
+            DescribeEconomy(text);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
             {
                 Describe(canvas.transform, 0, text);
             }
             return text.ToString();
+        }
+
+        /// <summary>The player's coins, level and experience, the bank, and the placeables built.</summary>
+        private static void DescribeEconomy(System.Text.StringBuilder text)
+        {
+            Common.Managers.ExperienceManager experience = Common.Managers.Manager.Get<Common.Managers.ExperienceManager>();
+            CurrencyBankManager bank = Common.Managers.Manager.Get<CurrencyBankManager>();
+            PlaceableManager placeables = Common.Managers.Manager.Get<PlaceableManager>();
+            if (placeables?.passiveIncome == null)
+            {
+                return;
+            }
+            text.AppendLine("coins: " + Common.Managers.Manager.Get<SoftCurrencyManager>().softCurrency + ", level: " + experience.level
+                + ", experience: " + experience.currentExperience + "/" + experience.experienceNeededToNextLevel);
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "bank: {0:0.00}/{1}{2}, income {3:0.00}/s", bank.bankedReal,
+                bank.bankLimit, bank.limitReached ? " (full)" : "", placeables.passiveIncome.incomePerSecond));
+            text.AppendLine("built: " + string.Join(", ", placeables.GetBuiltPlaceables().Select(p => p.placeableName + " x"
+                + p.currentOwned + " level " + p.currentLevel + " earns " + p.resourceValue + " " + p.resourceType.resourceName)));
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)

@@ -40,7 +40,7 @@ namespace Host
                 Child(states.transform, type.Name).AddComponent(type);
             }
 
-            SceneData.Load("boot", "world", "player", "menu");
+            SceneData.Load("boot", "world", "player", "menu", "economy");
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 

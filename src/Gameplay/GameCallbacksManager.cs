@@ -6,7 +6,8 @@ namespace Gameplay
 {
     /// <summary>
     /// Tells the registered listeners when the game saves: the frequent save comes every
-    /// frequentSaveInterval seconds of real time.
+    /// frequentSaveInterval seconds of real time, the infrequent one when the player leaves the
+    /// game. Gameplay has started when the gameplay state is first on top in a run.
     /// </summary>
     public class GameCallbacksManager : Manager
     {
@@ -14,6 +15,7 @@ namespace Gameplay
 
         private readonly List<IGameCallbacksListener> listeners = new List<IGameCallbacksListener>();
         private float timeSinceFrequentSave;
+        private bool gameplayStarted;
 
         public void RegisterListener(IGameCallbacksListener listener)
         {
@@ -22,6 +24,12 @@ namespace Gameplay
 
         private void Update()
         {
+            if (!gameplayStarted && Get<StateMachineManager>().currentState is Menu.GameplayState)
+            {
+                gameplayStarted = true;
+                listeners.ForEach(listener => listener.OnGameplayStarted());
+            }
+
             timeSinceFrequentSave += Time.unscaledDeltaTime;
             if (timeSinceFrequentSave < frequentSaveInterval)
             {
@@ -33,6 +41,11 @@ namespace Gameplay
             {
                 listener.OnGameSavedFrequent();
             }
+        }
+
+        private void OnApplicationQuit()
+        {
+            listeners.ForEach(listener => listener.OnGameSavedInfrequent());
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Menu
 
         public void OpenManageState()
         {
-            throw new System.NotImplementedException();
+            Manager.Get<StateMachineManager>().PushState<ManagedState>();
         }
 
         public void GoToTestWorld()

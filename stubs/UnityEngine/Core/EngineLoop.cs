@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, driven by the start program and the tests: Frame() is one frame, Init sets
-// the data folder, Reset clears the whole engine state between tests, Quit saves PlayerPrefs as Unity does on
-// quitting.
+// the data folder, Reset clears the whole engine state between tests, Quit sends OnApplicationQuit and saves
+// PlayerPrefs as Unity does on quitting.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -136,9 +136,16 @@ namespace UnityEngine
             Application.isEditor = false;
         }
 
-        /// <summary>What Unity does on quitting that matters here: PlayerPrefs are saved.</summary>
+        /// <summary>What Unity does on quitting that matters here: OnApplicationQuit, then PlayerPrefs are saved.</summary>
         public static void Quit()
         {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+            {
+                if (!b.destroyed)
+                {
+                    Messages.Send(b, "OnApplicationQuit", null);
+                }
+            }
             PlayerPrefs.Save();
         }
     }
