@@ -1,0 +1,188 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Common.Managers;
+using Equipment;
+using Host;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using WorldGenerator;
+using Xunit;
+
+public class EconomyTests
+{
+    private static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+    }
+
+    /// <summary>A start of the game up to its managers' Init.</summary>
+    private static GameHost Boot(string data)
+    {
+        GameHost host = new GameHost(data, false, TextWriter.Null);
+        host.Frames(2);
+        return host;
+    }
+
+    /// <summary>Leaves the game, moves the times saved under the key back by the given seconds, as if they had
+    /// passed, and starts again.</summary>
+    private static GameHost RestartLater(GameHost host, string data, string key, string stampField, double seconds)
+    {
+        host.Quit();
+        JObject saved = JObject.Parse(PlayerPrefs.GetString(key));
+        foreach (JValue stamp in saved.Descendants().OfType<JProperty>().Where(p => p.Name == stampField).Select(p => p.Value))
+        {
+            stamp.Value = (double)stamp - seconds;
+        }
+        PlayerPrefs.SetString(key, saved.ToString());
+        PlayerPrefs.Save();
+        return Boot(data);
+    }
+
+    private static PlaceableObject Sawmill()
+    {
+        return Manager.Get<PlaceableManager>().GetByName("Sawmill");
+    }
+
+    private static int[] Costs(PlaceableObject placeable)
+    {
+        return placeable.GetCostsForNextLevel().Select(c => c.cost).ToArray();
+    }
+
+    [Fact]
+    public void UpgradeCostsAndEarningsFollowTheSettings()
+    {
+        Boot(NewData());
+        PlaceableObject sawmill = Sawmill();
+        Manager.Get<PlaceableManager>().ObjectSpawned(sawmill.GetCurrentWorldRep());
+        Manager.Get<PlaceableManager>().ObjectSpawned(sawmill.GetCurrentWorldRep());
+
+        // Wood 2.5 * L + 0.2 and Stone 3 * L + 1, rounded up, for the next level L; start value 4 per level.
+        Assert.Equal(new[] { 6, 7 }, Costs(sawmill));
+        Assert.Equal(4, sawmill.resourceValue);
+        sawmill.Upgrade(1f);
+        Assert.Equal(new[] { 8, 10 }, Costs(sawmill));
+        Assert.Equal(8, sawmill.resourceValue);
+        Assert.Equal(2 * 8 * 0.01f, Manager.Get<PlaceableManager>().passiveIncome.incomePerSecond, 5);
+
+        sawmill.Upgrade(1f);
+        sawmill.Upgrade(1f);
+        Assert.Equal(3, sawmill.currentLevel);
+        Assert.Equal(12, sawmill.resourceValue);
+    }
+
+    [Fact]
+    public void IncomeIsPaidEverySecondAndForTheTimeAwayUpToTheBankLimit()
+    {
+        string data = NewData();
+        GameHost host = Boot(data);
+        Manager.Get<PlaceableManager>().ObjectSpawned(Sawmill().GetCurrentWorldRep());
+        host.Frames(60 * 5 + 2);
+        CurrencyBankManager bank = Manager.Get<CurrencyBankManager>();
+        Assert.InRange(bank.bankedReal, 3.9f * 0.04f, 5.1f * 0.04f);
+        float live = bank.bankedReal;
+
+        host = RestartLater(host, data, PassiveIncomeController.INCOME_PREFS_KEY, "savedTimeStamp", 100);
+        bank = Manager.Get<CurrencyBankManager>();
+        Assert.Equal(1, Sawmill().currentOwned);
+        Assert.InRange(bank.bankedReal, live + 100 * 0.04f, live + 101 * 0.04f);
+        Assert.False(bank.limitReached);
+
+        RestartLater(host, data, PassiveIncomeController.INCOME_PREFS_KEY, "savedTimeStamp", 100000);
+        bank = Manager.Get<CurrencyBankManager>();
+        Assert.Equal(100f, bank.bankedReal);
+        Assert.True(bank.limitReached);
+    }
+
+    [Fact]
+    public void ASavedTimerResumesAfterARestartWithTheTimeAwayTakenOff()
+    {
+        string data = NewData();
+        GameHost host = Boot(data);
+        Manager.Get<TimerManager>().SetTimer("test.timer", 10f, true, true);
+        Manager.Get<TimerManager>().SetTimer("test.foreground", 10f, false, true);
+
+        host = RestartLater(host, data, "TIMERS_SAVED", "savedTime", 8);
+        TimerManager timers = Manager.Get<TimerManager>();
+        Assert.InRange(timers.GetTimeLeft("test.timer"), 1.5f, 2f);
+        Assert.InRange(timers.GetTimeLeft("test.foreground"), 9.9f, 10f);
+        int calls = 0;
+        timers.SubscribeToTimerFinishedOneShot("test.timer", () => calls++);
+        host.Frames(60);
+        Assert.Equal(0, calls);
+        host.Frames(90);
+        Assert.Equal(1, calls);
+        Assert.Equal(0f, timers.GetTimeLeft("test.timer"));
+    }
+
+    [Fact]
+    public void AConstructionSiteBecomesTheBuildingWhichManageUpgrades()
+    {
+        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameHost host = new GameHost(NewData(), false, TextWriter.Null);
+        host.Frames(1000);
+        host.Tap("playButton");
+        host.Frames(300);
+        System.Threading.Thread.Sleep(1000);
+        host.Frames(60);
+        PlaceableManager manager = Manager.Get<PlaceableManager>();
+
+        // As the placing module places a placeable as a construction site.
+        ConstructionSiteSpawningStructure sawmillSite = Build(Sawmill(), new Vector3(8, 0, 0));
+        ConstructionSiteSpawningStructure farmSite = Build(manager.GetByName("Farm"), new Vector3(-8, 0, 8));
+        host.Frames(60 * 4);
+        Assert.Empty(manager.GetBuiltPlaceables());
+        Assert.True(sawmillSite != null && farmSite != null);
+        host.Frames(60 * 1 + 2);
+        Assert.True(sawmillSite == null);
+        Assert.Equal(new[] { "Sawmill" }, manager.GetBuiltPlaceables().Select(p => p.placeableName));
+
+        Menu.ConstructionSiteModule module = GameHost.Find("ConstructionSiteModule", false).GetComponent<Menu.ConstructionSiteModule>();
+        module.constructionSite = farmSite;
+        module.SkipButton();
+        host.Frames(2);
+        Assert.True(farmSite == null);
+        Assert.Equal(2, manager.GetBuiltPlaceables().Count);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<IngamePlaceable>().Count(p => p.isSpawningObject));
+
+        Manager.Get<ItemManager>().playerItems.AddItem("Wood", 10);
+        Manager.Get<ItemManager>().playerItems.AddItem("Stone", 10);
+        host.Tap("Manage");
+        host.Frames(2);
+        Assert.Equal("ManagedState", SceneBuilder.CurrentStateName());
+        string screen = host.Screen();
+        Assert.Contains("Farm [button]", screen);
+        Assert.Contains("costText \"7\"", screen);
+
+        host.Tap("Sawmill");
+        host.Tap("Sawmill");
+        host.Frames(2);
+        Assert.Equal(2, Sawmill().currentLevel);
+        Assert.Equal(4, Manager.Get<ItemManager>().playerItems.ItemCount("Wood"));
+        Assert.Equal(3, Manager.Get<ItemManager>().playerItems.ItemCount("Stone"));
+        Assert.Contains("resourceValueText \"8\"", host.Screen());
+        Assert.Contains("bank: ", host.Screen());
+        Assert.Equal((8 + 3) * 0.01f, manager.passiveIncome.incomePerSecond, 5);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<IngamePlaceable>().Count(p => p.isSpawningObject));
+    }
+
+    private static ConstructionSiteSpawningStructure Build(PlaceableObject placeable, Vector3 offset)
+    {
+        WorldSupervisor world = WorldSupervisor.instance;
+        int size = world.worldConfig.sizeOfChunk;
+        Vector3 position = world.playerController.playerObject.transform.position + offset;
+        ChunkIndex index = ChunkIndex.GetFromPosition(position, size);
+        Vector3 local = position - world.chunkCreator.chunkIndexToChunk[index].transform.position + new Vector3(size, 0f, size) * 0.5f;
+        StructureInstanceData data = new StructureInstanceData(placeable.constructionSiteStructure.structName,
+            new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size), Vector3.zero, 0f,
+            PixelColorsProvider.PixelType.GRASSLAND, Vector3.one, true, "player")
+        {
+            spawnedPlaceable = placeable,
+            ingamePlaceableName = placeable.placeableName
+        };
+        placeable.constructionSiteStructure.Place(index, data);
+        placeable.GetCurrentWorldRep().OnPlaced(true);
+        return UnityEngine.Object.FindObjectsOfType<ConstructionSiteSpawningStructure>().Single(s => s.runtimeData == data);
+    }
+}
