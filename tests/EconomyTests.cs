@@ -138,9 +138,13 @@ public class EconomyTests
         Assert.True(sawmillSite == null);
         Assert.Equal(new[] { "Sawmill" }, manager.GetBuiltPlaceables().Select(p => p.placeableName));
 
-        Menu.ConstructionSiteModule module = GameHost.Find("ConstructionSiteModule", false).GetComponent<Menu.ConstructionSiteModule>();
-        module.constructionSite = farmSite;
-        module.SkipButton();
+        // The construction site's module: its time left, and the skip ad (the stand-in reports it watched).
+        Menu.PlayerMode mode = new Menu.PlayerMode();
+        mode.modulesToActivate.Add(Menu.GameplayModules.ConstructionSite, new Menu.GameobjectStartData(farmSite.gameObject));
+        WorldSupervisor.instance.GetPlayerScript().ChangePlayerMode(mode);
+        host.Frames(1);
+        Assert.Contains("constructionTimer \"00:00:2", host.Screen());
+        host.Tap("skipButton");
         host.Frames(2);
         Assert.True(farmSite == null);
         Assert.Equal(2, manager.GetBuiltPlaceables().Count);
