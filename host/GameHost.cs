@@ -180,6 +180,7 @@ namespace Host
                 MobLines(text, player.playerObject.transform.position);
             }
             DescribeItems(text);
+            DescribeEconomy(text);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
             {
@@ -217,6 +218,24 @@ namespace Host
                 text.AppendLine("own: " + own.name + " at " + own.transform.position);
             }
             text.AppendLine("bag: " + string.Join(", ", items.storage.GetDict().Where(p => p.Value > 0).Select(p => p.Key + " " + p.Value)));
+        }
+
+        /// <summary>The player's coins, level and experience, the bank, and the placeables built.</summary>
+        private static void DescribeEconomy(System.Text.StringBuilder text)
+        {
+            Common.Managers.ExperienceManager experience = Common.Managers.Manager.Get<Common.Managers.ExperienceManager>();
+            CurrencyBankManager bank = Common.Managers.Manager.Get<CurrencyBankManager>();
+            PlaceableManager placeables = Common.Managers.Manager.Get<PlaceableManager>();
+            if (placeables?.passiveIncome == null)
+            {
+                return;
+            }
+            text.AppendLine("coins: " + Common.Managers.Manager.Get<SoftCurrencyManager>().softCurrency + ", level: " + experience.level
+                + ", experience: " + experience.currentExperience + "/" + experience.experienceNeededToNextLevel);
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "bank: {0:0.00}/{1}{2}, income {3:0.00}/s", bank.bankedReal,
+                bank.bankLimit, bank.limitReached ? " (full)" : "", placeables.passiveIncome.incomePerSecond));
+            text.AppendLine("built: " + string.Join(", ", placeables.GetBuiltPlaceables().Select(p => p.placeableName + " x"
+                + p.currentOwned + " level " + p.currentLevel + " earns " + p.resourceValue + " " + p.resourceType.resourceName)));
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)
