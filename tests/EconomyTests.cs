@@ -128,9 +128,12 @@ public class EconomyTests
         host.Frames(60);
         PlaceableManager manager = Manager.Get<PlaceableManager>();
 
-        // As the placing module places a placeable as a construction site.
-        ConstructionSiteSpawningStructure sawmillSite = Build(Sawmill(), new Vector3(8, 0, 0));
-        ConstructionSiteSpawningStructure farmSite = Build(manager.GetByName("Farm"), new Vector3(-8, 0, 8));
+        // Without its cost the catalog does not start placing; with it, the site stands where the player looks.
+        ConstructionSiteSpawningStructure sawmillSite = Build(host, "Sawmill", "Wood", 5);
+        WorldSupervisor.instance.playerController.playerObject.transform.position += new Vector3(-8, 0, 8);
+        host.Frames(2);
+        ConstructionSiteSpawningStructure farmSite = Build(host, "Farm", "Stone", 3);
+        Assert.Equal(0, Manager.Get<ItemManager>().playerItems.ItemCount("Wood"));
         host.Frames(60 * 4);
         Assert.Empty(manager.GetBuiltPlaceables());
         Assert.True(sawmillSite != null && farmSite != null);
@@ -171,22 +174,17 @@ public class EconomyTests
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<IngamePlaceable>().Count(p => p.isSpawningObject));
     }
 
-    private static ConstructionSiteSpawningStructure Build(PlaceableObject placeable, Vector3 offset)
+    /// <summary>Builds the placeable from the build catalog, its cost given first.</summary>
+    private static ConstructionSiteSpawningStructure Build(GameHost host, string name, string cost, int count)
     {
-        WorldSupervisor world = WorldSupervisor.instance;
-        int size = world.worldConfig.sizeOfChunk;
-        Vector3 position = world.playerController.playerObject.transform.position + offset;
-        ChunkIndex index = ChunkIndex.GetFromPosition(position, size);
-        Vector3 local = position - world.chunkCreator.chunkIndexToChunk[index].transform.position + new Vector3(size, 0f, size) * 0.5f;
-        StructureInstanceData data = new StructureInstanceData(placeable.constructionSiteStructure.structName,
-            new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size), Vector3.zero, 0f,
-            PixelColorsProvider.PixelType.GRASSLAND, Vector3.one, true, "player")
-        {
-            spawnedPlaceable = placeable,
-            ingamePlaceableName = placeable.placeableName
-        };
-        placeable.constructionSiteStructure.Place(index, data);
-        placeable.GetCurrentWorldRep().OnPlaced(true);
-        return UnityEngine.Object.FindObjectsOfType<ConstructionSiteSpawningStructure>().Single(s => s.runtimeData == data);
+        host.Tap("Build");
+        host.Tap(name + "Group");
+        Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
+        Manager.Get<ItemManager>().playerItems.AddItem(cost, count);
+        host.Tap(name + "Group");
+        host.Frames(2);
+        host.Tap("gridPlaceButton");
+        host.Frames(1);
+        return UnityEngine.Object.FindObjectsOfType<ConstructionSiteSpawningStructure>().Single(s => s.runtimeData.ingamePlaceableName == name);
     }
 }

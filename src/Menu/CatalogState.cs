@@ -35,11 +35,11 @@ namespace Menu
         }
 
         /// <summary>
-        /// The structures of the placeables the player can build: PlaceableManager's (issue 11).
+        /// The structures of the placeables the player can build, at their current level.
         /// </summary>
         private List<BaseStructure> GetBuildStructures()
         {
-            throw new System.NotImplementedException();
+            return Manager.Get<PlaceableManager>().placeables.ConvertAll(p => (BaseStructure)p.GetCurrentWorldRep());
         }
 
         private void OnCategoryChosen(CatalogTypes type)
@@ -63,7 +63,8 @@ namespace Menu
         private void StartPlacing(BaseStructure structure)
         {
             Close();
-            structure.OnEnablePlacing(null, false);
+            PlaceableObject placeable = Manager.Get<PlaceableManager>().placeables.Find(p => p.ContainsWorldRep(structure));
+            structure.OnEnablePlacing(placeable, placeable != null, placeable != null);
         }
 
         private void Close()

@@ -123,7 +123,17 @@ namespace Menu
             Vector3 local = position - world.chunkCreator.chunkIndexToChunk[index].transform.position + new Vector3(size, 0f, size) * 0.5f;
             Vector2 placePosition = new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size);
 
-            if (startData != null && startData.placeable != null)
+            if (startData != null && startData.constructionSite)
+            {
+                PlaceableObject placeable = startData.placeable;
+                StructureInstanceData site = new StructureInstanceData(placeable.constructionSiteStructure.structName, placePosition,
+                    Vector3.zero, yRot, BiomChecker.WorldPositionToBiom(position), Vector3.one, true, "player");
+                site.spawnedPlaceable = placeable;
+                site.ingamePlaceableName = placeable.placeableName;
+                placeable.constructionSiteStructure.Place(index, site);
+                structure.OnPlaced(true);
+            }
+            else if (startData != null && startData.placeable != null)
             {
                 structure.Place(index, placePosition, Vector3.zero, yRot, BiomChecker.WorldPositionToBiom(position), Vector3.one,
                     true, "player", startData.placeable.placeableName);
