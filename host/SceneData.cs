@@ -284,7 +284,9 @@ namespace Host
             }
             else
             {
-                result = Activator.CreateInstance(type);
+                // As Unity does, a serialized class without a parameterless constructor is built without one.
+                result = type.GetConstructor(Type.EmptyTypes) == null && !type.IsValueType
+                    ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type);
             }
             if (result is UnityEngine.Object built && spec["name"] != null)
             {

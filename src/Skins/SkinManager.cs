@@ -14,11 +14,20 @@ namespace Skins
         public Texture brdfTexture;
 
         /// <summary>
+        /// The skins to choose from.
+        /// </summary>
+        public SkinList skinList;
+
+        /// <summary>
         /// The skin at the index, the index first wrapped into the skin count.
         /// </summary>
         public Skin GetSkinByIndex(ref int index)
         {
-            throw new System.NotImplementedException();
+            int count = skinList.possibleSkins.Count;
+            index = (index % count + count) % count;
+            Skin skin = skinList.possibleSkins[index];
+            skin.index = index;
+            return skin;
         }
     }
 }
