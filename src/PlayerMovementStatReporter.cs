@@ -49,7 +49,7 @@ public class PlayerMovementStatReporter : MonoBehaviour
 
         if (values.IsNOTNullOrEmpty())
         {
-                _districtsVisited = JsonUtility.FromJson<List<int>>(values);
+                _districtsVisited = Newtonsoft.Json.JsonConvert.DeserializeObject<List<int>>(values);
         }
 
         return _districtsVisited;
@@ -57,7 +57,7 @@ public class PlayerMovementStatReporter : MonoBehaviour
 
     void SaveDistrictsVisited()
     {
-        PlayerPrefs.SetString("Districts Visited", JsonUtility.ToJson(_districtsVisited));
+        PlayerPrefs.SetString("Districts Visited", Newtonsoft.Json.JsonConvert.SerializeObject(_districtsVisited));
     }
 
     void TryUpdateStatsManager()

@@ -51,6 +51,7 @@ namespace Menu
         public override void UpdateState()
         {
             base.UpdateState();
+            PlayerPrefs.SetInt("timeSinceStartup", (int)Time.realtimeSinceStartup);
 
             if (!ShowsBanner || MonoBehaviourSingleton<AdUnlockHandler>.get.IsAdsFree)
             {

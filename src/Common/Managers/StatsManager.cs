@@ -34,11 +34,11 @@ namespace Common.Managers
         }
 
         /// <summary>
-        /// Reports the tier of visited districts the player has reached; the stand-in sends
-        /// nothing.
+        /// Reports the tier of visited districts the player has reached; the stand-in logs it.
         /// </summary>
         public void LowpolyDistrictsVisited(int tierReached, int softCurrency, int unused)
         {
+            UnityEngine.Debug.Log("stats: LowpolyDistrictsVisited tier " + tierReached + ", soft currency " + softCurrency);
         }
 
         /// <summary>
