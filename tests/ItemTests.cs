@@ -113,14 +113,12 @@ public class ItemTests
 
         SoftCurrencyManager coins = Manager.Get<SoftCurrencyManager>();
         int before = coins.softCurrency;
-        // The payment goes through SoftCurrencyManager.OnCurrencyChange, which the economy brings in.
-        Exception paying = Record.Exception(goal.Claim);
-        Assert.True(paying is NotImplementedException || coins.softCurrency == before + goal.GoldReward());
-        int after = coins.softCurrency;
+        goal.Claim();
+        Assert.Equal(before + goal.GoldReward(), coins.softCurrency);
         Assert.True(goal.rewardClaimed);
         Assert.False(goal.IsReadyForClaim());
         goal.Claim();
-        Assert.Equal(after, coins.softCurrency);
+        Assert.Equal(before + goal.GoldReward(), coins.softCurrency);
     }
 
     [Fact]

@@ -254,6 +254,10 @@ namespace UnityEngine
                 SwapToRectTransform();
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            if (component is MonoBehaviour)
+            {
+                SerializationRules.FillEmpty(component);
+            }
             Attach(component);
             if (component is MonoBehaviour behaviour)
             {

@@ -103,6 +103,23 @@ namespace UnityEngine
             return IsEngineType(type) || type.IsDefined(typeof(SerializableAttribute), false);
         }
 
+        /// <summary>A new component's serialized arrays, lists and [Serializable] classes are empty, never null.</summary>
+        internal static void FillEmpty(object target)
+        {
+            foreach (FieldInfo field in Fields(target.GetType()))
+            {
+                Type type = field.FieldType;
+                if (field.GetValue(target) != null || IsEngineType(field.DeclaringType) || typeof(Object).IsAssignableFrom(type)
+                    || type == typeof(string) || type.IsValueType)
+                {
+                    continue;
+                }
+                field.SetValue(target, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0)
+                    : type.GetConstructor(DeclaredFields & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) == null
+                    ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type, true));
+            }
+        }
+
         internal static bool IsList(Type type)
         {
             return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
