@@ -1,5 +1,5 @@
 // Runs the start program's commands against the scene that SceneBuilder builds: the player's hands and the
-// editor's buttons (frames, tap, call, set, shot, screen, quit).
+// editor's buttons (frames, tap, hold, key, drag, call, set, shot, screen, quit).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,6 +63,15 @@ namespace Host
                 case "tap":
                     Tap(words[1]);
                     break;
+                case "hold":
+                    Hold(words[1], int.Parse(words[2]), words.Length > 4 ? new Vector2(Number(words[3]), Number(words[4])) : Vector2.zero);
+                    break;
+                case "key":
+                    Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), int.Parse(words[2]));
+                    break;
+                case "drag":
+                    Drag(words[1], new Vector2(Number(words[2]), Number(words[3])));
+                    break;
                 case "call":
                     Call(words[1], words[2]);
                     break;
@@ -107,6 +116,96 @@ namespace Host
                 return;
             }
             button.onClick.Invoke();
+        }
+
+        /// <summary>A finger (the mouse in the editor) on the named control for the given frames; on the stick it
+        /// moves from where it pressed by the direction times the stick's radius.</summary>
+        public void Hold(string name, int frames, Vector2 direction)
+        {
+            GameObject control = Find(name, true);
+            if (control == null)
+            {
+                output.WriteLine("no visible control " + name);
+                return;
+            }
+            Common.GameUI.AnalogController stick = control.GetComponent<Common.GameUI.AnalogController>();
+            Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+            Press(control, start, true);
+            Pointer(start + direction * (stick != null ? stick.radius : 1f), TouchPhase.Moved, true);
+            Frames(frames);
+            Press(control, start, false);
+        }
+
+        /// <summary>A key held for the given frames.</summary>
+        public void Key(KeyCode key, int frames)
+        {
+            Input.SetKey(key, true);
+            Frames(frames);
+            Input.SetKey(key, false);
+        }
+
+        /// <summary>A finger (the mouse in the editor) pressing the named control and moving by the offset in screen
+        /// pixels over ten frames.</summary>
+        public void Drag(string name, Vector2 offset)
+        {
+            GameObject control = Find(name, true);
+            if (control == null)
+            {
+                output.WriteLine("no visible control " + name);
+                return;
+            }
+            Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+            Press(control, start, true);
+            Frames(1);
+            for (int i = 1; i <= 10; i++)
+            {
+                Pointer(start + offset * (i / 10f), TouchPhase.Moved, true);
+                Frames(1);
+            }
+            Press(control, start + offset, false);
+            Frames(1);
+        }
+
+        /// <summary>Puts the finger down on (or lifts it from) the control and its children, as the event system
+        /// does.</summary>
+        private static void Press(GameObject control, Vector2 position, bool down)
+        {
+            Pointer(position, down ? TouchPhase.Began : TouchPhase.Ended, down);
+            UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null)
+            {
+                pointerId = Application.isEditor ? -1 : 0
+            };
+            foreach (MonoBehaviour handler in control.GetComponentsInChildren<MonoBehaviour>())
+            {
+                if (down && handler is UnityEngine.EventSystems.IPointerDownHandler press)
+                {
+                    press.OnPointerDown(data);
+                }
+                else if (!down && handler is UnityEngine.EventSystems.IPointerUpHandler release)
+                {
+                    release.OnPointerUp(data);
+                }
+            }
+            if (!down)
+            {
+                Input.SetTouches(null);
+            }
+        }
+
+        /// <summary>The one finger on the screen, or the mouse with its left button in the editor.</summary>
+        private static void Pointer(Vector2 position, TouchPhase phase, bool down)
+        {
+            if (Application.isEditor)
+            {
+                Input.SetMouse(position, 0, down);
+                return;
+            }
+            Input.SetTouches(new[] { new Touch { fingerId = 0, position = position, phase = phase } });
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
         }
 
         /// <summary>An editor button: a public or [ContextMenu] method of a component on the object.</summary>
@@ -171,6 +270,7 @@ namespace Host
             if (player != null && chunks.Length > 0)
             {
                 text.AppendLine("player at " + player.playerObject.transform.position);
+                PlayerView(player, text);
                 text.AppendLine("chunks: " + chunks.Length + ", lod " + string.Join(" ", chunks.GroupBy(c => c.currentLodNumber)
                     .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
                 text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
@@ -181,6 +281,14 @@ namespace Host
                 Describe(canvas.transform, 0, text);
             }
             return text.ToString();
+        }
+
+        /// <summary>The player's movement mode and camera, and where the camera is and looks.</summary>
+        private static void PlayerView(PlayerController player, System.Text.StringBuilder text)
+        {
+            Transform view = CameraCache.mainCamera.transform;
+            text.AppendLine("movement: " + player.currentMovementMode + ", camera: " + player.currentCameraType + " at " + view.position
+                + " rotation " + view.eulerAngles);
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)

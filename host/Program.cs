@@ -11,6 +11,7 @@ namespace Host
         {
             string data = "save";
             bool editor = false;
+            bool inEditor = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data" && i + 1 < args.Length)
@@ -21,9 +22,15 @@ namespace Host
                 {
                     editor = true;
                 }
+                else if (args[i] == "--in-editor")
+                {
+                    inEditor = true;
+                }
             }
 
             GameHost host = new GameHost(data, editor, Console.Out);
+            // The game's scene played in the Unity editor: the game reads keys and the mouse instead of the stick and touches.
+            UnityEngine.Application.isEditor |= inEditor;
             string line;
             while ((line = Console.ReadLine()) != null)
             {

@@ -46,9 +46,12 @@ namespace Common.Gameplay
 
         private static Vector2 GetPointerPosition(int fingerId)
         {
-            if (fingerId != -1)
+            for (int i = 0; fingerId != -1 && i < Input.touchCount; i++)
             {
-                return Input.GetTouch(fingerId).position;
+                if (Input.GetTouch(i).fingerId == fingerId)
+                {
+                    return Input.GetTouch(i).position;
+                }
             }
 
             return Input.mousePosition;

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Input, Touch and TouchPhase: the input state the start program (or a test) sets
 // through the Set* methods, read by the game as Unity's Input. A key, button or mouse button pressed with a
-// setter reads as "down" (GetKeyDown, GetMouseButtonDown) during the next frame only.
+// setter reads as "down" (GetKeyDown, GetMouseButtonDown) during the next frame only. The axes and buttons are
+// those of Unity's default Input Manager, read from the keys (raw, without smoothing); "Crouch" is the game's own.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,21 +27,38 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly Dictionary<KeyCode, int> keysDown = new Dictionary<KeyCode, int>();
-        private static readonly Dictionary<string, int> buttonsDown = new Dictionary<string, int>();
         private static readonly Dictionary<int, int> mouseDown = new Dictionary<int, int>();
-        private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static Touch[] touchList = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
 
         public static float GetAxis(string axisName)
         {
-            return axes.TryGetValue(axisName, out float value) ? value : 0f;
+            switch (axisName)
+            {
+                case "Horizontal":
+                    return Axis(KeyCode.D, KeyCode.RightArrow) - Axis(KeyCode.A, KeyCode.LeftArrow);
+                case "Vertical":
+                    return Axis(KeyCode.W, KeyCode.UpArrow) - Axis(KeyCode.S, KeyCode.DownArrow);
+            }
+            return 0f;
         }
 
         public static bool GetButton(string buttonName)
         {
-            return buttonsDown.ContainsKey(buttonName);
+            switch (buttonName)
+            {
+                case "Jump":
+                    return GetKey(KeyCode.Space);
+                case "Crouch":
+                    return GetKey(KeyCode.C) || GetKey(KeyCode.LeftControl);
+            }
+            return false;
+        }
+
+        private static float Axis(KeyCode key, KeyCode altKey)
+        {
+            return GetKey(key) || GetKey(altKey) ? 1f : 0f;
         }
 
         public static bool GetKey(KeyCode key)
@@ -84,16 +102,6 @@ namespace UnityEngine
             Press(keysDown, key, down);
         }
 
-        public static void SetButton(string name, bool down)
-        {
-            Press(buttonsDown, name, down);
-        }
-
-        public static void SetAxis(string name, float value)
-        {
-            axes[name] = value;
-        }
-
         /// <summary>Moves the mouse, and presses or releases the button (a negative button only moves).</summary>
         public static void SetMouse(Vector3 position, int button, bool down)
         {
@@ -124,9 +132,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             keysDown.Clear();
-            buttonsDown.Clear();
             mouseDown.Clear();
-            axes.Clear();
             touchList = new Touch[0];
             mousePosition = Vector3.zero;
         }
