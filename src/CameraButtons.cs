@@ -30,9 +30,13 @@ public class CameraButtons
         cameraToReturn = CameraType.ThirdPerson;
 	}
 
+    /// <summary>
+    /// Switches to the isometric camera, or from it back to the camera chosen last.
+    /// </summary>
     public void OnChangeIsometric()
 	{
-		
+        bool isometric = WorldSupervisor.instance.GetPlayerScript().currentCameraType == CameraType.Isometric;
+        CameraChange(isometric ? cameraToReturn : CameraType.Isometric);
     }
 
     private void CameraChange(CameraType cameraType)

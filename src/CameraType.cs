@@ -4,5 +4,6 @@
 public enum CameraType
 {
     FirstPerson,
-    ThirdPerson
+    ThirdPerson,
+    Isometric
 }

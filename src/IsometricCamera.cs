@@ -1,4 +1,5 @@
 using Common.GameUI;
+using PlayerMovement;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +9,48 @@ public class IsometricCamera : CameraInput
 {
     public Transform pivot;
 
+    /// <summary>
+    /// How far down the view looks, in degrees, and how many degrees a drag over the whole
+    /// screen's width turns it.
+    /// </summary>
+    public float pitch = 45f;
+    public float xSpeed = 240f;
+
+    private float height;
+    private float yaw;
+    private bool active = true;
+
     public void Init(SimpleRepeatButton rotateButton, Transform target, float height)
     {
-        throw new System.NotImplementedException();
+        SetRotateButton(rotateButton);
+        pivot = target;
+        this.height = height;
+        // The view keeps the direction the camera had.
+        yaw = transform.eulerAngles.y;
+        Place();
+    }
+
+    public override void SetActive(bool active)
+    {
+        this.active = active;
+    }
+
+    public override void AtLateUpdate(MovementInput info)
+    {
+        if (cameraButton != null && cameraButton.pressed && active)
+        {
+            yaw -= GetTouchDiff().x * xSpeed;
+        }
+
+        Place();
+    }
+
+    /// <summary>
+    /// Puts the camera height above the pivot, looking down at it by pitch from the yaw side.
+    /// </summary>
+    private void Place()
+    {
+        transform.rotation = Quaternion.Euler(pitch, yaw, 0f);
+        transform.position = pivot.position + transform.rotation * new Vector3(0f, 0f, -height / Mathf.Sin(pitch * Mathf.Deg2Rad));
     }
 }

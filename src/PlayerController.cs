@@ -29,6 +29,11 @@ public class PlayerController : MonoBehaviour
     public ToolCollection toolCollection;
     public Animator animator;
 
+    /// <summary>
+    /// How high above the player the isometric camera looks down from.
+    /// </summary>
+    public float isometricHeight = 20f;
+
     [HideInInspector]
     public CameraInput mouseLook;
 
@@ -134,8 +139,22 @@ public class PlayerController : MonoBehaviour
             cameraController.Release();
         }
 
-        cameraController = cameraType == CameraType.FirstPerson ? (CameraController)new FPSCamera() : new TPSCamera();
-        cameraController.Init(this, cameraConfiguration, new CameraInitInfo { savedRot = rotation });
+        CameraInitInfo info = new CameraInitInfo { savedRot = rotation };
+        switch (cameraType)
+        {
+            case CameraType.FirstPerson:
+                cameraController = new FPSCamera();
+                break;
+            case CameraType.ThirdPerson:
+                cameraController = new TPSCamera();
+                break;
+            default:
+                cameraController = new IsoCamera();
+                info = new IsoCamera.IsoCameraInfo(playerObject, isometricHeight);
+                break;
+        }
+
+        cameraController.Init(this, cameraConfiguration, info);
         currentCameraType = cameraType;
     }
 

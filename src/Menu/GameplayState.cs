@@ -132,6 +132,7 @@ namespace Menu
                     break;
             }
 
+            result.Add(GameplayButtons.IsometricCamera);
             if (state.cameraType == CameraType.FirstPerson)
             {
                 result.Add(GameplayButtons.CameraThird);
