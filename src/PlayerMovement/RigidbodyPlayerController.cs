@@ -6,7 +6,7 @@ namespace PlayerMovement
     /// Walking on land. The input moves the player along the ground plane, forward as the
     /// forward generator looks and sideways to its right, by setting the body's horizontal
     /// velocity. With gravity, the YPositionKeeper on the target keeps the player standing on
-    /// the ground.
+    /// the ground; a jump lets go of the ground and gravity brings the body back.
     /// </summary>
     public class RigidbodyPlayerController : MovementController
     {
@@ -19,6 +19,9 @@ namespace PlayerMovement
 
         private float speed = 5;
         private float strifeSpeed = 4;
+        private float jumpSpeed = 5;
+        private bool jumping;
+        private YPositionKeeper keeper;
 
         public override void Init(InitValues values)
         {
@@ -35,7 +38,7 @@ namespace PlayerMovement
             // listened before.
             initValues.target.GetComponent<ColliderBridge>().Initialize(null);
 
-            var keeper = initValues.target.GetComponent<YPositionKeeper>();
+            keeper = initValues.target.GetComponent<YPositionKeeper>();
             keeper.keepAtGround = initValues.addGravity;
             keeper.enabled = true;
 
@@ -72,6 +75,22 @@ namespace PlayerMovement
             Vector3 right = forwardTransform.right.WithY(0f).normalized;
             Vector3 velocity = (forward * input.axisY * speed + right * input.axisX * strifeSpeed) * multipler;
             rigidbody.velocity = velocity.WithY(rigidbody.velocity.y);
+            if (input.jumpButton && !jumping)
+            {
+                jumping = true;
+                keeper.keepAtGround = false;
+                rigidbody.useGravity = true;
+                rigidbody.velocity = velocity.WithY(jumpSpeed);
+            }
+            else if (jumping && rigidbody.velocity.y <= 0f
+                && Physics.Raycast(transform.position + Vector3.up, Vector3.down, 1.5f, LayerConst.GetFurnitureMask()))
+            {
+                // Landed: the keeper holds the body on the ground again.
+                jumping = false;
+                keeper.keepAtGround = initValues.addGravity;
+                rigidbody.useGravity = false;
+                rigidbody.velocity = velocity;
+            }
 
             var localVelocity = transform.InverseTransformDirection(velocity);
             initValues.animator.SetFloat("strafe", localVelocity.x / speed);
