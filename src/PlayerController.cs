@@ -34,6 +34,11 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public float isometricHeight = 20f;
 
+    /// <summary>
+    /// Tells when the player is in the water: walking there turns into swimming.
+    /// </summary>
+    public UnderwaterController underwaterController;
+
     [HideInInspector]
     public CameraInput mouseLook;
 
@@ -158,6 +163,32 @@ public class PlayerController : MonoBehaviour
         currentCameraType = cameraType;
     }
 
+    /// <summary>
+    /// Walking into the water starts swimming; swimming ends out of the water where the ground
+    /// under the player lies above the water line.
+    /// </summary>
+    private void SwimInWater()
+    {
+        bool inWater = underwaterController.IsUnderWater();
+        MovementMode mode = currentMovementMode;
+        if (mode == MovementMode.Walking && inWater)
+        {
+            mode = MovementMode.Swimming;
+        }
+        else if (mode == MovementMode.Swimming && !inWater
+            && Physics.Raycast(playerObject.transform.position + Vector3.up, Vector3.down, out RaycastHit ground, 300f, LayerConst.GetFurnitureMask())
+            && ground.point.y > underwaterController.startWaterY)
+        {
+            mode = MovementMode.Walking;
+        }
+
+        if (mode != currentMovementMode)
+        {
+            ChangeMovementType(MovementModeInformation.GetSimpleType(mode));
+            TryToUpdateGameplay();
+        }
+    }
+
     private void OnInteractableStatusChange(Interactable interactable, bool visible)
     {
         TryToUpdateGameplay();
@@ -189,6 +220,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
+        SwimInWater();
         currentInput = inputReader.GetInput();
         movementController.AtUpdate(currentInput);
         mouseLook.AtUpdate(currentInput);

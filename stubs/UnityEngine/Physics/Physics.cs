@@ -220,6 +220,8 @@ namespace UnityEngine
                 Vector3 direction = motion / length;
                 Bounds box = BodyBounds(own);
                 Vector3 extents = Vector3.Max(box.extents - new Vector3(Skin, Skin, Skin), Vector3.zero);
+                // A surface already inside the body (met from within, as when it was moved onto it) does not hold it.
+                Bounds inner = new Bounds(box.center, extents * 2f + new Vector3(Skin, Skin, Skin));
                 RaycastHit nearest = new RaycastHit();
                 bool blocked = false;
                 for (int i = 0; i < 9; i++)
@@ -227,7 +229,8 @@ namespace UnityEngine
                     Vector3 start = i == 8 ? box.center : box.center + new Vector3(
                         (i & 1) == 0 ? -extents.x : extents.x, (i & 2) == 0 ? -extents.y : extents.y, (i & 4) == 0 ? -extents.z : extents.z);
                     RaycastHit hit;
-                    if (Cast(colliders, start, direction, length + Skin, AllLayers, false, own, out hit) && (!blocked || hit.distance < nearest.distance))
+                    if (Cast(colliders, start, direction, length + Skin, AllLayers, false, own, out hit) && !inner.Contains(hit.point)
+                        && (!blocked || hit.distance < nearest.distance))
                     {
                         nearest = hit;
                         blocked = true;
