@@ -288,7 +288,7 @@ namespace Host
         {
             Transform view = CameraCache.mainCamera.transform;
             text.AppendLine("movement: " + player.currentMovementMode + ", camera: " + player.currentCameraType + " at " + view.position
-                + " rotation " + view.eulerAngles);
+                + " rotation " + view.eulerAngles + ", sky camera at " + SkyCamera.instance?.transform.position);
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)
