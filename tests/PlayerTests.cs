@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Reflection;
+using CameraUtils;
+using Host;
+using PlayerMovement;
+using Structures;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The player's movement modes and cameras, driven by the gameplay screen's controls in one world.</summary>
+public class PlayerTests : IClassFixture<PlayerTests.World>
+{
+    public class World
+    {
+        public readonly GameHost host;
+
+        public World()
+        {
+            typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), false, TextWriter.Null);
+            host.Set("GameplayState", "showDebugButtons", "true");
+            host.Frames(1000);
+            host.Tap("playButton");
+            Settle(host);
+        }
+    }
+
+    private readonly GameHost host;
+    private readonly PlayerController player;
+
+    public PlayerTests(World world)
+    {
+        host = world.host;
+        player = WorldSupervisor.instance.GetPlayerScript();
+        player.ChangeMovementType(MovementModeInformation.GetSimpleType(MovementMode.Walking));
+        player.ChangeCameraType(CameraType.FirstPerson);
+        player.TryToUpdateGameplay();
+        host.Frames(5);
+    }
+
+    private Vector3 Body => player.playerObject.transform.position;
+
+    private static void Settle(GameHost host)
+    {
+        for (int i = 0; i < 20 && (i < 3 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
+        {
+            host.Frames(60);
+            System.Threading.Thread.Sleep(100);
+        }
+    }
+
+    private float Ground()
+    {
+        Assert.True(Physics.Raycast(Body + Vector3.up * 5, Vector3.down, out RaycastHit hit, 50f, LayerConst.GetTerrainLayerMask()));
+        return hit.point.y;
+    }
+
+    [Fact]
+    public void TheStickWalksThePlayerAlongTheChunkSurface()
+    {
+        Vector3 start = Body;
+        host.Hold("analogController", 120, new Vector2(0, 1));
+        host.Frames(2);
+
+        Assert.Equal(MovementMode.Walking, player.currentMovementMode);
+        Assert.InRange(Vector3.Distance(start.WithY(0), Body.WithY(0)), 8f, 11f);
+        Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
+    }
+
+    [Fact]
+    public void TheJumpControlLiftsThePlayerAndItLandsAgain()
+    {
+        float ground = Ground();
+        host.Hold("Jump", 2, Vector2.zero);
+        host.Frames(15);
+        Assert.True(Body.y > ground + 0.5f);
+
+        host.Frames(90);
+        Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
+    }
+
+    [Fact]
+    public void TheDebugFlyRisesAndSinksWithTheUpAndDownControlsAndWalkLands()
+    {
+        host.Tap("DebugFly");
+        Assert.Equal(MovementMode.Flying, player.currentMovementMode);
+        float start = Body.y;
+        host.Hold("FlyUp", 60, Vector2.zero);
+        float up = Body.y;
+        host.Hold("FlyDown", 60, Vector2.zero);
+        Assert.True(up > start + 5f);
+        Assert.True(Body.y < up - 2f);
+
+        host.Tap("Walk");
+        host.Frames(2);
+        Assert.Equal(MovementMode.Walking, player.currentMovementMode);
+        Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
+    }
+
+    [Fact]
+    public void WalkingIntoTheWaterSwimsAndTheShoreWalksAgain()
+    {
+        player.playerObject.transform.position = new Vector3(0, 40, -275);
+        Settle(host);
+        Assert.Equal(MovementMode.Swimming, player.currentMovementMode);
+        float depth = Body.y;
+        host.Hold("FlyUp", 30, Vector2.zero);
+        Assert.True(Body.y > depth + 1f);
+
+        player.playerObject.transform.position = new Vector3(0, 40, -205);
+        host.Frames(3);
+        Assert.Equal(MovementMode.Walking, player.currentMovementMode);
+        player.playerObject.transform.position = new Vector3(0, 100, 0);
+        Settle(host);
+    }
+
+    [Fact]
+    public void TheCameraControlsReleaseTheOldCameraAndSetUpTheNew()
+    {
+        GameObject camera = CameraCache.mainCamera.gameObject;
+        host.Tap("CameraThird");
+        host.Frames(3);
+        Assert.Equal(CameraType.ThirdPerson, player.currentCameraType);
+        Assert.Null(player.playerObject.GetComponent<PositionKeeper>());
+        Assert.False(player.GetComponent<MouseLookController>().enabled);
+        Assert.NotNull(camera.GetComponent<MouseOrbitImproved>());
+        Assert.InRange(Vector3.Distance(camera.transform.position, Body), 1f, 4f);
+
+        host.Tap("IsometricCamera");
+        host.Frames(3);
+        Assert.Equal(CameraType.Isometric, player.currentCameraType);
+        Assert.Null(camera.GetComponent<MouseOrbitImproved>());
+        Assert.Null(camera.GetComponent<Rigidbody>());
+        Assert.Same(camera.GetComponent<IsometricCamera>(), player.mouseLook);
+        Assert.InRange(camera.transform.position.y - Body.y, player.isometricHeight - 0.1f, player.isometricHeight + 0.1f);
+        float yaw = camera.transform.eulerAngles.y;
+        host.Drag("rotateCameraButton", new Vector2(200, 0));
+        Assert.NotEqual(yaw, camera.transform.eulerAngles.y, 1);
+        Assert.InRange(camera.transform.position.y - Body.y, player.isometricHeight - 0.1f, player.isometricHeight + 0.1f);
+
+        host.Tap("IsometricCamera");
+        host.Frames(3);
+        Assert.Equal(CameraType.ThirdPerson, player.currentCameraType);
+        Assert.Null(camera.GetComponent<IsometricCamera>());
+
+        host.Tap("CameraFirst");
+        host.Frames(3);
+        Assert.Null(camera.GetComponent<MouseOrbitImproved>());
+        Assert.NotNull(player.playerObject.GetComponent<PositionKeeper>());
+        Assert.Same(player.GetComponent<MouseLookController>(), player.mouseLook);
+    }
+
+    [Fact]
+    public void DraggingTheLookAreaTurnsTheFirstPersonViewAndTheWalk()
+    {
+        Transform camera = CameraCache.mainCamera.transform;
+        float yaw = camera.eulerAngles.y;
+        host.Drag("rotateCameraButton", new Vector2(Screen.width / 8f, 0));
+        Assert.InRange(Mathf.DeltaAngle(yaw, camera.eulerAngles.y), 29f, 31f);
+
+        Vector3 start = Body;
+        host.Hold("analogController", 60, new Vector2(0, 1));
+        Vector3 walked = Body - start;
+        Assert.InRange(Vector3.Angle(walked.WithY(0), camera.forward.WithY(0)), 0f, 5f);
+    }
+}
