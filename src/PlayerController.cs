@@ -1,8 +1,8 @@
 /*
  * The player: a child of the world supervisor whose playerObject is the body that moves. It
  * builds the movement controller of the current movement mode and the camera mode, drives both
- * each frame with the input reader's input, and tells the gameplay state when what the player
- * looks at changes.
+ * each frame with the input reader's input, turns walking into swimming in the water and back on
+ * the shore, and tells the gameplay state when what the player looks at changes.
  */
 using CameraUtils;
 using Menu;
