@@ -29,7 +29,8 @@ namespace Host
             }
 
             GameHost host = new GameHost(data, editor, Console.Out);
-            // The game's scene as the editor's play mode runs it (the catalog's Editor category).
+            // The game's scene played in the Unity editor: the game reads keys and the mouse instead of the stick and
+            // touches, and the catalog has its Editor category.
             UnityEngine.Application.isEditor |= inEditor;
             string line;
             while ((line = Console.ReadLine()) != null)

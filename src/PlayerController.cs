@@ -1,8 +1,8 @@
 /*
  * The player: a child of the world supervisor whose playerObject is the body that moves. It
  * builds the movement controller of the current movement mode and the camera mode, drives both
- * each frame with the input reader's input, and tells the gameplay state when what the player
- * looks at changes.
+ * each frame with the input reader's input, turns walking into swimming in the water and back on
+ * the shore, and tells the gameplay state when what the player looks at changes.
  */
 using CameraUtils;
 using Menu;
@@ -28,6 +28,16 @@ public class PlayerController : MonoBehaviour
     public PlayerGraphic playerGraphic;
     public ToolCollection toolCollection;
     public Animator animator;
+
+    /// <summary>
+    /// How high above the player the isometric camera looks down from.
+    /// </summary>
+    public float isometricHeight = 20f;
+
+    /// <summary>
+    /// Tells when the player is in the water: walking there turns into swimming.
+    /// </summary>
+    public UnderwaterController underwaterController;
 
     [HideInInspector]
     public CameraInput mouseLook;
@@ -134,9 +144,49 @@ public class PlayerController : MonoBehaviour
             cameraController.Release();
         }
 
-        cameraController = cameraType == CameraType.FirstPerson ? (CameraController)new FPSCamera() : new TPSCamera();
-        cameraController.Init(this, cameraConfiguration, new CameraInitInfo { savedRot = rotation });
+        CameraInitInfo info = new CameraInitInfo { savedRot = rotation };
+        switch (cameraType)
+        {
+            case CameraType.FirstPerson:
+                cameraController = new FPSCamera();
+                break;
+            case CameraType.ThirdPerson:
+                cameraController = new TPSCamera();
+                break;
+            default:
+                cameraController = new IsoCamera();
+                info = new IsoCamera.IsoCameraInfo(playerObject, isometricHeight);
+                break;
+        }
+
+        cameraController.Init(this, cameraConfiguration, info);
         currentCameraType = cameraType;
+    }
+
+    /// <summary>
+    /// Walking into the water starts swimming; swimming ends out of the water where the ground
+    /// under the player lies above the water line.
+    /// </summary>
+    private void SwimInWater()
+    {
+        bool inWater = underwaterController.IsUnderWater();
+        MovementMode mode = currentMovementMode;
+        if (mode == MovementMode.Walking && inWater)
+        {
+            mode = MovementMode.Swimming;
+        }
+        else if (mode == MovementMode.Swimming && !inWater
+            && Physics.Raycast(playerObject.transform.position + Vector3.up, Vector3.down, out RaycastHit ground, 300f, LayerConst.GetFurnitureMask())
+            && ground.point.y > underwaterController.startWaterY)
+        {
+            mode = MovementMode.Walking;
+        }
+
+        if (mode != currentMovementMode)
+        {
+            ChangeMovementType(MovementModeInformation.GetSimpleType(mode));
+            TryToUpdateGameplay();
+        }
     }
 
     private void OnInteractableStatusChange(Interactable interactable, bool visible)
@@ -170,6 +220,7 @@ public class PlayerController : MonoBehaviour
             return;
         }
 
+        SwimInWater();
         currentInput = inputReader.GetInput();
         movementController.AtUpdate(currentInput);
         mouseLook.AtUpdate(currentInput);

@@ -126,7 +126,7 @@ public class ItemTests
     {
         // The editor's play mode: the catalog has the world's structures (the Editor category).
         GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true);
-        host.Key("E", 1);
+        host.Key(KeyCode.E, 1);
         Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
         host.Tap("Editor");
         host.Tap("Hut");
@@ -168,7 +168,7 @@ public class ItemTests
         Transform player = WorldSupervisor.instance.playerController.playerObject.transform;
         float ground = player.position.y;
         WorldSupervisor.instance.playerController.GetComponent<MouseLookController>().y = 89;
-        host.Key("T", 1);
+        host.Key(KeyCode.T, 1);
         host.Tap("terrainRaiseButton");
         host.Frames(120);
         Assert.InRange(player.position.y - ground, 0.5f, 2f);
