@@ -60,6 +60,9 @@ namespace Host
                 case "frames":
                     Frames(int.Parse(words[1]));
                     break;
+                case "tap" when words.Length > 3:
+                    TapAt(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    break;
                 case "tap":
                     Tap(words[1]);
                     break;
@@ -110,6 +113,31 @@ namespace Host
                 return;
             }
             button.onClick.Invoke();
+        }
+
+        /// <summary>A tap at a point of the named control (x, y from 0 to 1 across its rectangle): the mouse is
+        /// pressed there and released, through the control's pointer handlers.</summary>
+        public void TapAt(string name, float x, float y)
+        {
+            GameObject go = Find(name, true);
+            RectTransform rect = go?.GetComponent<RectTransform>();
+            if (rect == null)
+            {
+                output.WriteLine("no visible control " + name);
+                return;
+            }
+            Vector3 point = rect.TransformPoint(new Vector3(rect.rect.x + x * rect.rect.width, rect.rect.y + y * rect.rect.height, 0f));
+            UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(null) { pointerId = -1 };
+            Input.SetMouse(point, 0, true);
+            foreach (UnityEngine.EventSystems.IPointerDownHandler handler in go.GetComponents<UnityEngine.EventSystems.IPointerDownHandler>())
+            {
+                handler.OnPointerDown(data);
+            }
+            Input.SetMouse(point, 0, false);
+            foreach (UnityEngine.EventSystems.IPointerUpHandler handler in go.GetComponents<UnityEngine.EventSystems.IPointerUpHandler>())
+            {
+                handler.OnPointerUp(data);
+            }
         }
 
         /// <summary>An editor button: a public or [ContextMenu] method of a component on the object.</summary>
@@ -181,6 +209,7 @@ namespace Host
             }
             DescribeItems(text);
             DescribeEconomy(text);
+            DescribeMap(text);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
             if (canvas != null)
             {
@@ -236,6 +265,22 @@ namespace Host
                 bank.bankLimit, bank.limitReached ? " (full)" : "", placeables.passiveIncome.incomePerSecond));
             text.AppendLine("built: " + string.Join(", ", placeables.GetBuiltPlaceables().Select(p => p.placeableName + " x"
                 + p.currentOwned + " level " + p.currentLevel + " earns " + p.resourceValue + " " + p.resourceType.resourceName)));
+        }
+
+        /// <summary>The map screen: its zoom, the district selected, the teleport icon coloured, the claim marks.</summary>
+        private static void DescribeMap(System.Text.StringBuilder text)
+        {
+            WorldGenerator.PolygonSectorDrawer drawer = UnityEngine.Object.FindObjectOfType<WorldGenerator.PolygonSectorDrawer>();
+            Menu.MapState map = Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().currentState as Menu.MapState;
+            if (drawer == null || map == null)
+            {
+                return;
+            }
+            var icons = (Dictionary<int, SpriteRenderer>)typeof(Menu.MapState).GetField("teleportIcons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+            text.AppendLine(string.Format(CultureInfo.InvariantCulture, "map: view {0:0.#} wide, district {1} selected, teleport icon {2}, claims: {3}",
+                map.mapCamera.orthographicSize * 2, drawer.selectedPolygon,
+                string.Join(" ", icons.Where(i => i.Value.color == map.selectedLineMaterial.color).Select(i => i.Key)),
+                string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("map.claim.")).Select(t => t.name))));
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)

@@ -26,4 +26,16 @@ public static class GameObjectExtensions
     {
         return gameObject.activeSelf;
     }
+
+    /// <summary>
+    /// Puts the object and all its children on the layer.
+    /// </summary>
+    public static void SetLayerRecursively(this GameObject gameObject, int layer)
+    {
+        gameObject.layer = layer;
+        foreach (Transform child in gameObject.transform)
+        {
+            child.gameObject.SetLayerRecursively(layer);
+        }
+    }
 }

@@ -8,6 +8,7 @@ public static class LayerConst
     private const int TERRAIN_LAYER = 8;
     private const int INTERACTABLE_LAYER = 9;
     private const int FURNITURE_LAYER = 10;
+    private const int MAP_LAYER = 11;
 
     /// <summary>
     /// The layer of the chunk meshes.
@@ -55,5 +56,13 @@ public static class LayerConst
     public static int GetFurnitureMask()
     {
         return (1 << TERRAIN_LAYER) | (1 << FURNITURE_LAYER);
+    }
+
+    /// <summary>
+    /// The layer of the map screen's objects, which only the map camera sees.
+    /// </summary>
+    public static int GetMapLayer()
+    {
+        return MAP_LAYER;
     }
 }

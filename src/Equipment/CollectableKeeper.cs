@@ -22,6 +22,8 @@ namespace Equipment
         public void Collect(string resourceId, float growTime)
         {
             Manager.Get<TimerManager>().SetTimer(GetTimerKey(resourceId), growTime, true, true);
+            // The map shows when the resources gathered last grow back.
+            Manager.Get<TimerManager>().SetTimer("refresh.resources.global", growTime, true, true);
         }
 
         private static string GetTimerKey(string resourceId)

@@ -24,7 +24,8 @@ namespace Menu
 
         public void OpenMapState()
         {
-            throw new System.NotImplementedException();
+            SectorKeeper sectorKeeper = WorldSupervisor.instance.sectorKeeper;
+            Manager.Get<StateMachineManager>().PushState<MapState>(new MapStartState(sectorKeeper.GetPosibleWaterColor(), sectorKeeper.GetBiomTexture()));
         }
 
         public void OpenBuildState()

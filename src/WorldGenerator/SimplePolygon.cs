@@ -75,7 +75,7 @@ namespace WorldGenerator
             }
         }
 
-        private bool IsInside(int x, int y)
+        public bool IsInside(int x, int y)
         {
             bool inside = false;
             for (int i = 0, j = corners.Count - 1; i < corners.Count; j = i++)

@@ -47,5 +47,21 @@ namespace Common.Managers
         public void PassivePlaceablePlaced()
         {
         }
+
+        /// <summary>
+        /// Reports a teleport from the map; the stand-in logs it.
+        /// </summary>
+        public void TeleportUsed(int polygonId, string biomName, bool toBase, int softCurrency)
+        {
+            UnityEngine.Debug.Log("stats: TeleportUsed district " + polygonId + ", biome " + biomName + (toBase ? ", to base" : "") + ", soft currency " + softCurrency);
+        }
+
+        /// <summary>
+        /// Reports a claimed district reward; the stand-in logs it.
+        /// </summary>
+        public void MapRewardClaimed(int softCurrency, int goldReward)
+        {
+            UnityEngine.Debug.Log("stats: MapRewardClaimed " + goldReward + " gold, soft currency " + softCurrency);
+        }
     }
 }

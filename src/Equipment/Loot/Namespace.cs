@@ -1,0 +1,4 @@
+// The namespace Equipment.Loot is imported by first-commit files, though none of its types is used there.
+namespace Equipment.Loot
+{
+}
