@@ -119,6 +119,12 @@ namespace Menu
             DestroyUtil.DestroyIfNotNull(mapParent.gameObject);
             DestroyUtil.DestroyIfNotNull(polygonSectorDrawer.gameObject);
             DestroyUtil.DestroyIfNotNull(mapCamera.gameObject);
+            // The connector stays for the next opening: the listeners it was given go with the map.
+            foreach (Button button in new[] { connector.backToBaseButton, connector.zoomLevelUp, connector.zoomLevelDown,
+                connector.teleportInfo.teleportButton, connector.currentMapDistrict.giftProgressButton })
+            {
+                button.onClick.RemoveAllListeners();
+            }
         }
 
         private GameObject CreateObjectOnMap(Vector3 position, GameObject original)

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Common.Managers;
+using Equipment;
+using Host;
+using Menu;
+using PlayerGoals;
+using UnityEngine;
+using WorldGenerator;
+using Xunit;
+
+public class MapTests
+{
+    private static GameHost Enter()
+    {
+        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameHost host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), false, TextWriter.Null);
+        host.Frames(1000);
+        host.Tap("playButton");
+        for (int i = 0; i < 40 && (i < 5 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
+        {
+            host.Frames(60);
+            System.Threading.Thread.Sleep(100);
+        }
+        return host;
+    }
+
+    private static string State()
+    {
+        return SceneBuilder.CurrentStateName();
+    }
+
+    private static PolygonSectorDrawer Drawer()
+    {
+        return UnityEngine.Object.FindObjectOfType<PolygonSectorDrawer>();
+    }
+
+    /// <summary>Taps the map area where the map camera sees the point (sector-texture pixels).</summary>
+    private static void TapMap(GameHost host, float x, float y)
+    {
+        MapState map = (MapState)Manager.Get<StateMachineManager>().currentState;
+        Transform polygons = GameHost.Find("SectorPolygons", false).transform;
+        Vector3 viewport = map.mapCamera.WorldToViewportPoint(polygons.TransformPoint(new Vector3(x, 0, y)));
+        host.TapAt("mapArea", viewport.x, viewport.y);
+    }
+
+    private static void TapDistrict(GameHost host, int id)
+    {
+        Vector2i centroid = Drawer().polygonsData[id].centroid;
+        TapMap(host, centroid.x, centroid.y);
+    }
+
+    private static Vector3 Player()
+    {
+        return WorldSupervisor.instance.GetPlayerObject().transform.position;
+    }
+
+    [Fact]
+    public void ATapSelectsADistrictAndTeleportsGoThroughScrollsOrTheAd()
+    {
+        GameHost host = Enter();
+        PlayerItems bag = Manager.Get<ItemManager>().playerItems;
+        host.Tap("Map");
+        Assert.Equal("MapState", State());
+
+        TapDistrict(host, 5);
+        Assert.Equal(5, Drawer().selectedPolygon);
+        Assert.Contains("district 5 selected, teleport icon 5,", host.Screen());
+        TapMap(host, 128, 2);
+        Assert.Equal(-1, Drawer().selectedPolygon);
+        Assert.Contains("teleport icon ,", host.Screen());
+
+        // No scroll: the ad gives the settings' scrolls and nobody moves.
+        Vector3 start = Player();
+        TapDistrict(host, 5);
+        host.Tap("teleportButton");
+        Assert.Equal(3, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal("MapState", State());
+
+        host.Tap("teleportButton");
+        Assert.Equal(2, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal("TeleporationState", State());
+        host.Frames(200);
+        Assert.Equal("GameplayState", State());
+        Vector2i centroid = WorldSupervisor.instance.sectorKeeper.GetCurrentSector().sector.polygons[5].centroid;
+        int half = WorldSupervisor.instance.worldConfig.sizeOfTexture / 2;
+        float scale = WorldSupervisor.GetDataSizeDiffrence();
+        Vector2 district = new Vector2(-(centroid.x - half) * scale, (centroid.y - half) * scale);
+        Assert.InRange(Vector2.Distance(new Vector2(Player().x, Player().z), district), 0, 2);
+
+        host.Tap("Map");
+        host.Tap("backToBaseButton");
+        host.Frames(200);
+        Assert.Equal(1, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal("GameplayState", State());
+        // The default start position (high up; the player stands on the ground below, where the game began).
+        Vector3 home = WorldSupervisor.instance.playerController.defaultStartPosition;
+        Assert.Equal(new Vector2(home.x, home.z), new Vector2(Player().x, Player().z));
+        Assert.Equal(start.y, Player().y, 1f);
+        host.Quit();
+    }
+
+    [Fact]
+    public void AFinishedGatherGoalIsClaimedOnceThroughTheGiftPopup()
+    {
+        GameHost host = Enter();
+        GoalGather goal = Manager.Get<ItemManager>().playerGoals.GetGatherGoal(0, true);
+        foreach (var pair in goal.neededItems.ToList())
+        {
+            goal.progress[pair.Key] = pair.Value;
+        }
+        SoftCurrencyManager coins = Manager.Get<SoftCurrencyManager>();
+        int paid = coins.softCurrency + goal.GoldReward();
+
+        host.Tap("Map");
+        TapDistrict(host, 0);
+        Assert.Contains("claims: map.claim.0", host.Screen());
+        Assert.NotNull(GameHost.Find("map.claim.0", true));
+        host.Tap("giftButton");
+        Assert.Equal("GiftState", State());
+        host.Tap("claimButton");
+        Assert.Equal("MapState", State());
+        Assert.Equal(paid, coins.softCurrency);
+        host.Frames(1);
+        Assert.DoesNotContain("map.claim", host.Screen());
+
+        host.Tap("giftButton");
+        Assert.Equal("MapState", State());
+        Assert.Equal(paid, coins.softCurrency);
+        host.Quit();
+    }
+}
