@@ -280,7 +280,7 @@ namespace Host
             text.AppendLine(string.Format(CultureInfo.InvariantCulture, "map: view {0:0.#} wide, district {1} selected, teleport icon {2}, claims: {3}",
                 map.mapCamera.orthographicSize * 2, drawer.selectedPolygon,
                 string.Join(" ", icons.Where(i => i.Value.color == map.selectedLineMaterial.color).Select(i => i.Key)),
-                string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("map.claim.")).Select(t => t.name))));
+                string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("map.claim.")).Select(t => t.name).Distinct())));
         }
 
         private static void Describe(Transform node, int depth, System.Text.StringBuilder text)

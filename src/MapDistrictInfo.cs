@@ -43,6 +43,12 @@ public class MapDistrictInfo : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        // The map opens: it shows the selected district afresh.
+        selectedDistrict = -1;
+    }
+
     public void DestroyNotification()
     {
         var child = giftProgressButton.transform.parent.gameObject;
