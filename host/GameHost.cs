@@ -279,7 +279,7 @@ namespace Host
             var icons = (Dictionary<int, SpriteRenderer>)typeof(Menu.MapState).GetField("teleportIcons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
             text.AppendLine(string.Format(CultureInfo.InvariantCulture, "map: view {0:0.#} wide, district {1} selected, teleport icon {2}, claims: {3}",
                 map.mapCamera.orthographicSize * 2, drawer.selectedPolygon,
-                string.Join(" ", icons.Where(i => i.Value.color == map.selectedLineMaterial.color).Select(i => i.Key)),
+                string.Join(" ", (icons ?? new Dictionary<int, SpriteRenderer>()).Where(i => i.Value.color == map.selectedLineMaterial.color).Select(i => i.Key)),
                 string.Join(" ", UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("map.claim.")).Select(t => t.name).Distinct())));
         }
 

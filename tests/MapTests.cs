@@ -76,11 +76,13 @@ public class MapTests
         Vector3 start = Player();
         TapDistrict(host, 5);
         host.Tap("teleportButton");
-        Assert.Equal(3, bag.ItemCount("scroll.teleportation"));
+        int scrolls = (int)Manager.Get<ModelManager>().adRewardsSettings.GetConfigForName("teleports").value;
+        Assert.Equal(scrolls, bag.ItemCount("scroll.teleportation"));
         Assert.Equal("MapState", State());
+        Assert.Equal(start, Player());
 
         host.Tap("teleportButton");
-        Assert.Equal(2, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal(scrolls - 1, bag.ItemCount("scroll.teleportation"));
         Assert.Equal("TeleporationState", State());
         host.Frames(200);
         Assert.Equal("GameplayState", State());
@@ -93,7 +95,7 @@ public class MapTests
         host.Tap("Map");
         host.Tap("backToBaseButton");
         host.Frames(200);
-        Assert.Equal(1, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal(scrolls - 2, bag.ItemCount("scroll.teleportation"));
         Assert.Equal("GameplayState", State());
         // The default start position (high up; the player stands on the ground below, where the game began).
         Vector3 home = WorldSupervisor.instance.playerController.defaultStartPosition;
