@@ -13,7 +13,7 @@ public class MapDistrictInfo : MonoBehaviour
     public GameObject resourcePrefab;
     public GameObject resourcesParent;
     public GameObject notExplored;
-    private int selectedDistrict = -1;
+    private int selectedDistrict;
 
     private List<GameObject> generatedItems = new List<GameObject>();
 
