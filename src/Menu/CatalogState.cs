@@ -15,7 +15,8 @@ namespace Menu
 
     /// <summary>
     /// The catalog: choosing a category lists its structures, and choosing a structure starts
-    /// placing it, taken from the bag, or bought for its cost when the bag has none.
+    /// placing it, taken from the bag, or bought for its cost when the bag has none, or got for a video
+    /// when the bag cannot pay.
     /// </summary>
     public class CatalogState : LowPolyState<CatalogStateConnector>
     {
@@ -56,8 +57,31 @@ namespace Menu
             }
             else
             {
-                items.BuyItem(structure.structName, structure.structureCost, 1, () => StartPlacing(structure));
+                bool bought = false;
+                items.BuyItem(structure.structName, structure.structureCost, 1, () => { bought = true; StartPlacing(structure); });
+                if (!bought)
+                {
+                    OfferForAd(structure);
+                }
             }
+        }
+
+        /// <summary>
+        /// A structure the bag cannot pay for is offered for watching a video.
+        /// </summary>
+        private void OfferForAd(BaseStructure structure)
+        {
+            Manager.Get<StateMachineManager>().PushState<GetForAdPopupState>(new GetForAdPopupState.GetForAdPopupStartParameter
+            {
+                mainString = structure.GetTranslatedName(),
+                iconSprite = structure.graphic,
+                onAdWatched = () =>
+                {
+                    Manager.Get<StateMachineManager>().PopState();
+                    Manager.Get<ItemManager>().playerItems.AddItem(structure.structName, 1);
+                    StartPlacing(structure);
+                }
+            });
         }
 
         private void StartPlacing(BaseStructure structure)

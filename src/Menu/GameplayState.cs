@@ -14,7 +14,8 @@ namespace Menu
     public class GameplayState : LowPolyState<GameplayStateConnector>
     {
         /// <summary>
-        /// Whether the debug buttons (debug fly, remove ads, test world) are shown.
+        /// Whether the debug buttons (debug fly, remove ads, test world) and the debug and
+        /// teleport panels are shown.
         /// </summary>
         public bool showDebugButtons;
 
@@ -48,6 +49,9 @@ namespace Menu
                 }
             }
 
+            connector.debugPanel.SetActive(showDebugButtons);
+            connector.teleportPanel.SetActive(showDebugButtons);
+
             TryToUpdateFromPlayer();
         }
 
@@ -63,6 +67,21 @@ namespace Menu
         {
             base.UpdateState();
             connector.OnStateUpdate();
+            EndFlightWhenTimeIsUp();
+        }
+
+        /// <summary>
+        /// Flying lasts while the flight timer (set by the flying promo or debug fly) runs; then the
+        /// player walks again.
+        /// </summary>
+        private void EndFlightWhenTimeIsUp()
+        {
+            PlayerController player = WorldSupervisor.instance.GetPlayerScript();
+            if (player.currentMovementMode == MovementMode.Flying && Manager.Get<TimerManager>().GetTimeLeft("Timer_Flight_Promo") <= 0)
+            {
+                player.ChangeMovementType(MovementModeInformation.GetSimpleType(MovementMode.Walking));
+                TryToUpdateFromPlayer();
+            }
         }
 
         /// <summary>

@@ -72,6 +72,9 @@ namespace Menu
 
             objectIcon.gameObject.SetActive(startParam.iconSprite != null);
 
+            // Each opening answers only its own callback; a wait stopped by an earlier closing ends.
+            canClick = true;
+            watchAdButton.onClick.RemoveAllListeners();
             watchAdButton.onClick.AddListener(() =>
             {
                 if (!canClick)

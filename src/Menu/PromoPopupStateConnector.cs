@@ -1,7 +1,9 @@
 namespace Menu
 {
     using System;
+    using BrarimexCommon;
     using Common.Managers.States.UI;
+    using UnityEngine;
     using UnityEngine.UI;
 
     /// <summary>
@@ -11,19 +13,32 @@ namespace Menu
     {
         public Button watchButton;
 
+        /// <summary>
+        /// The flight time left.
+        /// </summary>
+        public Slider flightSlider;
+
+        /// <summary>
+        /// The offer to buy ad-free play, shown while it is not bought.
+        /// </summary>
+        public GameObject removeAdsOffer;
+
         public void Init(Action onWatch)
         {
-            throw new NotImplementedException();
+            watchButton.onClick.RemoveAllListeners();
+            watchButton.onClick.AddListener(() => onWatch());
+            UpdateRemoveAds();
         }
 
         public void UpdateRemoveAds()
         {
-            throw new NotImplementedException();
+            removeAdsOffer.SetActive(!MonoBehaviourSingleton<AdUnlockHandler>.get.IsAdsFree);
         }
 
         public void UpdateSlider(float maxFlightTime, float timeLeft)
         {
-            throw new NotImplementedException();
+            flightSlider.maxValue = maxFlightTime;
+            flightSlider.value = timeLeft;
         }
     }
 }
