@@ -178,7 +178,6 @@ public class EconomyTests
     private static ConstructionSiteSpawningStructure Build(GameHost host, string name, string cost, int count)
     {
         host.Tap("Build");
-        host.Tap(name + "Group");
         Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
         Manager.Get<ItemManager>().playerItems.AddItem(cost, count);
         host.Tap(name + "Group");

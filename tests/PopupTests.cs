@@ -1,0 +1,66 @@
+using Common.Managers;
+using Host;
+using Menu;
+using PlayerMovement;
+using UnityEngine;
+using Xunit;
+
+public class PopupTests
+{
+    private static GameHost EnterWorld()
+    {
+        GameHost host = BootTests.StartGame();
+        host.Frames(1000);
+        host.Tap("playButton");
+        host.Frames(60);
+        return host;
+    }
+
+    [Fact]
+    public void TheFlyingPromoLetsThePlayerFlyUntilItsTimerRunsOutAndThePauseOpensAndCloses()
+    {
+        GameHost host = EnterWorld();
+        PlayerController player = WorldSupervisor.instance.GetPlayerScript();
+        Manager.Get<ModelManager>().promoSettings.flyingTime = 2;
+
+        host.Tap("Fly");
+        Assert.Equal("PromoPopupState", SceneBuilder.CurrentStateName());
+        host.Tap("watchButton");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        Assert.Equal(2, Manager.Get<TimerManager>().GetTimeLeft("Timer_Flight_Promo"));
+        host.Frames(100);
+        Assert.Equal(MovementMode.Flying, player.currentMovementMode);
+        host.Frames(30);
+        Assert.Equal(MovementMode.Walking, player.currentMovementMode);
+
+        host.Tap("PauseMenu");
+        Assert.Equal("PauseState", SceneBuilder.CurrentStateName());
+        Assert.Equal(0, Time.timeScale);
+        host.Tap("closeButton");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void WhatTheBagCannotPayIsGotForAVideoAndASecondTapWithinFourSecondsIsIgnored()
+    {
+        GameHost host = EnterWorld();
+        host.Tap("Build");
+        host.Tap("SawmillGroup");
+        Assert.Equal("GetForAdPopupState", SceneBuilder.CurrentStateName());
+        Assert.Contains("WATCH VIDEO", host.Screen());
+        host.Tap("watchAdButton");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        Assert.Equal(1, Manager.Get<Equipment.ItemManager>().playerItems.ItemCount("SawmillGroup"));
+
+        int watched = 0;
+        Manager.Get<StateMachineManager>().PushState<GetForAdPopupState>(
+            new GetForAdPopupState.GetForAdPopupStartParameter { onAdWatched = () => watched++ });
+        host.Tap("watchAdButton");
+        host.Tap("watchAdButton");
+        Assert.Equal(1, watched);
+        host.Frames(245);
+        host.Tap("watchAdButton");
+        Assert.Equal(2, watched);
+    }
+}
