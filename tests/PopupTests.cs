@@ -17,9 +17,13 @@ public class PopupTests
     }
 
     [Fact]
-    public void TheFlyingPromoLetsThePlayerFlyUntilItsTimerRunsOutAndThePauseOpensAndCloses()
+    public void TheFlyingPromoLetsThePlayerFlyUntilItsTimerRunsOutThePauseClosesAndTheTestWorldReplacesTheWorld()
     {
-        GameHost host = EnterWorld();
+        GameHost host = BootTests.StartGame();
+        host.Set("GameplayState", "showDebugButtons", "true");
+        host.Frames(1000);
+        host.Tap("playButton");
+        host.Frames(60);
         PlayerController player = WorldSupervisor.instance.GetPlayerScript();
         Manager.Get<ModelManager>().promoSettings.flyingTime = 2;
 
@@ -39,6 +43,11 @@ public class PopupTests
         host.Tap("closeButton");
         Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
         Assert.Equal(1, Time.timeScale);
+
+        host.Tap("TestWorld");
+        host.Frames(60);
+        Assert.Equal("TestWorld", WorldSupervisor.instance.worldName);
+        Assert.All(Object.FindObjectsOfType<Chunk>(), c => Assert.Contains(c, WorldSupervisor.instance.chunkCreator.chunkIndexToChunk.Values));
     }
 
     [Fact]

@@ -37,9 +37,21 @@ namespace Menu
             Manager.Get<StateMachineManager>().PushState<ManagedState>();
         }
 
+        /// <summary>
+        /// Starts the world again under the test world's name, so what is changed there is saved apart from the
+        /// player's world; the player starts at the start position.
+        /// </summary>
         public void GoToTestWorld()
         {
-            throw new System.NotImplementedException();
+            WorldSupervisor world = WorldSupervisor.instance;
+            // The player's world goes away as its far chunks do (saved, then destroyed) before the test world is made.
+            foreach (Chunk chunk in world.chunkCreator.chunkIndexToChunk.Values)
+            {
+                Manager.Get<SaveTransformManager>().ChunkDespawned(chunk);
+                UnityEngine.Object.Destroy(chunk.gameObject);
+            }
+            Manager.Get<StateMachineManager>().SetState<InitializationState>(new InitializationStateStartParam(world.worldConfig,
+                world.sectorKeeper.GetCurrentSector(), "TestWorld", world.GetPlayerScript().defaultStartPosition));
         }
     }
 }
