@@ -178,6 +178,7 @@ namespace Host
                     .OrderBy(g => g.Key).Select(g => g.Key + ":" + g.Count())));
                 text.AppendLine("structures: " + UnityEngine.Object.FindObjectsOfType<BasicStructure>().Length);
                 MobLines(text, player.playerObject.transform.position);
+                ModuleLines(text, player);
             }
             DescribeItems(text);
             DescribeEconomy(text);
@@ -312,6 +313,26 @@ namespace Host
             foreach (Mobs.Mob mob in mobs.OrderBy(m => Vector3.Distance(m.transform.position, point)).Take(5))
             {
                 text.AppendLine("  " + mob.runtimeData.prefabID + " at " + mob.transform.position + " in " + mob.transform.parent?.name);
+            }
+        }
+
+        /// <summary>The object the player looks at that opens a module, and the mobs petted or ridden.</summary>
+        private static void ModuleLines(System.Text.StringBuilder text, PlayerController player)
+        {
+            ModuleOnHover looked = player.playerRaycaster.currentVisibleModule;
+            if (looked != null)
+            {
+                text.AppendLine("looks at: " + looked.name + " (" + looked.moduleType + ")");
+            }
+            foreach (Mobs.Pettable pet in UnityEngine.Object.FindObjectsOfType<Mobs.Pettable>().Where(p => p.pets > 0))
+            {
+                text.AppendLine("pet: " + pet.name + " pets " + pet.pets + "/" + pet.petsToTame + (pet.isTamed ? " tamed" : "")
+                    + (pet.GetComponent<Mobs.Mob>().isFollowingPlayer ? " following" : "")
+                    + (pet.GetComponent<Rideable>().isMounted ? " ridden" : "") + ", player " + player.currentMovementMode);
+            }
+            foreach (RoseMovement ball in UnityEngine.Object.FindObjectsOfType<RoseMovement>())
+            {
+                text.AppendLine("ball at " + ball.transform.position + (ball.enabled ? " drifting" : " thrown"));
             }
         }
     }

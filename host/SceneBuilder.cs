@@ -40,7 +40,7 @@ namespace Host
                 Child(states.transform, type.Name).AddComponent(type);
             }
 
-            SceneData.Load("boot", "items", "world", "player", "menu", "economy");
+            SceneData.Load("boot", "items", "world", "player", "menu", "economy", "modules");
             Manager.Get<StateMachineManager>().SetState<Menu.LoadingState>(null);
         }
 

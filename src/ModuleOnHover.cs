@@ -8,6 +8,11 @@ public class ModuleOnHover : MonoBehaviour
 {
     public GameObject module;
 
+    /// <summary>
+    /// The gameplay module the gameplay state opens for this object while the player looks at it.
+    /// </summary>
+    public Menu.GameplayModules moduleType;
+
     public void ShowModule()
     {
         module.SetActive(true);

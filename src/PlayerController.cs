@@ -184,4 +184,17 @@ public class PlayerController : MonoBehaviour
 
         mouseLook.AtLateUpdate(currentInput);
     }
+
+    /// <summary>
+    /// Plays the player's sound effects.
+    /// </summary>
+    public SoundSource soundSource;
+
+    /// <summary>
+    /// Turns the player and the view to the yaw.
+    /// </summary>
+    public void SetRot(float yDegrees)
+    {
+        cameraController.SetYRot(yDegrees);
+    }
 }

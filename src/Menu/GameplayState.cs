@@ -101,7 +101,7 @@ namespace Menu
                 connector.CheckInteractions(state);
             }
 
-            UpdateModules(state.playerMode);
+            UpdateModules(state.playerMode, state.activeModule);
         }
 
         private HashSet<GameplayButtons> GetButtonsToShow(RuntimePlayerState state)
@@ -166,15 +166,20 @@ namespace Menu
         }
 
         /// <summary>
-        /// Switches on the modules the player mode asks for, starting them with its data, and
-        /// switches off the others.
+        /// Switches on the modules the player mode asks for, starting them with its data, and the
+        /// module of the object the player looks at, started with that object; switches off the others.
         /// </summary>
-        private void UpdateModules(PlayerMode playerMode)
+        private void UpdateModules(PlayerMode playerMode, ModuleOnHover lookedAt)
         {
             foreach (GameplayModule module in modules)
             {
                 ModuleStartData data = null;
                 bool wanted = playerMode != null && playerMode.modulesToActivate.TryGetValue(module.moduleType, out data);
+                if (!wanted && lookedAt != null && lookedAt.moduleType == module.moduleType)
+                {
+                    wanted = true;
+                    data = new GameobjectStartData(lookedAt.gameObject);
+                }
 
                 if (wanted && !module.gameObject.activeSelf)
                 {

@@ -3,25 +3,33 @@ using UnityEngine;
 namespace Mobs
 {
     /// <summary>
-    /// A mob the player can tame by petting it.
+    /// A mob the player can tame by petting it: it is tamed after petsToTame pets. Its indicator is
+    /// shown while the player is near it.
     /// </summary>
     public class Pettable : MonoBehaviour
     {
         public bool isTamed;
 
+        public int petsToTame = 5;
+
+        public int pets;
+
+        public GameObject tamedIndicator;
+
         public void Tame()
         {
-            throw new System.NotImplementedException();
+            pets++;
+            isTamed = pets >= petsToTame;
         }
 
         public void ShowTamedIndicator()
         {
-            throw new System.NotImplementedException();
+            tamedIndicator.SetActive(true);
         }
 
         public void HideTamedIndicator()
         {
-            throw new System.NotImplementedException();
+            tamedIndicator.SetActive(false);
         }
     }
 }

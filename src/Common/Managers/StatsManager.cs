@@ -47,5 +47,14 @@ namespace Common.Managers
         public void PassivePlaceablePlaced()
         {
         }
+
+        /// <summary>
+        /// Reports a finished minigame round; the stand-in logs it.
+        /// </summary>
+        public void LowpolyMinigameFinished(string minigameId, bool won, int softCurrency, int ticketCost)
+        {
+            UnityEngine.Debug.Log("stats: LowpolyMinigameFinished " + minigameId + (won ? " won" : " lost") + ", soft currency "
+                + softCurrency + ", ticket " + ticketCost);
+        }
     }
 }
