@@ -161,6 +161,12 @@ public class PlayerRaycaster : MonoBehaviour
 
             VisibleCallback(currentVisibleModule, true);
         }
+        else if (currentVisibleModule != null)
+        {
+            currentVisibleModule.HideModule();
+            currentVisibleModule = null;
+            VisibleCallback((ModuleOnHover)null, false);
+        }
     }
 
     public void ClearCurrent()
