@@ -24,6 +24,11 @@ namespace Menu
         private GameplayModule[] modules;
 
         /// <summary>
+        /// The object whose module was opened last time the modules were updated.
+        /// </summary>
+        private ModuleOnHover lastLookedAt;
+
+        /// <summary>
         /// Returns the gameplay state if it is the current state, else null.
         /// </summary>
         public static GameplayState GetGameplayIfCurrent()
@@ -179,6 +184,12 @@ namespace Menu
                 {
                     wanted = true;
                     data = new GameobjectStartData(lookedAt.gameObject);
+                    if (lookedAt != lastLookedAt && module.gameObject.activeSelf)
+                    {
+                        // Another object of the same kind: the module starts again with it.
+                        module.OnDeactivate();
+                        module.gameObject.SetActive(false);
+                    }
                 }
 
                 if (wanted && !module.gameObject.activeSelf)
@@ -196,6 +207,8 @@ namespace Menu
                     module.gameObject.SetActive(false);
                 }
             }
+
+            lastLookedAt = lookedAt;
         }
     }
 }
