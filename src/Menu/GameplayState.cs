@@ -25,6 +25,11 @@ namespace Menu
         private GameplayModule[] modules;
 
         /// <summary>
+        /// The object whose module was opened last time the modules were updated.
+        /// </summary>
+        private ModuleOnHover lastLookedAt;
+
+        /// <summary>
         /// Returns the gameplay state if it is the current state, else null.
         /// </summary>
         public static GameplayState GetGameplayIfCurrent()
@@ -120,7 +125,7 @@ namespace Menu
                 connector.CheckInteractions(state);
             }
 
-            UpdateModules(state.playerMode);
+            UpdateModules(state.playerMode, state.activeModule);
         }
 
         private HashSet<GameplayButtons> GetButtonsToShow(RuntimePlayerState state)
@@ -186,15 +191,26 @@ namespace Menu
         }
 
         /// <summary>
-        /// Switches on the modules the player mode asks for, starting them with its data, and
-        /// switches off the others.
+        /// Switches on the modules the player mode asks for, starting them with its data, and the
+        /// module of the object the player looks at, started with that object; switches off the others.
         /// </summary>
-        private void UpdateModules(PlayerMode playerMode)
+        private void UpdateModules(PlayerMode playerMode, ModuleOnHover lookedAt)
         {
             foreach (GameplayModule module in modules)
             {
                 ModuleStartData data = null;
                 bool wanted = playerMode != null && playerMode.modulesToActivate.TryGetValue(module.moduleType, out data);
+                if (!wanted && lookedAt != null && lookedAt.moduleType == module.moduleType)
+                {
+                    wanted = true;
+                    data = new GameobjectStartData(lookedAt.gameObject);
+                    if (lookedAt != lastLookedAt && module.gameObject.activeSelf)
+                    {
+                        // Another object of the same kind: the module starts again with it.
+                        module.OnDeactivate();
+                        module.gameObject.SetActive(false);
+                    }
+                }
 
                 if (wanted && !module.gameObject.activeSelf)
                 {
@@ -211,6 +227,8 @@ namespace Menu
                     module.gameObject.SetActive(false);
                 }
             }
+
+            lastLookedAt = lookedAt;
         }
     }
 }
