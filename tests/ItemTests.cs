@@ -10,7 +10,7 @@ using Xunit;
 
 public class ItemTests
 {
-    private static GameHost Enter(string data, bool inEditor = false)
+    internal static GameHost Enter(string data, bool inEditor = false)
     {
         typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         GameHost host = new GameHost(data, false, TextWriter.Null);

@@ -15,16 +15,7 @@ public class MapTests
 {
     private static GameHost Enter()
     {
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameHost host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), false, TextWriter.Null);
-        host.Frames(1000);
-        host.Tap("playButton");
-        for (int i = 0; i < 40 && (i < 5 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
-        {
-            host.Frames(60);
-            System.Threading.Thread.Sleep(100);
-        }
-        return host;
+        return ItemTests.Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
     }
 
     private static string State()
