@@ -8,7 +8,7 @@ public class BootTests
 {
     public static GameHost StartGame()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+        string data = TestWorld.NewData();
         return new GameHost(data, false, TextWriter.Null);
     }
 

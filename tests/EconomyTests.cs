@@ -12,11 +12,6 @@ using Xunit;
 
 public class EconomyTests
 {
-    private static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
-    }
-
     /// <summary>A start of the game up to its managers' Init.</summary>
     private static GameHost Boot(string data)
     {
@@ -53,7 +48,7 @@ public class EconomyTests
     [Fact]
     public void UpgradeCostsAndEarningsFollowTheSettings()
     {
-        Boot(NewData());
+        Boot(TestWorld.NewData());
         PlaceableObject sawmill = Sawmill();
         Manager.Get<PlaceableManager>().ObjectSpawned(sawmill.GetCurrentWorldRep());
         Manager.Get<PlaceableManager>().ObjectSpawned(sawmill.GetCurrentWorldRep());
@@ -75,7 +70,7 @@ public class EconomyTests
     [Fact]
     public void IncomeIsPaidEverySecondAndForTheTimeAwayUpToTheBankLimit()
     {
-        string data = NewData();
+        string data = TestWorld.NewData();
         GameHost host = Boot(data);
         Manager.Get<PlaceableManager>().ObjectSpawned(Sawmill().GetCurrentWorldRep());
         host.Frames(60 * 5 + 2);
@@ -98,7 +93,7 @@ public class EconomyTests
     [Fact]
     public void ASavedTimerResumesAfterARestartWithTheTimeAwayTakenOff()
     {
-        string data = NewData();
+        string data = TestWorld.NewData();
         GameHost host = Boot(data);
         Manager.Get<TimerManager>().SetTimer("test.timer", 10f, true, true);
         Manager.Get<TimerManager>().SetTimer("test.foreground", 10f, false, true);
@@ -119,10 +114,7 @@ public class EconomyTests
     [Fact]
     public void AConstructionSiteBecomesTheBuildingWhichManageUpgrades()
     {
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameHost host = new GameHost(NewData(), false, TextWriter.Null);
-        host.Frames(1000);
-        host.Tap("playButton");
+        GameHost host = TestWorld.Enter(TestWorld.NewData());
         host.Frames(300);
         System.Threading.Thread.Sleep(1000);
         host.Frames(60);

@@ -12,16 +12,8 @@ public class ItemTests
 {
     internal static GameHost Enter(string data, bool inEditor = false)
     {
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameHost host = new GameHost(data, false, TextWriter.Null);
-        Application.isEditor = inEditor;
-        host.Frames(1000);
-        host.Tap("playButton");
-        for (int i = 0; i < 40 && (i < 5 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
-        {
-            host.Frames(60);
-            System.Threading.Thread.Sleep(100);
-        }
+        GameHost host = TestWorld.Enter(data, started => Application.isEditor = inEditor);
+        TestWorld.WaitForMeshes(host, 5, 40);
         return host;
     }
 
@@ -54,7 +46,7 @@ public class ItemTests
     [Fact]
     public void GatheringAddsTheItemUsesUpTheCollectableAndBothSurviveARestart()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+        string data = TestWorld.NewData();
         GameHost host = Enter(data);
         CollectableInteractable tree = Nearest("Wood");
         string id = tree.GetId();
@@ -87,7 +79,7 @@ public class ItemTests
     [Fact]
     public void ADistrictsGatherGoalCountsGatheredItemsAndPaysOnceOnClaim()
     {
-        Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        Enter(TestWorld.NewData());
         CollectableInteractable tree = Nearest("Wood");
         int district = WorldSupervisor.instance.sectorKeeper.GetResourceDistric(tree.GetId());
         PlayerGoals.GatherGoals goals = Manager.Get<ItemManager>().playerGoals;
@@ -125,7 +117,7 @@ public class ItemTests
     public void AStructureChosenInTheCatalogIsPlacedPickedUpIntoTheBagAndItsDoorAnimates()
     {
         // The editor's play mode: the catalog has the world's structures (the Editor category).
-        GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true);
+        GameHost host = Enter(TestWorld.NewData(), true);
         host.Key(KeyCode.E, 1);
         Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
         host.Tap("Editor");
@@ -164,7 +156,7 @@ public class ItemTests
     [Fact]
     public void KeyTTurnsTerrainEditingOnAndRaisingLiftsTheGroundUnderTheAim()
     {
-        GameHost host = Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        GameHost host = Enter(TestWorld.NewData());
         Transform player = WorldSupervisor.instance.playerController.playerObject.transform;
         float ground = player.position.y;
         WorldSupervisor.instance.playerController.GetComponent<MouseLookController>().y = 89;

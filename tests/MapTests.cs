@@ -15,7 +15,7 @@ public class MapTests
 {
     private static GameHost Enter()
     {
-        return ItemTests.Enter(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
+        return ItemTests.Enter(TestWorld.NewData());
     }
 
     private static string State()

@@ -14,14 +14,11 @@ using Xunit;
 public class MobWorld
 {
     public readonly GameHost host;
-    public readonly string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+    public readonly string data = TestWorld.NewData();
 
     public MobWorld()
     {
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        host = new GameHost(data, false, TextWriter.Null);
-        host.Frames(1000);
-        host.Tap("playButton");
+        host = TestWorld.Enter(data);
         for (int i = 0; i < 30 && UnityEngine.Object.FindObjectsOfType<Mob>().Length < 10; i++)
         {
             host.Frames(60);

@@ -16,10 +16,7 @@ public class ModuleWorld
 
     public ModuleWorld()
     {
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), false, TextWriter.Null);
-        host.Frames(1000);
-        host.Tap("playButton");
+        host = TestWorld.Enter(TestWorld.NewData());
         for (int i = 0; i < 30 && UnityEngine.Object.FindObjectsOfType<Pettable>().Length == 0; i++)
         {
             host.Frames(60);

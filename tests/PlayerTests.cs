@@ -17,12 +17,8 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
 
         public World()
         {
-            typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), false, TextWriter.Null);
-            host.Set("GameplayState", "showDebugButtons", "true");
-            host.Frames(1000);
-            host.Tap("playButton");
-            Settle(host);
+            host = TestWorld.Enter(TestWorld.NewData(), started => started.Set("GameplayState", "showDebugButtons", "true"));
+            TestWorld.WaitForMeshes(host, 3, 20);
         }
     }
 
@@ -40,15 +36,6 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
     }
 
     private Vector3 Body => player.playerObject.transform.position;
-
-    private static void Settle(GameHost host)
-    {
-        for (int i = 0; i < 20 && (i < 3 || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
-        {
-            host.Frames(60);
-            System.Threading.Thread.Sleep(100);
-        }
-    }
 
     private float Ground()
     {
@@ -102,7 +89,7 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
     public void WalkingIntoTheWaterSwimsAndTheShoreWalksAgain()
     {
         player.playerObject.transform.position = new Vector3(0, 40, -275);
-        Settle(host);
+        TestWorld.WaitForMeshes(host, 3, 20);
         Assert.Equal(MovementMode.Swimming, player.currentMovementMode);
         float depth = Body.y;
         host.Hold("FlyUp", 30, Vector2.zero);
@@ -112,7 +99,7 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
         host.Frames(3);
         Assert.Equal(MovementMode.Walking, player.currentMovementMode);
         player.playerObject.transform.position = new Vector3(0, 100, 0);
-        Settle(host);
+        TestWorld.WaitForMeshes(host, 3, 20);
     }
 
     [Fact]

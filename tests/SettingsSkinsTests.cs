@@ -62,7 +62,7 @@ public class SettingsSkinsTests
     [Fact]
     public void ADistrictMilestoneIsReportedOnceAndTheDistrictsSurviveARestart()
     {
-        string data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+        string data = TestWorld.NewData();
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(TextWriter.Synchronized(log));

@@ -1,4 +1,41 @@
 // The engine stand-in is static, as the engine is: tests run one at a time.
+using System;
+using System.IO;
+using System.Reflection;
+using Host;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>What the tests share: a fresh data folder, and a start of the game up to the world.</summary>
+public static class TestWorld
+{
+    public static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+    }
+
+    /// <summary>A new start on the data folder up to the title's play control, tapped; setup runs before the first
+    /// frame. The random generators are kept per seed for the whole process, as in the game: a new start is a new
+    /// process.</summary>
+    public static GameHost Enter(string data, Action<GameHost> setup = null)
+    {
+        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameHost host = new GameHost(data, false, TextWriter.Null);
+        setup?.Invoke(host);
+        host.Frames(1000);
+        host.Tap("playButton");
+        return host;
+    }
+
+    /// <summary>Chunk meshes are built on the thread pool: runs a second of frames at least `least` times, and on
+    /// while work is pending, at most `most` times.</summary>
+    public static void WaitForMeshes(GameHost host, int least, int most)
+    {
+        for (int i = 0; i < most && (i < least || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
+        {
+            host.Frames(60);
+            System.Threading.Thread.Sleep(100);
+        }
+    }
+}

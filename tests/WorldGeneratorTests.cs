@@ -11,7 +11,7 @@ public class WorldGeneratorTests
 {
     private static SectorCreatorBehaviour Creator(int size = 256)
     {
-        new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true, TextWriter.Null);
+        new GameHost(TestWorld.NewData(), true, TextWriter.Null);
         SectorCreatorBehaviour creator = GameHost.Find("SectorCreator", false).GetComponent<SectorCreatorBehaviour>();
         creator.width = creator.height = size;
         creator.howManyBiomes = 120;
@@ -89,7 +89,7 @@ public class WorldGeneratorTests
     public void TheSavedAssetLoadsBackAsGenerated()
     {
         SectorCreatorBehaviour creator = Creator();
-        creator.pathToSave = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+        creator.pathToSave = TestWorld.NewData();
         creator.fileName = "Saved";
         creator.Save();
         SectorAsset asset = SectorAssetFiles.Load(creator.pathToSave, "Saved");
@@ -116,7 +116,7 @@ public class WorldGeneratorTests
     [Fact]
     public void TheDeterminismChecksPassAndFailOnAGeneratorThatDoesNotRepeat()
     {
-        new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true, TextWriter.Null);
+        new GameHost(TestWorld.NewData(), true, TextWriter.Null);
         RandomNumbersTests checks = GameHost.Find("RandomNumbersTests", false).GetComponent<RandomNumbersTests>();
         checks.TestRandomsDeterminity();
         checks.TestNoisesDeterminity();
@@ -130,7 +130,7 @@ public class WorldGeneratorTests
     [Fact]
     public void TestReadSectorAssetShowsTheBlockOfTheAsset()
     {
-        GameHost host = new GameHost(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()), true, TextWriter.Null);
+        GameHost host = new GameHost(TestWorld.NewData(), true, TextWriter.Null);
         host.Frames(1);
         Texture2D shown = GameHost.Find("TestReadSectorAsset", false).GetComponent<SpriteRenderer>().sprite.texture;
         TestReadSectorAsset reader = GameHost.Find("TestReadSectorAsset", false).GetComponent<TestReadSectorAsset>();

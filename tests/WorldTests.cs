@@ -11,11 +11,7 @@ public class WorldTests
 {
     private static GameHost Enter(string data)
     {
-        // The random generators are kept per seed for the whole process, as in the game: a new start is a new process.
-        typeof(RNG).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameHost host = new GameHost(data, false, TextWriter.Null);
-        host.Frames(1000);
-        host.Tap("playButton");
+        GameHost host = TestWorld.Enter(data);
         Settle(host);
         return host;
     }
@@ -36,11 +32,6 @@ public class WorldTests
         }
     }
 
-    private static string NewData()
-    {
-        return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
-    }
-
     private static string[] Chunks()
     {
         return UnityEngine.Object.FindObjectsOfType<Chunk>().Select(c => c.name).OrderBy(n => n).ToArray();
@@ -56,7 +47,7 @@ public class WorldTests
     [Fact]
     public void EnteringTheWorldCreatesTheChunksAroundTheStartFromTheSectorHeights()
     {
-        Enter(NewData());
+        Enter(TestWorld.NewData());
         Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
 
         WorldSupervisor world = WorldSupervisor.instance;
@@ -72,11 +63,11 @@ public class WorldTests
     [Fact]
     public void TheSameSeedGivesTheSameChunksAndStructures()
     {
-        Enter(NewData());
+        Enter(TestWorld.NewData());
         string[] chunks = Chunks();
         string[] structures = Structures();
 
-        Enter(NewData());
+        Enter(TestWorld.NewData());
         Assert.Equal(chunks, Chunks());
         Assert.Equal(structures, Structures());
     }
@@ -84,7 +75,7 @@ public class WorldTests
     [Fact]
     public void MovingThePlayerSpawnsAndDropsChunks()
     {
-        GameHost host = Enter(NewData());
+        GameHost host = Enter(TestWorld.NewData());
         string[] before = Chunks();
         WorldSupervisor.instance.playerController.playerObject.transform.position += new Vector3(400, 0, 0);
         Settle(host);
@@ -97,7 +88,7 @@ public class WorldTests
     [Fact]
     public void AHeightMapEditSurvivesARestart()
     {
-        string data = NewData();
+        string data = TestWorld.NewData();
         GameHost host = Enter(data);
         SectorKeeper keeper = WorldSupervisor.instance.sectorKeeper;
         Color[] before = keeper.GetHeightMapTexture().GetPixels();
