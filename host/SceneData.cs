@@ -63,10 +63,6 @@ namespace Host
             }
             foreach ((GameObject go, JObject spec) in loaded)
             {
-                foreach (Component component in go.GetComponents<Component>())
-                {
-                    FillSerializable(component);
-                }
                 foreach (JProperty component in Components(spec))
                 {
                     Component target = go.GetComponent(FindType(component.Name));
@@ -114,10 +110,10 @@ namespace Host
             }
         }
 
-        /// <summary>Unity's serializer never leaves a list or a serializable class of the game null: nor does
-        /// the loader (in an asset built from data, also a class without a parameterless constructor, left
-        /// uninitialized as Unity leaves it).</summary>
-        private static void FillSerializable(object target, bool asset = false)
+        /// <summary>Unity's serializer never leaves a list or a serializable class of the game null: nor does the
+        /// loader in an asset or value built from data (a class without a parameterless constructor is left
+        /// uninitialized, as Unity leaves it). A component's are filled by AddComponent.</summary>
+        private static void FillSerializable(object target)
         {
             foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
@@ -126,10 +122,9 @@ namespace Host
                 bool plain = type.IsClass && !type.IsAbstract && Attribute.IsDefined(type, typeof(SerializableAttribute))
                     && type.Assembly != typeof(object).Assembly
                     && !typeof(UnityEngine.Object).IsAssignableFrom(type);
-                bool constructed = type.GetConstructor(Type.EmptyTypes) != null;
-                if (field.GetValue(target) == null && (list || (plain && (constructed || asset))))
+                if (field.GetValue(target) == null && (list || plain))
                 {
-                    field.SetValue(target, constructed || list ? Activator.CreateInstance(type)
+                    field.SetValue(target, list || type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type)
                         : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
                 }
             }
@@ -295,7 +290,7 @@ namespace Host
             {
                 assets[(string)spec["name"]] = built;
             }
-            FillSerializable(result, true);
+            FillSerializable(result);
             foreach (JProperty property in spec.Properties())
             {
                 if (property.Name != "type" && property.Name != "shader" && property.Name != "resource")
