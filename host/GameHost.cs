@@ -305,7 +305,7 @@ namespace Host
                 MobLines(text, player.playerObject.transform.position);
                 ModuleLines(text, player);
             }
-            DescribeItems(text);
+            DescribeItems(player, text);
             DescribeEconomy(text);
             DescribeMap(text);
             Canvas canvas = UnityEngine.Object.FindObjectOfType<Canvas>();
@@ -317,9 +317,8 @@ namespace Host
         }
 
         /// <summary>What the player aims at, the player mode's modules and the bag.</summary>
-        private static void DescribeItems(System.Text.StringBuilder text)
+        private static void DescribeItems(PlayerController player, System.Text.StringBuilder text)
         {
-            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             Equipment.PlayerItems items = Common.Managers.Manager.Get<Equipment.ItemManager>()?.playerItems;
             if (player == null || player.currentPlayerMode == null || items == null)
             {
