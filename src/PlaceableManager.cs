@@ -189,7 +189,7 @@ public class PlaceableManager : Manager, IGameCallbacksListener
     {
     }
 
-    private PlaceableObject GetByWorldRepresentation(WorldRepresentation worldRepresentation)
+    public PlaceableObject GetByWorldRepresentation(WorldRepresentation worldRepresentation)
     {
         return placeables.Find(placeable => placeable.ContainsWorldRep(worldRepresentation));
     }

@@ -87,7 +87,7 @@ namespace Menu
         private void StartPlacing(BaseStructure structure)
         {
             Close();
-            PlaceableObject placeable = Manager.Get<PlaceableManager>().placeables.Find(p => p.ContainsWorldRep(structure));
+            PlaceableObject placeable = Manager.Get<PlaceableManager>().GetByWorldRepresentation(structure);
             structure.OnEnablePlacing(placeable, placeable != null, placeable != null);
         }
 
