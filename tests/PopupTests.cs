@@ -12,18 +12,23 @@ public class PopupTests
         GameHost host = BootTests.StartGame();
         host.Frames(1000);
         host.Tap("playButton");
+        host.Tap("introSkip");
         host.Frames(60);
         return host;
     }
 
     [Fact]
-    public void TheFlyingPromoLetsThePlayerFlyUntilItsTimerRunsOutThePauseClosesAndTheTestWorldReplacesTheWorld()
+    public void TheIntroShowsOnEnteringTheFlyingPromoLetsThePlayerFlyUntilItsTimerRunsOutThePauseClosesAndTheTestWorldReplacesTheWorld()
     {
         GameHost host = BootTests.StartGame();
         host.Set("GameplayState", "showDebugButtons", "true");
         host.Frames(1000);
         host.Tap("playButton");
         host.Frames(60);
+        Assert.Equal("IntroState", SceneBuilder.CurrentStateName());
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("Welcome to the island!", host.Screen());
+        host.Tap("introSkip");
         PlayerController player = WorldSupervisor.instance.GetPlayerScript();
         Manager.Get<ModelManager>().promoSettings.flyingTime = 2;
 

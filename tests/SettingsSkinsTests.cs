@@ -71,6 +71,7 @@ public class SettingsSkinsTests
             GameHost host = new GameHost(data, false, TextWriter.Null);
             host.Frames(1000);
             host.Tap("playButton");
+            host.Tap("introSkip");
             host.Frames(60);
             host.Set("PlayerBody", "timeBetweenChecks", "0.1");
             Transform body = WorldSupervisor.instance.playerController.playerObject.transform;

@@ -15,7 +15,7 @@ public static class TestWorld
         return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
     }
 
-    /// <summary>A new start on the data folder up to the title's play control, tapped; setup runs before the first
+    /// <summary>A new start on the data folder up to the title's play control, tapped, and the intro skipped; setup runs before the first
     /// frame. The random generators are kept per seed for the whole process, as in the game: a new start is a new
     /// process.</summary>
     public static GameHost Enter(string data, Action<GameHost> setup = null)
@@ -25,6 +25,7 @@ public static class TestWorld
         setup?.Invoke(host);
         host.Frames(1000);
         host.Tap("playButton");
+        host.Tap("introSkip");
         return host;
     }
 

@@ -58,6 +58,27 @@ namespace Menu
             connector.teleportPanel.SetActive(showDebugButtons);
 
             TryToUpdateFromPlayer();
+
+            if (((GameplayStateStartParameter)parameter).showWait)
+            {
+                ShowIntro();
+            }
+        }
+
+        /// <summary>
+        /// The wait shown on entering the world (not on coming back from an animation or a
+        /// minigame): the intro, its dialog over the world as it streams in, until it is skipped.
+        /// </summary>
+        private void ShowIntro()
+        {
+            StateMachineManager states = Manager.Get<StateMachineManager>();
+            states.PushState<IntroState>();
+
+            IntroStateConnector intro = states.GetStateInstance<IntroState>().GetConnector();
+            intro.textObject.SetActive(true);
+            intro.dialogText.text = Manager.Get<TranslationsManager>().GetText("intro.dialog", "Welcome to the island!");
+            intro.introSkip.onClick.RemoveAllListeners();
+            intro.introSkip.onClick.AddListener(states.PopState);
         }
 
         /// <summary>
