@@ -121,7 +121,7 @@ public class ChunkIndex : IVector3Index
 
     public Vector2 RealPositionToGrid(Vector3 position, int size, int gridSize)
     {
-        float toFloat = (float)size / (float)(gridSize - 1);
+        float toFloat = (float)size / (float)gridSize;
         Vector3 vectorOnChunk = position - GetBottomLeftPosition(size);
         return new Vector2(vectorOnChunk.x / toFloat, vectorOnChunk.z / toFloat);
     }

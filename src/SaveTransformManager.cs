@@ -30,7 +30,7 @@ public class SaveTransformManager : Manager
         foreach (var pair in positions)
         {
             MobInstanceData data = pair.Key;
-            data.placePosition = chunk.index.RealPositionToGrid(pair.Value.position, config.sizeOfChunk, config.dataSize + 1);
+            data.placePosition = chunk.index.RealPositionToGrid(pair.Value.position, config.sizeOfChunk, config.dataSize);
             data.yRot = pair.Value.yRot;
             Mob mob;
             if (chunk.mobGenerator.mobs.TryGetValue(data.GetHashCode(), out mob) && mob != null && mob.CanChangeParent())
@@ -56,7 +56,7 @@ public class SaveTransformManager : Manager
                 continue;
             }
 
-            Vector2 grid = chunk.index.RealPositionToGrid(mob.transform.position, config.sizeOfChunk, config.dataSize + 1);
+            Vector2 grid = chunk.index.RealPositionToGrid(mob.transform.position, config.sizeOfChunk, config.dataSize);
             if (grid.x >= 0 && grid.y >= 0 && grid.x < config.dataSize && grid.y < config.dataSize)
             {
                 positions[mob.runtimeData] = (mob.transform.position, mob.transform.eulerAngles.y);

@@ -129,9 +129,12 @@ public class EconomyTests
         host.Frames(60 * 4);
         Assert.Empty(manager.GetBuiltPlaceables());
         Assert.True(sawmillSite != null && farmSite != null);
+        Vector2 sitePosition = sawmillSite.runtimeData.placePosition;
         host.Frames(60 * 1 + 2);
         Assert.True(sawmillSite == null);
         Assert.Equal(new[] { "Sawmill" }, manager.GetBuiltPlaceables().Select(p => p.placeableName));
+        BasicStructure sawmill = UnityEngine.Object.FindObjectsOfType<BasicStructure>().Single(s => s.runtimeData.prefabID == "Sawmill");
+        Assert.True((sawmill.runtimeData.placePosition - sitePosition).magnitude < 0.01f);
 
         // The construction site's module: its time left, and the skip ad (the stand-in reports it watched).
         Menu.PlayerMode mode = new Menu.PlayerMode();
