@@ -17,6 +17,7 @@ public class ModuleWorld
     public ModuleWorld()
     {
         host = TestWorld.Enter(TestWorld.NewData());
+        TestWorld.WaitForMeshes(host, 3, 30);
         for (int i = 0; i < 30 && UnityEngine.Object.FindObjectsOfType<Pettable>().Length == 0; i++)
         {
             host.Frames(60);

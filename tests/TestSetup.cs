@@ -1,6 +1,7 @@
 // The engine stand-in is static, as the engine is: tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Host;
 using Xunit;
@@ -29,11 +30,13 @@ public static class TestWorld
         return host;
     }
 
+    private static readonly FieldInfo meshPending = typeof(Chunk).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance);
+
     /// <summary>Chunk meshes are built on the thread pool: runs a second of frames at least `least` times, and on
-    /// while work is pending, at most `most` times.</summary>
+    /// while a chunk still holds the data of a mesh not yet built, at most `most` times.</summary>
     public static void WaitForMeshes(GameHost host, int least, int most)
     {
-        for (int i = 0; i < most && (i < least || System.Threading.ThreadPool.PendingWorkItemCount > 0); i++)
+        for (int i = 0; i < most && (i < least || UnityEngine.Object.FindObjectsOfType<Chunk>().Any(c => meshPending.GetValue(c) != null)); i++)
         {
             host.Frames(60);
             System.Threading.Thread.Sleep(100);
