@@ -61,7 +61,7 @@ namespace Host
                     Frames(int.Parse(words[1]));
                     break;
                 case "tap" when words.Length > 3:
-                    TapAt(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    TapAt(words[1], Number(words[2]), Number(words[3]));
                     break;
                 case "tap":
                     Tap(words[1]);
@@ -125,14 +125,13 @@ namespace Host
         /// moves from where it pressed by the direction times the stick's radius.</summary>
         public void Hold(string name, int frames, Vector2 direction)
         {
-            GameObject control = Find(name, true);
+            GameObject control = Control(name);
             if (control == null)
             {
-                output.WriteLine("no visible control " + name);
                 return;
             }
             Common.GameUI.AnalogController stick = control.GetComponent<Common.GameUI.AnalogController>();
-            Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+            Vector2 start = ScreenCentre;
             Press(control, start, true);
             Pointer(start + direction * (stick != null ? stick.radius : 1f), TouchPhase.Moved, true);
             Frames(frames);
@@ -151,13 +150,12 @@ namespace Host
         /// pixels over ten frames.</summary>
         public void Drag(string name, Vector2 offset)
         {
-            GameObject control = Find(name, true);
+            GameObject control = Control(name);
             if (control == null)
             {
-                output.WriteLine("no visible control " + name);
                 return;
             }
-            Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+            Vector2 start = ScreenCentre;
             Press(control, start, true);
             Frames(1);
             for (int i = 1; i <= 10; i++)
@@ -167,6 +165,22 @@ namespace Host
             }
             Press(control, start + offset, false);
             Frames(1);
+        }
+
+        /// <summary>The visible control of that name, or null after saying there is none.</summary>
+        private GameObject Control(string name)
+        {
+            GameObject control = Find(name, true);
+            if (control == null)
+            {
+                output.WriteLine("no visible control " + name);
+            }
+            return control;
+        }
+
+        private static Vector2 ScreenCentre
+        {
+            get { return new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f); }
         }
 
         /// <summary>Puts the finger down on (or lifts it from) the control and its children, as the event system

@@ -124,10 +124,16 @@ namespace Host
                     && !typeof(UnityEngine.Object).IsAssignableFrom(type);
                 if (field.GetValue(target) == null && (list || plain))
                 {
-                    field.SetValue(target, list || type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type)
-                        : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
+                    field.SetValue(target, New(type));
                 }
             }
+        }
+
+        /// <summary>As Unity does, a serialized class without a public parameterless constructor is built without one.</summary>
+        private static object New(Type type)
+        {
+            return type.IsValueType || type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         /// <summary>Sets a field or property (a dotted path goes into nested values).</summary>
@@ -282,9 +288,7 @@ namespace Host
             }
             else
             {
-                // As Unity does, a serialized class without a parameterless constructor is built without one.
-                result = type.GetConstructor(Type.EmptyTypes) == null && !type.IsValueType
-                    ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type);
+                result = New(type);
             }
             if (result is UnityEngine.Object built && spec["name"] != null)
             {

@@ -114,9 +114,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                field.SetValue(target, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0)
-                    : type.GetConstructor(DeclaredFields & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) == null
-                    ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type, true));
+                field.SetValue(target, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : ObjectCloner.New(type));
             }
         }
 
