@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Common.Managers;
 using Equipment;
 using Host;
@@ -115,9 +113,7 @@ public class EconomyTests
     public void AConstructionSiteBecomesTheBuildingWhichManageUpgrades()
     {
         GameHost host = TestWorld.Enter(TestWorld.NewData());
-        host.Frames(300);
-        System.Threading.Thread.Sleep(1000);
-        host.Frames(60);
+        TestWorld.WaitForMeshes(host, 6, 30);
         PlaceableManager manager = Manager.Get<PlaceableManager>();
 
         // Without its cost the catalog does not start placing; with it, the site stands where the player looks.

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Common.Managers;
 using Equipment;
 using Host;
@@ -30,19 +27,6 @@ public class ItemTests
             .OrderBy(c => (c.transform.position - player).sqrMagnitude).First();
     }
 
-    /// <summary>Puts the player at the offset from the object (1 m up, to fall onto the ground) and turns the view to it.</summary>
-    private static void AimAt(GameHost host, Component target, Vector3 offset)
-    {
-        PlayerController player = WorldSupervisor.instance.playerController;
-        player.playerObject.transform.position = target.transform.position + offset + Vector3.up;
-        host.Frames(30);
-        Vector3 look = target.transform.position + Vector3.up * 1.5f - CameraCache.mainCamera.transform.position;
-        MouseLookController mouseLook = player.GetComponent<MouseLookController>();
-        mouseLook.x = Mathf.Atan2(look.x, look.z) * Mathf.Rad2Deg;
-        mouseLook.y = -Mathf.Atan2(look.y, new Vector2(look.x, look.z).magnitude) * Mathf.Rad2Deg;
-        host.Frames(10);
-    }
-
     [Fact]
     public void GatheringAddsTheItemUsesUpTheCollectableAndBothSurviveARestart()
     {
@@ -50,7 +34,7 @@ public class ItemTests
         GameHost host = Enter(data);
         CollectableInteractable tree = Nearest("Wood");
         string id = tree.GetId();
-        AimAt(host, tree, new Vector3(0, 0, -2.5f));
+        TestWorld.AimAt(host, tree.transform, new Vector3(0, 0, -2.5f), 1.5f, 30, 10);
         Assert.Same(tree, WorldSupervisor.instance.playerController.playerRaycaster.currentVisibleObject);
         Assert.Contains("Interact", host.Screen());
 
@@ -134,7 +118,7 @@ public class ItemTests
         Assert.Equal(0, Bag().ItemCount("Hut"));
 
         // From the side: the door (an interactable of its own) is on the south.
-        AimAt(host, hut, new Vector3(3f, 0, 0));
+        TestWorld.AimAt(host, hut.transform, new Vector3(3f, 0, 0), 1.5f, 30, 10);
         host.Tap("pickupIndicator");
         host.Frames(5);
         Assert.False(chunk.structures.ContainsKey(hut.runtimeData.GetHashCode()));
@@ -145,7 +129,7 @@ public class ItemTests
         hut = UnityEngine.Object.FindObjectsOfType<BasicStructure>().Single(s => s.runtimeData?.owner == "player");
         Assert.Equal(0, Bag().ItemCount("Hut"));
 
-        AimAt(host, hut, new Vector3(0, 0, -4.5f));
+        TestWorld.AimAt(host, hut.transform, new Vector3(0, 0, -4.5f), 1.5f, 30, 10);
         host.Tap("Interact");
         host.Frames(5);
         Assert.Equal("EmptyState", SceneBuilder.CurrentStateName());

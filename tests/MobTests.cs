@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Common.BehaviourTrees;
@@ -14,16 +13,11 @@ using Xunit;
 public class MobWorld
 {
     public readonly GameHost host;
-    public readonly string data = TestWorld.NewData();
 
     public MobWorld()
     {
-        host = TestWorld.Enter(data);
-        for (int i = 0; i < 30 && UnityEngine.Object.FindObjectsOfType<Mob>().Length < 10; i++)
-        {
-            host.Frames(60);
-            System.Threading.Thread.Sleep(100);
-        }
+        host = TestWorld.Enter(TestWorld.NewData());
+        TestWorld.WaitUntil(host, () => UnityEngine.Object.FindObjectsOfType<Mob>().Length >= 10, 30);
     }
 }
 

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Common.Managers;
 using Host;
 using Mobs;
@@ -18,11 +15,7 @@ public class ModuleWorld
     {
         host = TestWorld.Enter(TestWorld.NewData());
         TestWorld.WaitForMeshes(host, 3, 30);
-        for (int i = 0; i < 30 && UnityEngine.Object.FindObjectsOfType<Pettable>().Length == 0; i++)
-        {
-            host.Frames(60);
-            System.Threading.Thread.Sleep(100);
-        }
+        TestWorld.WaitUntil(host, () => UnityEngine.Object.FindObjectsOfType<Pettable>().Length > 0, 30);
     }
 }
 
@@ -37,24 +30,12 @@ public class ModuleTests : IClassFixture<ModuleWorld>
 
     private static PlayerController Player => WorldSupervisor.instance.playerController;
 
-    /// <summary>Puts the player at the offset from the object and turns the view to the point above it.</summary>
-    private void AimAt(Transform target, Vector3 offset, float height)
-    {
-        Player.playerObject.transform.position = target.position + offset + Vector3.up;
-        host.Frames(20);
-        Vector3 look = target.position + Vector3.up * height - CameraCache.mainCamera.transform.position;
-        MouseLookController mouseLook = Player.GetComponent<MouseLookController>();
-        mouseLook.x = Mathf.Atan2(look.x, look.z) * Mathf.Rad2Deg;
-        mouseLook.y = -Mathf.Atan2(look.y, new Vector2(look.x, look.z).magnitude) * Mathf.Rad2Deg;
-        host.Frames(5);
-    }
-
     /// <summary>Aims at the mob from the first side where nothing else is in the way.</summary>
     private void AimAtMob(Mob mob)
     {
         foreach (Vector3 side in new[] { Vector3.back, Vector3.forward, Vector3.left, Vector3.right })
         {
-            AimAt(mob.transform, side * 2, 0.4f);
+            TestWorld.AimAt(host, mob.transform, side * 2, 0.4f, 20, 5);
             if (Player.playerRaycaster.currentVisibleModule?.gameObject == mob.gameObject)
             {
                 return;
@@ -116,7 +97,7 @@ public class ModuleTests : IClassFixture<ModuleWorld>
     public void ADuckRoundPaysItsHitsAtTheRewardPerPointAndNeedsTheTicketsPrice()
     {
         DuckShootMinigame stand = UnityEngine.Object.FindObjectOfType<DuckShootMinigame>();
-        AimAt(stand.transform, new Vector3(0, 0, -3.5f), 1.25f);
+        TestWorld.AimAt(host, stand.transform, new Vector3(0, 0, -3.5f), 1.25f, 20, 5);
         Coins = 5;
         host.Tap("useButton");
         Assert.Equal("GenericPopupState", SceneBuilder.CurrentStateName());
@@ -152,7 +133,7 @@ public class ModuleTests : IClassFixture<ModuleWorld>
     public void AThrowThatHitsTheTargetPaysAndEndsTheRoundAMissRespawnsTheBall()
     {
         ThrowMinigame tank = UnityEngine.Object.FindObjectOfType<ThrowMinigame>();
-        AimAt(tank.transform, new Vector3(0, 0, -3), 1f);
+        TestWorld.AimAt(host, tank.transform, new Vector3(0, 0, -3), 1f, 20, 5);
         Coins = 50;
         host.Tap("useButton");
         Assert.Equal(40, Coins);

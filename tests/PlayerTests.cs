@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Reflection;
 using CameraUtils;
 using Host;
 using PlayerMovement;

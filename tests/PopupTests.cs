@@ -9,10 +9,7 @@ public class PopupTests
 {
     private static GameHost EnterWorld()
     {
-        GameHost host = BootTests.StartGame();
-        host.Frames(1000);
-        host.Tap("playButton");
-        host.Tap("introSkip");
+        GameHost host = TestWorld.Enter(TestWorld.NewData());
         host.Frames(60);
         return host;
     }

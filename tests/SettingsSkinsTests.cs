@@ -68,10 +68,7 @@ public class SettingsSkinsTests
         Console.SetOut(TextWriter.Synchronized(log));
         try
         {
-            GameHost host = new GameHost(data, false, TextWriter.Null);
-            host.Frames(1000);
-            host.Tap("playButton");
-            host.Tap("introSkip");
+            GameHost host = TestWorld.Enter(data);
             host.Frames(60);
             host.Set("PlayerBody", "timeBetweenChecks", "0.1");
             Transform body = WorldSupervisor.instance.playerController.playerObject.transform;
