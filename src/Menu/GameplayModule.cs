@@ -33,6 +33,18 @@ namespace Menu
             if (gameplayState != null) gameplayState.TryToUpdateFromPlayer();
         }
 
+        /// <summary>
+        /// Leaves the player mode that opens the given module, if the player is in it.
+        /// </summary>
+        protected static void DisableMode(GameplayModules module)
+        {
+            PlayerController player = WorldSupervisor.instance.GetPlayerScript();
+            if (player.currentPlayerMode != null && player.currentPlayerMode.modulesToActivate.ContainsKey(module))
+            {
+                player.ChangePlayerMode(new PlayerMode());
+            }
+        }
+
         public virtual Vector3 GetModelPosition() { return Vector3.zero; }
         public virtual void LateUpdate()
         {

@@ -42,15 +42,6 @@ namespace Menu
             Manager.Get<ItemManager>().playerItems.AddItem(structureData.prefabID, 1);
         }
 
-        protected static void DisableMode(GameplayModules module)
-        {
-            PlayerController player = WorldSupervisor.instance.GetPlayerScript();
-            if (player.currentPlayerMode != null && player.currentPlayerMode.modulesToActivate.ContainsKey(module))
-            {
-                player.ChangePlayerMode(new PlayerMode());
-            }
-        }
-
         public override void Init(GameplayState gameplay)
         {
             base.Init(gameplay);
@@ -120,8 +111,7 @@ namespace Menu
             int size = world.worldConfig.sizeOfChunk;
             Vector3 position = preview.transform.position;
             ChunkIndex index = ChunkIndex.GetFromPosition(position, size);
-            Vector3 local = position - world.chunkCreator.chunkIndexToChunk[index].transform.position + new Vector3(size, 0f, size) * 0.5f;
-            Vector2 placePosition = new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size);
+            Vector2 placePosition = index.RealPositionToGrid(position, size, world.worldConfig.dataSize);
 
             if (startData != null && startData.constructionSite)
             {

@@ -25,9 +25,8 @@ namespace Menu
 
         protected override Vector3 GetPlacePosition(Vector3 point)
         {
-            WorldCreatorConfig config = WorldSupervisor.instance.worldConfig;
-            float step = config.sizeOfChunk / (float)config.dataSize;
-            return new Vector3(Mathf.Round(point.x / step) * step, point.y, Mathf.Round(point.z / step) * step);
+            float step = WorldSupervisor.GetDataSizeDiffrence();
+            return new Vector3(RoundPosition.RoundToNearest(point.x, step), point.y, RoundPosition.RoundToNearest(point.z, step));
         }
     }
 }

@@ -28,11 +28,7 @@ namespace Menu
 
         public static void DeactivateMode()
         {
-            PlayerController player = WorldSupervisor.instance.GetPlayerScript();
-            if (player.currentPlayerMode != null && player.currentPlayerMode.modulesToActivate.ContainsKey(GameplayModules.TerrainEditing))
-            {
-                player.ChangePlayerMode(new PlayerMode());
-            }
+            DisableMode(GameplayModules.TerrainEditing);
         }
 
         public override void Init(GameplayState gameplay)
@@ -59,12 +55,10 @@ namespace Menu
             int size = world.worldConfig.sizeOfChunk;
             ChunkIndex index = ChunkIndex.GetFromPosition(hit.point, size);
             Chunk chunk = world.chunkCreator.chunkIndexToChunk[index];
-            Vector3 local = hit.point - chunk.transform.position + new Vector3(size, 0f, size) * 0.5f;
-            Vector2 cell = new Vector2(local.x, local.z) * (world.worldConfig.dataSize / (float)size);
+            Vector2 cell = index.RealPositionToGrid(hit.point, size, world.worldConfig.dataSize);
             Rect region = new Rect(Mathf.Floor(cell.x - brushSize * 0.5f), Mathf.Floor(cell.y - brushSize * 0.5f), brushSize, brushSize);
 
             world.sectorKeeper.UseAffectedRegion(index, new AffectedRegion(null, region) { posY = hit.point.y + height });
-            world.sectorKeeper.SetMapDirty();
             chunk.CreateChunk(chunk.currentLodNumber);
         }
     }
