@@ -76,7 +76,7 @@ public class PlaceableManager : Manager, IGameCallbacksListener
     public void ObjectRemoved(PlaceableObject placeable)
     {
         placeable.currentOwned--;
-        SaveAndRecalculate();
+        Save();
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class PlaceableManager : Manager, IGameCallbacksListener
         if (placeable != null && !upgrading)
         {
             placeable.currentOwned++;
-            SaveAndRecalculate();
+            Save();
             Debug.Log(placeable.placeableName + " built, owned " + placeable.currentOwned);
         }
     }
@@ -112,7 +112,7 @@ public class PlaceableManager : Manager, IGameCallbacksListener
     /// </summary>
     public void ObjectUpgraded(PlaceableObject placeable)
     {
-        SaveAndRecalculate();
+        Save();
         upgrading = true;
         foreach (IngamePlaceable ingame in ingamePlaceables.ToArray())
         {
@@ -194,11 +194,10 @@ public class PlaceableManager : Manager, IGameCallbacksListener
         return placeables.Find(placeable => placeable.ContainsWorldRep(worldRepresentation));
     }
 
-    private void SaveAndRecalculate()
+    private void Save()
     {
         SavedPlaceables saved = new SavedPlaceables();
         placeables.ForEach(placeable => saved.placeables.Add(placeable.GetSaveable()));
         PlayerPrefs.SetString(PREFS_KEY, JsonUtility.ToJson(saved));
-        RecalculateAllValues();
     }
 }

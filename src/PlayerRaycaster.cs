@@ -161,11 +161,9 @@ public class PlayerRaycaster : MonoBehaviour
 
             VisibleCallback(currentVisibleModule, true);
         }
-        else if (currentVisibleModule != null)
+        else
         {
-            currentVisibleModule.HideModule();
-            currentVisibleModule = null;
-            VisibleCallback((ModuleOnHover)null, false);
+            HideCurrentModule();
         }
     }
 
@@ -178,6 +176,11 @@ public class PlayerRaycaster : MonoBehaviour
             VisibleCallback((Interactable)null, false);
         }
 
+        HideCurrentModule();
+    }
+
+    void HideCurrentModule()
+    {
         if (currentVisibleModule != null)
         {
             currentVisibleModule.HideModule();

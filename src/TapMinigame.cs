@@ -57,10 +57,9 @@ public abstract class TapMinigame : MonoBehaviour
         StateMachineManager states = Manager.Get<StateMachineManager>();
         if (currency.softCurrency < ticketCost)
         {
-            TranslationsManager translations = Manager.Get<TranslationsManager>();
-            states.PushState<GenericPopupState>(new GenericPopupState.GenericPopupStart(
-                string.Format(translations.GetText("minigame.nocoins", "You need {0} coins to play."), ticketCost),
-                translations.GetText("popup.ok", "OK"), string.Empty, () => states.PopState(), null, false, string.Empty));
+            states.PushState<GenericPopupState>(GenericPopupState.GenericPopupStart.OnlyTextAndActions(
+                string.Format(Manager.Get<TranslationsManager>().GetText("minigame.nocoins", "You need {0} coins to play."), ticketCost),
+                () => states.PopState(), null));
             return;
         }
 

@@ -18,9 +18,10 @@ namespace Mobs
             StateMachineManager states = Manager.Get<StateMachineManager>();
             string line = lines[nextLine];
             nextLine = (nextLine + 1) % lines.Length;
-            states.PushState<GenericPopupState>(new GenericPopupState.GenericPopupStart(line,
-                Manager.Get<TranslationsManager>().GetText("popup.ok", "OK"), string.Empty, () => states.PopState(), null,
-                true, GetComponent<Mob>().runtimeData.prefabID));
+            GenericPopupState.GenericPopupStart popup = GenericPopupState.GenericPopupStart.OnlyTextAndActions(line, () => states.PopState(), null);
+            popup.shouldShowHeader = true;
+            popup.headerString = GetComponent<Mob>().runtimeData.prefabID;
+            states.PushState<GenericPopupState>(popup);
         }
     }
 }
