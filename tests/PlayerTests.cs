@@ -80,6 +80,15 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
         host.Frames(2);
         Assert.Equal(MovementMode.Walking, player.currentMovementMode);
         Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
+
+        // Flying down from the ground stops on it: walking then stands on the surface.
+        host.Tap("DebugFly");
+        host.Hold("FlyDown", 90, Vector2.zero);
+        host.Tap("Walk");
+        host.Frames(2);
+        Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
+        host.Frames(60);
+        Assert.InRange(Body.y - Ground(), -0.1f, 0.1f);
     }
 
     [Fact]

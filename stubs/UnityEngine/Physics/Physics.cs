@@ -3,7 +3,7 @@
 // hit. Simulate runs Unity's default fixed steps (0.02 s) for the time it is given: non-kinematic bodies get
 // gravity, forces and drag, then move; a body meeting a solid collider (rays cast along the motion from its
 // bounds) stops at the surface, keeps only the velocity along it, and both objects get OnCollisionEnter (first
-// contact) or OnCollisionStay. Trigger colliders overlapping another collider (one of the two on a Rigidbody)
+// contact) or OnCollisionStay; a surface reaching into a body's lower half lifts the body onto it. Trigger colliders overlapping another collider (one of the two on a Rigidbody)
 // send OnTriggerEnter/Stay/Exit to both objects.
 using System.Collections.Generic;
 
@@ -210,6 +210,21 @@ namespace UnityEngine
                 body.transform.position += motion;
                 return velocity;
             }
+            // A surface reaching into the lower half of the body (a slope, or a peak between the casts below) lifts
+            // the body onto it: a solid body never sinks in.
+            Bounds standing = BodyBounds(own);
+            Vector3 reach = Vector3.Max(standing.extents - new Vector3(Skin, 0f, Skin), Vector3.zero);
+            float lift = 0f;
+            for (int i = 0; i < 5; i++)
+            {
+                Vector3 start = standing.center + (i == 4 ? Vector3.zero : new Vector3((i & 1) == 0 ? -reach.x : reach.x, 0f, (i & 2) == 0 ? -reach.z : reach.z));
+                RaycastHit ground;
+                if (Cast(colliders, start, Vector3.down, standing.extents.y, AllLayers, false, own, out ground))
+                {
+                    lift = Mathf.Max(lift, standing.extents.y - ground.distance);
+                }
+            }
+            body.transform.position += Vector3.up * lift;
             for (int iteration = 0; iteration < 3; iteration++)
             {
                 float length = motion.magnitude;
