@@ -47,7 +47,7 @@ public class TeleportInfoPresenter : MonoBehaviour
         {
             teleportText.text = string.Format(Manager.Get<TranslationsManager>().GetText("map.teleport.ads", "Watch ad to get {0} teleports"), buyCount);
         }
-        if(biomSelected > 0)
+        if(biomSelected >= 0)
         {
             OnBiomSelected();
         }

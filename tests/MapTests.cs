@@ -60,14 +60,17 @@ public class MapTests
         Assert.Equal(-1, Drawer().selectedPolygon);
         Assert.Contains("teleport icon ,", host.Screen());
 
-        // No scroll: the ad gives the settings' scrolls and nobody moves.
+        // No scroll: the ad gives the settings' scrolls and nobody moves; district 0 is then offered for a teleport.
         Vector3 start = Player();
-        TapDistrict(host, 5);
+        TapDistrict(host, 0);
         host.Tap("teleportButton");
         int scrolls = (int)Manager.Get<ModelManager>().adRewardsSettings.GetConfigForName("teleports").value;
         Assert.Equal(scrolls, bag.ItemCount("scroll.teleportation"));
         Assert.Equal("MapState", State());
         Assert.Equal(start, Player());
+        Assert.Equal("Tap here to teleport!", GameHost.Find("teleportText", true).GetComponent<UnityEngine.UI.Text>().text);
+
+        TapDistrict(host, 5);
 
         host.Tap("teleportButton");
         Assert.Equal(scrolls - 1, bag.ItemCount("scroll.teleportation"));

@@ -74,4 +74,29 @@ public class PopupTests
         host.Tap("watchAdButton");
         Assert.Equal(2, watched);
     }
+
+    [Fact]
+    public void TheMapThePromoAndTheGetForAdPopupCloseWithNothingSpentOrGiven()
+    {
+        GameHost host = EnterWorld();
+        Equipment.PlayerItems bag = Manager.Get<Equipment.ItemManager>().playerItems;
+        Vector3 start = WorldSupervisor.instance.GetPlayerObject().transform.position;
+        host.Tap("Map");
+        host.Tap("closeButton");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        Assert.Equal(0, bag.ItemCount("scroll.teleportation"));
+        Assert.Equal(start, WorldSupervisor.instance.GetPlayerObject().transform.position);
+
+        host.Tap("Fly");
+        host.Tap("closeButton");
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
+        Assert.Equal(0, Manager.Get<TimerManager>().GetTimeLeft("Timer_Flight_Promo"));
+        Assert.Equal(MovementMode.Walking, WorldSupervisor.instance.GetPlayerScript().currentMovementMode);
+
+        host.Tap("Build");
+        host.Tap("SawmillGroup");
+        Object.FindObjectOfType<GetForAdPopupStateConnector>().closeButton.onClick.Invoke();
+        Assert.Equal("CatalogState", SceneBuilder.CurrentStateName());
+        Assert.Equal(0, bag.ItemCount("SawmillGroup"));
+    }
 }

@@ -44,7 +44,17 @@ namespace Menu
         /// </summary>
         public Text watchAdButtonText;
 
+        /// <summary>
+        /// The close button
+        /// </summary>
+        public Button closeButton;
+
         private bool canClick = true;
+
+        void Awake()
+        {
+            closeButton.onClick.AddListener(() => Manager.Get<StateMachineManager>().PopState());
+        }
 
         /// <summary>
         /// Initializes the specified start parameter.

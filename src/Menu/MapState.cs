@@ -496,6 +496,7 @@ namespace Menu
 
         public SimpleRepeatButton mapArea;
         public Button backToBaseButton;
+        public Button closeButton;
 
         public SimpleRepeatButton zoomInButton; // ++
         public SimpleRepeatButton zoomOutButton; // ---
@@ -518,6 +519,11 @@ namespace Menu
         private Vector2 mapLastPosition;
         private bool isCameraMoving;
         private float zoomValue = 1;
+
+        void Awake()
+        {
+            closeButton.onClick.AddListener(() => Manager.Get<StateMachineManager>().PopState());
+        }
 
         public void Init(Texture map, Color waterColor, Vector2i playerPosition, Camera mapCamera, GameObject mapObject)
         {

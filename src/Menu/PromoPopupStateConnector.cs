@@ -2,6 +2,7 @@ namespace Menu
 {
     using System;
     using BrarimexCommon;
+    using Common.Managers;
     using Common.Managers.States.UI;
     using UnityEngine;
     using UnityEngine.UI;
@@ -13,6 +14,8 @@ namespace Menu
     {
         public Button watchButton;
 
+        public Button closeButton;
+
         /// <summary>
         /// The flight time left.
         /// </summary>
@@ -22,6 +25,11 @@ namespace Menu
         /// The offer to buy ad-free play, shown while it is not bought.
         /// </summary>
         public GameObject removeAdsOffer;
+
+        void Awake()
+        {
+            closeButton.onClick.AddListener(() => Manager.Get<StateMachineManager>().PopState());
+        }
 
         public void Init(Action onWatch)
         {
