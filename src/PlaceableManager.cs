@@ -158,12 +158,12 @@ public class PlaceableManager : Manager, IGameCallbacksListener
     }
 
     /// <summary>
-    /// The value each resource type earns, summed over the built placeables.
+    /// The value each placeable's resource type earns, summed over the built placeables (0 until one is built).
     /// </summary>
     public Dictionary<ManagedResource, int> GetResourceValues()
     {
         Dictionary<ManagedResource, int> values = new Dictionary<ManagedResource, int>();
-        foreach (PlaceableObject placeable in GetBuiltPlaceables())
+        foreach (PlaceableObject placeable in placeables)
         {
             values.TryGetValue(placeable.resourceType, out int value);
             values[placeable.resourceType] = value + placeable.currentOwned * placeable.resourceValue;

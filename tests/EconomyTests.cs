@@ -165,6 +165,27 @@ public class EconomyTests
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<IngamePlaceable>().Count(p => p.isSpawningObject));
     }
 
+    [Fact]
+    public void TheGameplayIndicatorsFollowTheBagTheBuiltPlaceablesAndTheBank()
+    {
+        GameHost host = TestWorld.Enter(TestWorld.NewData());
+        host.Frames(2);
+        Menu.UpgradeCostItem wood = UnityEngine.Object.FindObjectOfType<ResourceIndicator>().GetComponentsInChildren<Menu.UpgradeCostItem>()[0];
+        EarningIndicator earnings = UnityEngine.Object.FindObjectOfType<EarningIndicator>();
+        Assert.Equal("0", wood.resourceCostText.text);
+        Assert.Equal("0", earnings.resourceValueText.text);
+
+        Manager.Get<ItemManager>().playerItems.AddItem("Wood", 1);
+        Manager.Get<PlaceableManager>().ObjectSpawned(Sawmill().GetCurrentWorldRep());
+        Manager.Get<CurrencyBankManager>().OnBankChange(45);
+        host.Frames(1);
+        Assert.Equal("1", wood.resourceCostText.text);
+        Assert.Equal("4", earnings.resourceValueText.text);
+        Assert.Equal("50", earnings.earningsText.text);
+        Assert.Equal(new[] { true, true, false, false, false },
+            UnityEngine.Object.FindObjectOfType<BankAnimationScript>().coinStacks.Select(stack => stack.activeSelf));
+    }
+
     /// <summary>Builds the placeable from the build catalog, its cost given first.</summary>
     private static ConstructionSiteSpawningStructure Build(GameHost host, string name, string cost, int count)
     {
