@@ -3,8 +3,9 @@
 // hit. Simulate runs Unity's default fixed steps (0.02 s) for the time it is given: non-kinematic bodies get
 // gravity, forces and drag, then move; a body meeting a solid collider (rays cast along the motion from its
 // bounds) stops at the surface, keeps only the velocity along it, and both objects get OnCollisionEnter (first
-// contact) or OnCollisionStay; a surface reaching into a body's lower half lifts the body onto it. Trigger colliders overlapping another collider (one of the two on a Rigidbody)
-// send OnTriggerEnter/Stay/Exit to both objects.
+// contact) or OnCollisionStay; a surface reaching into a body's lower half lifts the body onto it. Trigger
+// colliders overlapping another collider (one of the two on a Rigidbody) send OnTriggerEnter/Stay/Exit to both
+// objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
