@@ -1,7 +1,7 @@
 /*
  * Runs a shooting-gallery round. StartGame swaps in a cloned camera under cameraTransform, hides
  * the player and shows the gun. Each tap plays shot effects and counts as a hit or a miss,
- * depending only on whether the current duck still has showing time left. A coroutine cycles the
+ * depending only on whether the current duck shows with showing time left. A coroutine cycles the
  * duck through a hide or shot animation, a random pause, a new random position and a reset
  * animation before it can be hit again, while Update counts that time down and moves some ducks
  * sideways. Misses and expired ducks both cost a chance, and at zero the state's cancel is
@@ -51,8 +51,8 @@ public class DuckShootMinigame : TapMinigame
 
     private float timeToNextDuck = 0f;
     /// <summary>
-    /// Remaining hittable time. OnTap treats any value above zero as a hit, and the hide routine
-    /// zeroes it, so taps while the duck is leaving count as misses.
+    /// Remaining hittable time. OnTap treats any value above zero while the duck shows as a hit, and
+    /// the hide routine zeroes it, so taps while the duck is leaving count as misses.
     /// </summary>
     private float currentDuckTime = 0f;
     private bool playing = false;
@@ -225,8 +225,8 @@ public class DuckShootMinigame : TapMinigame
             cameraShaker.shakeModifier.StartShake();
         }
 
-        // Hit or miss is decided by the remaining time alone, not by where the tap landed.
-        if (currentDuckTime > 0.0f)
+        // Hit or miss is decided by the showing duck's remaining time alone, not by where the tap landed.
+        if (duckShowing && currentDuckTime > 0.0f)
         {
             OnSuccesfulTap();
         }

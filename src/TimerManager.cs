@@ -118,14 +118,15 @@ public class TimerManager : Manager, IGameCallbacksListener
 			if (nameToTimer [key].timeLeft == 0) {
 				// Repeating listeners run on every Update for as long as the timer stays at zero,
 				// until SetTimer gives it a new duration.
-				foreach(var listenerr in nameToTimer[key].onTimerFinishedActions)
+				foreach(var listenerr in nameToTimer[key].onTimerFinishedActions.ToList ())
 				{
 					listenerr ();
 				}
 				// One-shot listeners are collected and removed after the loop, because removing
-				// items from a list while iterating over it with foreach throws.
+				// items from a list while iterating over it with foreach throws; both loops run over
+				// copies, so a listener may subscribe again to its key.
 				var actionsToRemove = new List<Action>(); 
-				foreach (var oneShotListener in nameToTimer[key].onTimerFinishedActionsOneShot) {
+				foreach (var oneShotListener in nameToTimer[key].onTimerFinishedActionsOneShot.ToList ()) {
 					oneShotListener ();
 					actionsToRemove.Add (oneShotListener);
 				}

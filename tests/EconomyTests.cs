@@ -107,6 +107,20 @@ public class EconomyTests
         host.Frames(90);
         Assert.Equal(1, calls);
         Assert.Equal(0f, timers.GetTimeLeft("test.timer"));
+
+        // A listener subscribing again from its call runs at each frame the timer stays finished; timers after it run too.
+        int again = 0;
+        System.Action listener = null;
+        listener = () =>
+        {
+            again++;
+            timers.SubscribeToTimerFinishedOneShot("test.timer", listener);
+        };
+        timers.SubscribeToTimerFinishedOneShot("test.timer", listener);
+        timers.SubscribeToTimerFinishedOneShot("test.later", () => calls++);
+        host.Frames(2);
+        Assert.Equal(2, again);
+        Assert.Equal(2, calls);
     }
 
     [Fact]

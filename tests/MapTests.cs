@@ -84,8 +84,22 @@ public class MapTests
         Assert.InRange(Vector2.Distance(new Vector2(Player().x, Player().z), district), 0, 2);
 
         host.Tap("Map");
+        // A drag by the second finger, the only one left on the screen, moves the view; the view's texture goes with the map.
+        MapState map = (MapState)Manager.Get<StateMachineManager>().currentState;
+        float x = map.mapCamera.transform.position.x;
+        Common.GameUI.SimpleRepeatButton area = GameHost.Find("mapArea", true).GetComponent<Common.GameUI.SimpleRepeatButton>();
+        Input.SetTouches(new[] { new Touch { fingerId = 1, position = new Vector2(500, 300) } });
+        area.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1 });
+        host.Frames(1);
+        Input.SetTouches(new[] { new Touch { fingerId = 1, position = new Vector2(510, 300) } });
+        host.Frames(1);
+        area.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(null) { pointerId = 1 });
+        Input.SetTouches(null);
+        Assert.True(map.mapCamera.transform.position.x < x);
+        RenderTexture view = map.renderTexture;
         host.Tap("backToBaseButton");
         host.Frames(200);
+        Assert.True(view == null);
         Assert.Equal(scrolls - 2, bag.ItemCount("scroll.teleportation"));
         Assert.Equal("GameplayState", State());
         // The default start position (high up; the player stands on the ground below, where the game began).

@@ -104,7 +104,7 @@ public class ModuleTests : IClassFixture<ModuleWorld>
         Assert.Equal(5, Coins);
         host.Tap("okButton");
 
-        // A duck can be hit 1.5 s after a start or a hit, for its reset clip (1 s) and its showing time (2 s).
+        // A duck shows 2.5 s after a start or a hit (its hide or shot clip, 1 s, the pause, 0.5 s, its reset clip, 1 s), for 2 s.
         stand.minInterval = stand.maxInterval = 0.5f;
         stand.minShowingTime = stand.maxShowingTime = 2f;
         Manager.Get<ModelManager>().minigameSettings.GetConfigForName("duckshooting").rewardPerPoint = 7;
@@ -127,6 +127,24 @@ public class ModuleTests : IClassFixture<ModuleWorld>
         host.Frames(2);
         Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
         Assert.Equal(40 + 2 * 7, Coins);
+    }
+
+    [Fact]
+    public void ATapWhileTheDuckIsStillResettingIsAMiss()
+    {
+        DuckShootMinigame stand = UnityEngine.Object.FindObjectOfType<DuckShootMinigame>();
+        TestWorld.AimAt(host, stand.transform, new Vector3(0, 0, -3.5f), 1.25f, 20, 5);
+        stand.minInterval = stand.maxInterval = 0.5f;
+        Coins = 50;
+        host.Tap("useButton");
+        host.Frames(120);
+        host.Tap("tapArea");
+        string screen = host.Screen();
+        Assert.Contains("scoreText \"0\"", screen);
+        Assert.Contains("chancesText \"2\"", screen);
+        host.Tap("exitButton");
+        host.Frames(2);
+        Assert.Equal("GameplayState", SceneBuilder.CurrentStateName());
     }
 
     [Fact]

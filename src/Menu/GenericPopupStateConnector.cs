@@ -74,7 +74,7 @@ namespace Menu
             headerText.text = headerString;
 
             okButton.gameObject.transform.parent.gameObject.SetActive(onOk != null);
-            cancelButton.gameObject.transform.parent.gameObject.SetActive(onCancel != null);
+            cancelButton.gameObject.transform.parent.gameObject.SetActive(showCancel && onCancel != null);
             okButton.onClick.RemoveAllListeners();
             cancelButton.onClick.RemoveAllListeners();
 

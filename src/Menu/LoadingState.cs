@@ -100,8 +100,8 @@ namespace Menu
         /// </summary>
         public override void FinishState()
         {
-            logoBlackResource = null;
             Resources.UnloadAsset(logoBlackResource);
+            logoBlackResource = null;
 
             base.FinishState();
         }

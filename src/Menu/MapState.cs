@@ -119,6 +119,7 @@ namespace Menu
             DestroyUtil.DestroyIfNotNull(mapParent.gameObject);
             DestroyUtil.DestroyIfNotNull(polygonSectorDrawer.gameObject);
             DestroyUtil.DestroyIfNotNull(mapCamera.gameObject);
+            Destroy(renderTexture);
             // The connector stays for the next opening: the listeners it was given go with the map.
             foreach (Button button in new[] { connector.backToBaseButton, connector.zoomLevelUp, connector.zoomLevelDown,
                 connector.teleportInfo.teleportButton, connector.currentMapDistrict.giftProgressButton })
@@ -417,6 +418,10 @@ namespace Menu
             if (Application.isEditor)
             {
                 OnTeleportWatchedAdd();
+                if (onSuccess != null)
+                {
+                    onSuccess();
+                }
             }
             else
             {
@@ -480,7 +485,7 @@ namespace Menu
 
         private void UpdateZoomCamera(float value)
         {
-            mapCamera.orthographicSize = Mathf.Clamp(value, minZoomSize, maxZoomSize);
+            mapCamera.orthographicSize = currentZoom = Mathf.Clamp(value, minZoomSize, maxZoomSize);
         }
 
     }
@@ -636,7 +641,7 @@ namespace Menu
             Vector2 localpos = Vector2.zero;
             if (mapArea.fingerId != -1)
             {
-                inPos = Input.GetTouch(mapArea.fingerId).position;
+                inPos = Array.Find(Input.touches, touch => touch.fingerId == mapArea.fingerId).position;
             }
             else
             {
