@@ -192,7 +192,7 @@ public class BasicStructure : MonoBehaviour
         
         Vector3 axis = orientSpace ? plane.normal : Vector3.up;
         float angle = orientSpace ? -runtimeData.yRot : runtimeData.yRot;
-        transform.rotation = Quaternion.AngleAxis(angle, axis);
+        transform.rotation = Quaternion.AngleAxis(angle, axis) * (orientSpace ? transform.rotation : Quaternion.identity);
     }
 
     public virtual string GetId()

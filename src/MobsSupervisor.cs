@@ -61,6 +61,10 @@ public class MobsSupervisor : MonoBehaviour
         var structureList = new List<BaseStructure>();
         foreach (var mob in this.mobList.possibleMobs)
         {
+            if (mob == null)
+            {
+                continue;
+            }
             var structureInfo =  ScriptableObject.CreateInstance<StructureInfo>();
             var primitive = GameObject.CreatePrimitive(PrimitiveType.Cube);
 

@@ -53,7 +53,7 @@ public class RandomStructureData : StructureDataProvider
 
             if (structure != null)
             {
-                if (limits.ContainsKey(structure.structName) && limits[structure.structName] > structure.limitPerChunk)
+                if (limits.ContainsKey(structure.structName) && limits[structure.structName] >= structure.limitPerChunk)
                 {
                     continue;
                 }

@@ -52,7 +52,7 @@ public class RandomStructureProvider : StructureDataProvider
 
             if (structure != null)
             {
-                if (limits.ContainsKey(structure.structName) && limits[structure.structName] > structure.limitPerChunk)
+                if (limits.ContainsKey(structure.structName) && limits[structure.structName] >= structure.limitPerChunk)
                 {
                     continue;
                 }

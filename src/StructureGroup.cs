@@ -31,8 +31,8 @@ public class StructureGroup : BaseStructure
         {
             var position = Quaternion.AngleAxis(yRot, Vector3.up) *
                            new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y);
-            var str = (((structurePosition + positionsFromCenter[i]) * resize));
-            list.Add(new StructureInstanceData(structuresUsed[i].structName, str, Vector3.zero, yRotations[i], allowedBioms, scales[i], false));
+            var str = (((structurePosition + new Vector2(position.x, position.z)) * resize));
+            list.Add(new StructureInstanceData(structuresUsed[i].structName, str, Vector3.zero, yRotations[i] + yRot, allowedBioms, scales[i], false));
         }
     }
 
@@ -96,10 +96,10 @@ public class StructureGroup : BaseStructure
 
         for (int i = 0; i < structuresUsed.Count; i++)
         {
-            var subPlacementPos = positionToCentralChunk.Add(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y);
+            var subPlacementPos = positionToCentralChunk + Quaternion.AngleAxis(yRot, Vector3.up) * new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y);
             var chunkForGivenSubplacePos = ChunkIndex.GetFromPosition(subPlacementPos, WorldSupervisor.instance.worldConfig.sizeOfChunk);
             var realPos = chunkForGivenSubplacePos.RealPositionToGrid(subPlacementPos, sizeOfChunk, dataSize);
-            var str = new StructureInstanceData(GetStructureName(i), realPos, Vector3.zero, yRotations[i], biom, scales[i], true, owner);
+            var str = new StructureInstanceData(GetStructureName(i), realPos, Vector3.zero, yRotations[i] + yRot, biom, scales[i], true, owner);
             
             str.hasPlaceable = true;
             str.ingamePlaceableName = placeableName;

@@ -38,11 +38,13 @@ public class StructureInfo : BaseStructure
         placeMode = info.placeMode;
         scaleMin = info.scaleMin;
         scaleMax = info.scaleMax;
+        boundingBox = info.boundingBox;
         xRange = info.xRange;
         yRange = info.yRange;
         range = info.range;
         disableIfNoLod = info.disableIfNoLod;
         limitPerChunk = info.limitPerChunk;
+        isResource = info.isResource;
     }
 
     public Vector3 GetScale(RandomNumbers.RandomNumbersGenerator rng)
@@ -88,7 +90,7 @@ public class StructureInfo : BaseStructure
         var basicSrt = obj.GetComponent<BasicStructure>();
         
         obj.transform.SetParent(parent);
-        obj.transform.localPosition = new Vector3(placePosition.x, placePosition.y).DiffEveryAxis(parent.localScale) - offset;
+        obj.transform.localPosition = new Vector3(placePosition.x, 0f, placePosition.y).DiffEveryAxis(parent.localScale) - offset;
 
         obj.transform.position -= basicSrt.GetGroundPositionDiff();
             

@@ -86,6 +86,7 @@ public class StructureSupervisor : MonoBehaviour
     {
         InitDictionaries();
         possibleStructures.ForEach(AddStructureToThings);
+        listHolder.items.ForEach(item => AddGroupToThings(item as StructureGroup));
         
         AddEditorThings();
     }

@@ -196,4 +196,17 @@ public class MobTests : IClassFixture<MobWorld>
         world.host.Frames(900);
         Assert.InRange(Flat(mob.transform.position, WorldSupervisor.instance.GetPlayerPosition()), 0f, 10f);
     }
+
+    [Fact]
+    public void ANullEntryOfTheMobListIsSkippedAndTheMobsAfterItAreOfferedAsStructures()
+    {
+        MobInfo kid = ScriptableObject.CreateInstance<MobInfo>();
+        kid.mobName = "Kid";
+        kid.prefab = WorldSupervisor.instance.mobSupervisor.GetInfoByName("Goat").prefab;
+        MobsSupervisor supervisor = new GameObject("mobs").AddComponent<MobsSupervisor>();
+        supervisor.mobList = ScriptableObject.CreateInstance<MobInfoList>();
+        supervisor.mobList.possibleMobs = new List<MobInfo> { null, kid };
+        supervisor.Init();
+        Assert.NotNull(WorldSupervisor.instance.structureSupervisor.GetInfoByName("Kid"));
+    }
 }

@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Host;
 using Structures;
 using UnityEngine;
+using WorldGenerator;
 using Xunit;
 
 public class WorldTests
@@ -75,12 +77,21 @@ public class WorldTests
     {
         GameHost host = Enter(TestWorld.NewData());
         string[] before = Chunks();
-        WorldSupervisor.instance.playerController.playerObject.transform.position += new Vector3(400, 0, 0);
+        // The chunk ahead was saved with a structure whose prefab is gone before one that is there.
+        Transform player = WorldSupervisor.instance.playerController.playerObject.transform;
+        ChunkIndex ahead = ChunkIndex.GetFromPosition(player.position + new Vector3(400, 0, 0), WorldSupervisor.instance.worldConfig.sizeOfChunk);
+        new StructureDataKeeper().SaveStructuresForIndex(new List<StructureInstanceData>
+        {
+            new StructureInstanceData("Gone", new Vector2(4, 4), Vector3.zero, 0, PixelColorsProvider.PixelType.GRASSLAND, Vector3.one),
+            new StructureInstanceData("Bush", new Vector2(8, 8), Vector3.zero, 0, PixelColorsProvider.PixelType.GRASSLAND, Vector3.one)
+        }, ahead);
+        player.position += new Vector3(400, 0, 0);
         Settle(host);
         string[] after = Chunks();
 
         Assert.Contains(after, c => !before.Contains(c));
         Assert.Contains(before, c => !after.Contains(c));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<BasicStructure>(), s => s.runtimeData.prefabID == "Bush" && s.transform.parent.name == "chunk_" + ahead);
     }
 
     [Fact]
@@ -104,5 +115,53 @@ public class WorldTests
         Enter(data);
         Assert.Equal(edited[pixel], WorldSupervisor.instance.sectorKeeper.GetHeightMapTexture().GetPixels()[pixel]);
         Assert.NotEqual(before[pixel], edited[pixel]);
+    }
+
+    [Fact]
+    public void AStructureFollowsItsSlopeAndAGroupTurnsItsPartsWithIt()
+    {
+        GameHost host = Enter(TestWorld.NewData());
+        WorldSupervisor world = WorldSupervisor.instance;
+
+        // A bush stands along the normal of the sloped ground under it (the chunk's planes face down).
+        BasicStructure bush = UnityEngine.Object.FindObjectsOfType<BasicStructure>().First(s => s.runtimeData.prefabID == "Bush" && s.runtimeData.yRot != 0);
+        Plane slope = new Plane(Quaternion.Euler(30, 0, 0) * Vector3.down, bush.transform.position);
+        bush.Place(new ChunkIndex(0, 0, 0), bush.transform.position, false, slope, Vector3.one);
+        Assert.InRange(Vector3.Angle(bush.transform.up, -slope.normal), 0f, 0.5f);
+
+        // A group in the supervisor's list is found by its biome and size; turned by 90 degrees, its part 2 m
+        // east of the centre stands 2 m south, turned as much, both as data to spawn and placed.
+        StructureInfo sawmill = world.structureSupervisor.GetInfoByName("Sawmill");
+        StructureGroup group = ScriptableObject.CreateInstance<StructureGroup>();
+        group.allowedBioms = PixelColorsProvider.PixelType.GRASSLAND;
+        group.structuresUsed = new List<StructureInfo> { sawmill };
+        group.positionsFromCenter = new List<Vector2> { new Vector2(2, 0) };
+        group.yRotations = new List<float> { 10 };
+        group.scales = new List<Vector3> { Vector3.one };
+        StructureSupervisor supervisor = new GameObject("groups").AddComponent<StructureSupervisor>();
+        supervisor.listHolder = ScriptableObject.CreateInstance<BaseStructureList>();
+        supervisor.listHolder.items.Add(group);
+        supervisor.Init();
+        Assert.Same(group, supervisor.GetRandomGroup(PixelColorsProvider.PixelType.GRASSLAND, group.sizeClass));
+
+        List<StructureInstanceData> spawn = new List<StructureInstanceData>();
+        group.AddDataToSpawn(spawn, new Vector2(5, 5), 1f, 90f);
+        Assert.InRange(Vector2.Distance(new Vector2(5, 3), spawn[0].placePosition), 0f, 0.01f);
+        Assert.Equal(100f, spawn[0].yRot, 3);
+
+        ChunkIndex index = new ChunkIndex(0, 0, 0);
+        group.Place(index, new Vector2(8, 8), Vector3.zero, 90f, PixelColorsProvider.PixelType.GRASSLAND, Vector3.one, true, "player", "Sawmill");
+        host.Frames(5);
+        Transform part = UnityEngine.Object.FindObjectsOfType<BasicStructure>().Single(s => s.runtimeData.owner == "player").transform;
+        Vector3 expected = index.GridPositionToRealPosition(new Vector2(8, 8), world.worldConfig.sizeOfChunk, world.worldConfig.dataSize) + new Vector3(0, 0, -2);
+        Assert.InRange(Vector2.Distance(new Vector2(expected.x, expected.z), new Vector2(part.position.x, part.position.z)), 0f, 0.05f);
+        Assert.InRange(Mathf.DeltaAngle(part.eulerAngles.y, 100f), -0.5f, 0.5f);
+
+        // A structure's preview stands at its place position across the ground.
+        StructureInfo moved = ScriptableObject.CreateInstance<StructureInfo>();
+        moved.prefab = sawmill.prefab;
+        moved.placePosition = new Vector2(1, 2);
+        Transform preview = moved.SpawnToParent(new GameObject("preview").transform, Vector3.zero)[0].transform;
+        Assert.InRange(Vector2.Distance(new Vector2(1, 2), new Vector2(preview.localPosition.x, preview.localPosition.z)), 0f, 0.01f);
     }
 }

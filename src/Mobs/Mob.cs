@@ -30,7 +30,10 @@ namespace Mobs
             this.biomFlags = info.biomFlags;
             this.limitPerChunk = info.limitPerChunk;
             this.spawnProbability = info.spawnProbability;
+            this.groupingProbability = info.groupingProbability;
+            this.movementLogic = info.movementLogic;
             this.moveSpeed = info.moveSpeed;
+            this.minimalGroupSize = info.minimalGroupSize;
         }
     }
 

@@ -6,7 +6,7 @@ namespace Structures
     public class AffectedRegion
     {
         public StructureInstanceData instance;
-        private float? _posY = float.MinValue;
+        private float? _posY;
         public bool wasPosSet;
         public Rect region;
         public bool used;

@@ -186,9 +186,8 @@ namespace Structures
 		public void ForcePlaceStructure(StructureInstanceData structureData)
 		{
 			ChunkData data = chunk.GetOrCreateChunkData();
-			if (!structures.ContainsKey(structureData.GetHashCode()))
+			if (!structures.ContainsKey(structureData.GetHashCode()) && CreateStructure(structureData, 0) != null)
 			{
-				CreateStructure(structureData, 0);
 				structures[structureData.GetHashCode()].gameObject.SetActive(true);
 				structures[structureData.GetHashCode()].LoadLod(0);
 				PlaceStructure(structures[structureData.GetHashCode()], data.points, structureData.placePosition, structureData.positionOffset, structureData.scale);
@@ -202,9 +201,8 @@ namespace Structures
 
 			foreach (var structureData in structureDatas)
 			{
-				if (!structures.ContainsKey(structureData.GetHashCode()))
+				if (!structures.ContainsKey(structureData.GetHashCode()) && CreateStructure(structureData, 0) != null)
 				{
-					CreateStructure(structureData, 0);
 					structures[structureData.GetHashCode()].gameObject.SetActive(true);
 					structures[structureData.GetHashCode()].LoadLod(0);
 					PlaceStructure(structures[structureData.GetHashCode()], data.points, structureData.placePosition, structureData.positionOffset, structureData.scale);
@@ -249,9 +247,9 @@ namespace Structures
 				}
 				else
 				{
-					if (!structures.ContainsKey(chunkStructures[i].GetHashCode()))
+					if (!structures.ContainsKey(chunkStructures[i].GetHashCode()) && CreateStructure(chunkStructures[i], lod) == null)
 					{
-						CreateStructure(chunkStructures[i], lod);
+						continue;
 					}
 
 					structures[chunkStructures[i].GetHashCode()].gameObject.SetActive(true);
