@@ -98,7 +98,12 @@ public class Chunk : MonoBehaviour, IIndexable
     public void CreateChunk(int lod, bool instant = false)
     {
         lodInfo = new LodInfo(lod, dto.dataSize, dto.stepSize);
-        data = dto.provider.GetChunkData(index, lodInfo.lodDataSize, lodInfo.sizeOfStep, dto.scale, lod, out texturePos);
+        lock (this)
+        {
+            // A mesh still being built from the data replaced here is dropped (see GenerateMeshInstant).
+            data = dto.provider.GetChunkData(index, lodInfo.lodDataSize, lodInfo.sizeOfStep, dto.scale, lod, out texturePos);
+            shouldCreateMesh = false;
+        }
         ApplyContexInformation(data, lod);
         if (instant)
         {
@@ -192,12 +197,15 @@ public class Chunk : MonoBehaviour, IIndexable
 
     void Update()
     {
-        if(shouldCreateMesh && meshInfo.vertices != null)
+        lock (this)
         {
-            UseMeshData(meshInfo, data, lodInfo.lod);
-            meshInfo = null;
-            data = null;
-            shouldCreateMesh = false;
+            if(shouldCreateMesh && meshInfo.vertices != null)
+            {
+                UseMeshData(meshInfo, data, lodInfo.lod);
+                meshInfo = null;
+                data = null;
+                shouldCreateMesh = false;
+            }
         }
     }
 
@@ -211,8 +219,15 @@ public class Chunk : MonoBehaviour, IIndexable
 
     void GenerateMeshInstant(ChunkData data, LodInfo lodInfo)
     {
-        meshInfo = dto.meshCreator.GetStandardGridMesh(dto.sizeOfChunk, data.points, data.colors, lodInfo.shading);
-        shouldCreateMesh = true;
+        MeshInformation created = dto.meshCreator.GetStandardGridMesh(dto.sizeOfChunk, data.points, data.colors, lodInfo.shading);
+        lock (this)
+        {
+            if (data == this.data)
+            {
+                meshInfo = created;
+                shouldCreateMesh = true;
+            }
+        }
     }
 
     private void ApplyContexInformation(ChunkData chunkData, int lod)

@@ -348,15 +348,15 @@ public class ChunkCreator : MonoBehaviour
 
         spawnedChunks.Add(index, chunk.transform);
         chunkIndexToChunk.Add(index, chunk);
-        index.neighboursGrid.ForEach(InformChunkOnCreationIfExist);
+        index.neighboursGrid.ForEach(neighbour => InformChunkOnCreationIfExist(neighbour, index));
         return chunk.gameObject;
     }
 
-    void InformChunkOnCreationIfExist(ChunkIndex index)
+    void InformChunkOnCreationIfExist(ChunkIndex index, ChunkIndex created)
     {
         if (chunkIndexToChunk.ContainsKey(index))
         {
-            chunkIndexToChunk[index].OnNeighbourCreated(index);
+            chunkIndexToChunk[index].OnNeighbourCreated(created);
         }
     }
 

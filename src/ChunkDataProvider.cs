@@ -35,6 +35,9 @@ public class ChunkData
         var biggerSideSize = Mathf.FloorToInt(Mathf.Sqrt(bigger.Length));
         var result = new Color[sizeOfData, sizeOfData];
         var dataSizeStep = Mathf.CeilToInt(biggerSideSize / (float) sizeOfData);
+        // A step rounded up can carry the points before the last past the side (e.g. 100 to 30): they spread over it then.
+        if ((sizeOfData - 2) * dataSizeStep > biggerSideSize - 1)
+            dataSizeStep = (biggerSideSize - 1) / (sizeOfData - 1);
 
         for (var i = 0; i < sizeOfData; i++)
         {
@@ -60,6 +63,9 @@ public class ChunkData
 
         var result = new float[sizeOfData, sizeOfData];
         var biggerPos = bigger.GetLength(0) - 1;
+        // A step rounded up can carry the points before the last past the side (e.g. 100 to 30): they spread over it then.
+        if ((sizeOfData - 2) * dataSizeStep > biggerPos)
+            dataSizeStep = biggerPos / (sizeOfData - 1);
 
         for (var i = 0; i < sizeOfData; i++)
         {

@@ -24,7 +24,8 @@ public class LodMeshChanger : MonoBehaviour
 
     public void ChangeLod(int lod)
     {
-        if (meshFilter == null || lodMeshes.Length == 0 || !isActiveAndEnabled) return;
+        bool hiddenHere = hideIfNoLod && currentLod >= lodMeshes.Length;
+        if (meshFilter == null || lodMeshes.Length == 0 || (!isActiveAndEnabled && !hiddenHere)) return;
         if (currentLod == lod) return;
         EnableTagedChildren(lod == 0);
         ChangeMeshLod(lod);
@@ -39,6 +40,7 @@ public class LodMeshChanger : MonoBehaviour
         }
         else
         {
+            gameObject.SetActive(true);
             meshFilter.mesh = lodMeshes[(lod >= lodMeshes.Length ? lodMeshes.Length - 1 : lod)];
         }
 

@@ -228,7 +228,7 @@ public class MeshCreator : MonoBehaviour
         subtris[subtriColor].Add(v3);
         float min = Mathf.Min(vertices[v1].y, Mathf.Min(vertices[v2].y, vertices[v3].y));
 
-        if (!minVertices.ContainsKey(subtriColor) || minVertices[subtriColor] < min)
+        if (!minVertices.ContainsKey(subtriColor) || minVertices[subtriColor] > min)
         {
             minVertices[subtriColor] = min;
         }
