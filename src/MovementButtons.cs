@@ -38,7 +38,7 @@ public class MovementButtons
     {
         Vector3 output;
         Debug.LogError(point);
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(area, point, CameraCache.mainCamera, out output);
-        toMove.anchoredPosition = output;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(area, point, null, out output);
+        toMove.position = output;
     }
 }

@@ -199,10 +199,14 @@ public class PlayerGraphic : MonoBehaviour
 		// This runs after every part change, even head only. The legs material's _MainTex and
 		// _BRDF textures are set on material slot 1 of the torso and torso overlay renderers, so
 		// both need at least two materials.
-		torsoOverlayRenderer.materials[1] = legsRenderer.material;
+		Material[] overlayMaterials = torsoOverlayRenderer.materials;
+		overlayMaterials[1] = legsRenderer.material;
+		torsoOverlayRenderer.materials = overlayMaterials;
 		torsoOverlayRenderer.materials[1].SetTexture("_MainTex", legsRenderer.material.GetTexture("_MainTex"));
 		torsoOverlayRenderer.materials[1].SetTexture("_BRDF", legsRenderer.material.GetTexture("_BRDF"));
-		torsoRenderer.materials[1] = legsRenderer.material;
+		Material[] torsoMaterials = torsoRenderer.materials;
+		torsoMaterials[1] = legsRenderer.material;
+		torsoRenderer.materials = torsoMaterials;
 		torsoRenderer.materials[1].SetTexture("_MainTex", legsRenderer.material.GetTexture("_MainTex"));
 		torsoRenderer.materials[1].SetTexture("_BRDF", legsRenderer.material.GetTexture("_BRDF"));
 	}

@@ -130,7 +130,10 @@ public class PlayerRaycaster : MonoBehaviour
 
         if (interactable != currentVisibleObject)
         {
-            interactable.OnVisible(true);
+            if (interactable != null)
+            {
+                interactable.OnVisible(true);
+            }
             if (currentVisibleObject != null)
             {
                 currentVisibleObject.OnVisible(false);

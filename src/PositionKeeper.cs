@@ -1,7 +1,7 @@
 /*
  * Every frame, this moves keptObject onto this object's position axis by axis. A disallowed axis
- * keeps keptObject's own coordinate. positionOffset is then added, either as a world vector or,
- * with asLocal, rotated into this object's orientation.
+ * keeps keptObject's own coordinate. positionOffset is then added on the allowed axes, either as a
+ * world vector or, with asLocal, rotated into this object's orientation.
  */
 using UnityEngine;
 
@@ -25,14 +25,15 @@ public class PositionKeeper : MonoBehaviour
         Vector3 pos = new Vector3(allowX ? transform.position.x : keptObject.transform.position.x,
             allowY ? transform.position.y : keptObject.transform.position.y,
             allowZ ? transform.position.z : keptObject.transform.position.z);
+        Vector3 allowed = new Vector3(allowX ? 1 : 0, allowY ? 1 : 0, allowZ ? 1 : 0);
 
         if (asLocal)
         {
-            return pos + transform.TransformDirection(positionOffset);
+            return pos + Vector3.Scale(transform.TransformDirection(positionOffset), allowed);
         }
         else
         {
-            return pos + positionOffset;
+            return pos + Vector3.Scale(positionOffset, allowed);
         }
     }
 }

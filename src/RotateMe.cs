@@ -1,6 +1,6 @@
 /*
- * Spins the object every frame in the chosen space. The y rate uses unscaled time, so a zero
- * Time.timeScale does not stop it.
+ * Spins the object every frame in the chosen space. The rates are per second of unscaled time, so a
+ * zero Time.timeScale does not stop it.
  */
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public class RotateMe : MonoBehaviour
 
     void Update()
     {
-        transform.Rotate(new Vector3(speed.x, speed.y * Time.unscaledDeltaTime,speed.z), space);
+        transform.Rotate(new Vector3(speed.x * Time.unscaledDeltaTime, speed.y * Time.unscaledDeltaTime, speed.z * Time.unscaledDeltaTime), space);
 
     }
 

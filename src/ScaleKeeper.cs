@@ -1,6 +1,6 @@
 /*
- * Each LateUpdate rewrites localScale by combining it with the current world (lossy) scale through
- * the DiffEveryAxis extension.
+ * Each LateUpdate rescales localScale so that the world (lossy) scale stays the one it had at
+ * Start, whatever the parent's scale becomes.
  */
 using UnityEngine;
 
@@ -16,6 +16,6 @@ public class ScaleKeeper : MonoBehaviour
 
     private void LateUpdate()
     {
-        transform.localScale = transform.localScale.DiffEveryAxis(transform.lossyScale);
+        transform.localScale = transform.localScale.MulEveryAxis(lossyScale).DiffEveryAxis(transform.lossyScale);
     }
 }

@@ -24,7 +24,7 @@ public class YPositionKeeper : MonoBehaviour
 
     private void PerformRaycasts(out float highest, out bool hittedAll)
     {
-        highest = 0f;
+        highest = float.MinValue;
         hittedAll = true;
         lowestValue = float.MinValue;
         foreach (var posAroundCenter in raycastPoints)
@@ -36,7 +36,7 @@ public class YPositionKeeper : MonoBehaviour
                 {
                     highest = hit.point.y;
                 }
-                else if (hit.distance > lowestValue)
+                if (hit.distance > lowestValue)
                 {
                     lowestValue = hit.distance;
                 }

@@ -23,14 +23,15 @@ namespace CameraUtils
             playerController.inputReader.lookControler = cameraAdded;
             playerController.inputReader.TryToSetRotationButton();
             Transform target = playerController.playerObject.transform;
-            // A plain CameraInitInfo gives null here, so the pivot stays on the player.
+            // A plain CameraInitInfo gives null here, so the pivot stays on the player at the
+            // player's isometric height.
             IsoCameraInfo cInfo = cameraInitInfo as IsoCameraInfo;
             if (cInfo != null && cInfo.target != null)
             {
                 target = cInfo.target.transform;
             }
 
-            cameraAdded.Init(playerController.inputReader.rotateButton, target , cInfo.height);
+            cameraAdded.Init(playerController.inputReader.rotateButton, target , cInfo != null ? cInfo.height : playerController.isometricHeight);
         }
 
         /// <summary>

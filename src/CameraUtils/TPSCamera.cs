@@ -39,9 +39,9 @@ namespace CameraUtils
             var cameraRot = CameraCache.mainCamera.transform.rotation;
             float x = cameraRot.eulerAngles.x;
             // eulerAngles.x lies in 0..360. An upward tilt of 10 degrees reads as 350, which is
-            // above xMaxLimit 80, so it becomes -10 and stays inside -20..80. A reading of 300
-            // becomes -60 and is clamped to -20.
-            x = x > config.xMaxLimit ? x - 360 : x;
+            // above 180, so it becomes -10 and stays inside -20..80. A reading of 300 becomes -60
+            // and is clamped to -20; a downward 85 stays and is clamped to 80.
+            x = x > 180 ? x - 360 : x;
             x = Mathf.Clamp(x, config.xMinLimit, config.xMaxLimit);
             var middleWithX = new Vector3(x, cameraRot.eulerAngles.y, cameraRot.eulerAngles.z);
             // Yaw and roll pass through unchanged. Only the pitch is limited.
@@ -56,7 +56,7 @@ namespace CameraUtils
 
         public override void SetYRot(float yRot)
         {
-            playerController.playerObject.GetComponent<RotationFollower>().OverrideFollowedRotation(new Vector3(0, yRot, 0));
+            playerController.playerObject.transform.eulerAngles = new Vector3(0, yRot, 0);
             CameraCache.mainCamera.transform.eulerAngles =
                 CameraCache.mainCamera.transform.eulerAngles.WithY(yRot);
         }

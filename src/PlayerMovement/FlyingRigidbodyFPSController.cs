@@ -36,6 +36,10 @@ namespace PlayerMovement
             initValues = values as FlyingInitValues;
             target = initValues.target;
             forwardTransform = initValues.forwardGenerator;
+            speed = initValues.speed;
+            strifeSpeed = initValues.strifeSpeed;
+            maxVelocity = initValues.maxVelocity;
+            dumpVelocityValue = initValues.dumpVelocityValue;
             rigidbody = target.GetComponent<Rigidbody>();
             rigidbody.freezeRotation = true;
             rigidbody.useGravity = false;
@@ -76,7 +80,7 @@ namespace PlayerMovement
             MovementInput input = info as MovementInput;
 
             moving = input.moving;
-            Vector3 vectorToForce = forwardTransform.forward * input.axisY * speed + transform.right * input.axisX * strifeSpeed;
+            Vector3 vectorToForce = forwardTransform.forward * input.axisY * _speed + transform.right * input.axisX * strifeSpeed;
             rigidbody.AddForce(vectorToForce * multipler, ForceMode.Force);
             rigidbody.velocity *= dumpVelocityValue;
             if (rigidbody.velocity.magnitude > maxVelocity)
@@ -91,11 +95,11 @@ namespace PlayerMovement
             }
             if (input.up)
             {
-                rigidbody.AddForce(new Vector3(0, speed * multipler, 0));
+                rigidbody.AddForce(new Vector3(0, speed, 0));
             }
             else if (input.down)
             {
-                rigidbody.AddForce(new Vector3(0, -speed * multipler, 0));
+                rigidbody.AddForce(new Vector3(0, -speed, 0));
             }
 
 
