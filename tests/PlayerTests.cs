@@ -157,4 +157,111 @@ public class PlayerTests : IClassFixture<PlayerTests.World>
         Vector3 walked = Body - start;
         Assert.InRange(Vector3.Angle(walked.WithY(0), camera.forward.WithY(0)), 0f, 5f);
     }
+
+    /// <summary>The distance the body moves over 30 frames of the control, from rest.</summary>
+    private float Moved(string control, Vector2 direction)
+    {
+        host.Frames(60);
+        Vector3 start = Body;
+        host.Hold(control, 30, direction);
+        return Vector3.Distance(start, Body);
+    }
+
+    [Fact]
+    public void SwimmingUsesItsOwnPresetAndASpeedMultiplierCountsOnceInEveryDirection()
+    {
+        player.GetComponent<MouseLookController>().y = 0;
+        player.playerObject.transform.position = new Vector3(0, 40, -275);
+        TestWorld.WaitForMeshes(host, 3, 20);
+        Assert.Equal(MovementMode.Swimming, player.currentMovementMode);
+        host.Hold("analogController", 60, new Vector2(0, 1));
+        Vector3 start = Body;
+        host.Hold("analogController", 60, new Vector2(0, 1));
+        // The swimming preset's top speed is 12 a second; the flying one's is 15.
+        Assert.InRange(Vector3.Distance(start.WithY(0), Body.WithY(0)), 11f, 13.5f);
+        player.playerObject.transform.position = new Vector3(0, 100, 0);
+        TestWorld.WaitForMeshes(host, 3, 20);
+
+        // Flying pushes forward and up with 50 and sideways with 60, times the multiplier; below the top
+        // speed the distances go as the pushes.
+        host.Tap("DebugFly");
+        player.movementController.SetSpeedMultipler(0.5f);
+        float up = Moved("FlyUp", Vector2.zero);
+        float side = Moved("analogController", new Vector2(1, 0));
+        float forward = Moved("analogController", new Vector2(0, 1));
+        Assert.InRange(up / side, 0.75f, 0.9f);
+        Assert.InRange(forward / side, 0.75f, 0.9f);
+    }
+
+    [Fact]
+    public void ThirdPersonTurnsToAYawAndTheIsometricViewStartsWithoutItsInfo()
+    {
+        Transform camera = CameraCache.mainCamera.transform;
+        player.ChangeCameraType(CameraType.ThirdPerson);
+        player.SetRot(90);
+        Assert.InRange(Mathf.DeltaAngle(90, camera.eulerAngles.y), -0.1f, 0.1f);
+        Assert.InRange(Mathf.DeltaAngle(90, player.playerObject.transform.eulerAngles.y), -0.1f, 0.1f);
+
+        player.ChangeCameraType(CameraType.Isometric);
+        new IsoCamera().Init(player, CameraConfiguration.DefaultPlayerCameraConfig(), new CameraInitInfo());
+        Assert.InRange(camera.position.y - Body.y, player.isometricHeight - 0.1f, player.isometricHeight + 0.1f);
+    }
+
+    [Fact]
+    public void ATouchOnTheAnalogAreaPutsTheStickThere()
+    {
+        Transform stick = GameHost.Find("analogController", true).transform;
+        Vector3 before = stick.position;
+        Input.SetTouches(new[] { new Touch { fingerId = 0, position = new Vector2(300, 200), phase = TouchPhase.Began } });
+        host.Tap("AnalogPlaceChanger");
+        Input.SetTouches(null);
+        Vector3 placed = stick.position;
+        stick.position = before;
+        Assert.Equal(new Vector2(300, 200), new Vector2(placed.x, placed.y));
+    }
+
+    [Fact]
+    public void AnInteractableLayerHitWithoutAnInteractableHidesTheLastOne()
+    {
+        Transform camera = CameraCache.mainCamera.transform;
+        player.playerRaycaster.currentVisibleObject = Object.FindObjectOfType<CollectableInteractable>();
+        Assert.NotNull(player.playerRaycaster.currentVisibleObject);
+        GameObject plain = new GameObject("PlainOnInteractableLayer");
+        plain.layer = LayerConst.GetInteractableLayer();
+        plain.AddComponent<BoxCollider>();
+        plain.transform.position = camera.position + camera.forward * 2f;
+        try
+        {
+            player.playerRaycaster.RaycastInteractable();
+            Assert.Null(player.playerRaycaster.currentVisibleObject);
+        }
+        finally
+        {
+            Object.Destroy(plain);
+        }
+    }
+
+    [Fact]
+    public void KeepersHoldADisallowedAxisAndTheWorldScaleOfStart()
+    {
+        Transform camera = CameraCache.mainCamera.transform;
+        PositionKeeper keeper = player.playerObject.GetComponent<PositionKeeper>();
+        keeper.allowY = false;
+        float y = camera.position.y;
+        host.Frames(10);
+        keeper.allowY = true;
+        Assert.InRange(camera.position.y - y, -0.01f, 0.01f);
+
+        GameObject parent = new GameObject("ScaledParent");
+        parent.transform.localScale = Vector3.one * 2;
+        GameObject kept = new GameObject("ScaleKept");
+        kept.transform.SetParent(parent.transform, false);
+        kept.AddComponent<ScaleKeeper>();
+        host.Frames(2);
+        parent.transform.localScale = Vector3.one * 4;
+        host.Frames(2);
+        Vector3 scale = kept.transform.lossyScale;
+        Object.Destroy(parent);
+        Assert.InRange(Vector3.Distance(scale, Vector3.one * 2), 0f, 0.001f);
+    }
 }
