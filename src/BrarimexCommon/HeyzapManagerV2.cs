@@ -11,7 +11,7 @@ namespace BrarimexCommon
         /// <summary>
         /// Says whether the ad network has ads loaded; the stand-in loads none.
         /// </summary>
-        public bool AreAnyAdsAvaible()
+        public bool AreAnyAdsAvailable()
         {
             return false;
         }

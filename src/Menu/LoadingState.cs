@@ -184,7 +184,7 @@ namespace Menu
         /// <returns></returns>
         private bool HeyzapAdsCheck()
         {
-            return this.heyzapManager.AreAnyAdsAvaible();
+            return this.heyzapManager.AreAnyAdsAvailable();
         }
 
         /// <summary>
