@@ -16,6 +16,6 @@ public class ScaleKeeper : MonoBehaviour
 
     private void LateUpdate()
     {
-        transform.localScale = transform.localScale.MulEveryAxis(lossyScale).DiffEveryAxis(transform.lossyScale);
+        transform.localScale = transform.localScale.MulEveryAxis(lossyScale).DivEveryAxis(transform.lossyScale);
     }
 }

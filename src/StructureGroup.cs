@@ -49,10 +49,10 @@ public class StructureGroup : BaseStructure
             var basicSrt = obj.GetComponent<BasicStructure>();
 
             obj.transform.SetParent(parent);
-            obj.transform.localPosition = new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y).DiffEveryAxis(parent.localScale) - offset;
+            obj.transform.localPosition = new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y).DivEveryAxis(parent.localScale) - offset;
             obj.transform.position -= basicSrt.GetGroundPositionDiff();
             obj.transform.eulerAngles = new Vector3(0f, yRotations[i], 0f);
-            obj.transform.localScale = scales[i].DiffEveryAxis(parent.localScale);
+            obj.transform.localScale = scales[i].DivEveryAxis(parent.localScale);
 
             list.Add(obj);
         }

@@ -90,12 +90,12 @@ public class StructureInfo : BaseStructure
         var basicSrt = obj.GetComponent<BasicStructure>();
         
         obj.transform.SetParent(parent);
-        obj.transform.localPosition = new Vector3(placePosition.x, 0f, placePosition.y).DiffEveryAxis(parent.localScale) - offset;
+        obj.transform.localPosition = new Vector3(placePosition.x, 0f, placePosition.y).DivEveryAxis(parent.localScale) - offset;
 
         obj.transform.position -= basicSrt.GetGroundPositionDiff();
             
         obj.transform.eulerAngles = Vector3.zero;
-        obj.transform.localScale = Vector3.one.DiffEveryAxis(parent.localScale);
+        obj.transform.localScale = Vector3.one.DivEveryAxis(parent.localScale);
 
         list.Add(obj);
 

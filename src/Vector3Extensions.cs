@@ -32,7 +32,7 @@ public static class Vector3Extensions
     /// <summary>
     /// Divides axis by axis, e.g. to cancel a parent's scale.
     /// </summary>
-    public static Vector3 DiffEveryAxis(this Vector3 vector, Vector3 other)
+    public static Vector3 DivEveryAxis(this Vector3 vector, Vector3 other)
     {
         return new Vector3(vector.x / other.x, vector.y / other.y, vector.z / other.z);
     }
