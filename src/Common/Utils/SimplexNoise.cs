@@ -27,7 +27,7 @@ namespace Common.Utils
             perm = DeterministicRNG.Permutation(seed);
         }
 
-        // Floors through double and long and keeps the lowest 8 bits, so huge inputs stay safe.
+        // Floors through double and long, so huge inputs stay safe until their lowest 8 bits are kept.
         private static long Floor(double value)
         {
             return (long)Math.Floor(value);
