@@ -19,7 +19,7 @@ public class YPositionKeeper : MonoBehaviour
     private void Start()
     {
         heightLimit = WorldSupervisor.instance.worldConfig.limitHeight;
-        bounds = base.gameObject.MaximumBounds();
+        bounds = gameObject.MaximumBounds();
     }
 
     private void PerformRaycasts(out float highest, out bool hittedAll)
