@@ -75,13 +75,11 @@ public class InputReader : MonoBehaviour
         else
         {
             Vector2 pos = analogInput.CalculatePosition();
-            MovementInput res = new MovementInput(pos.x,
+            return new MovementInput(pos.x,
                 pos.y,
                 jumpButton.pressed,
                 upButton.pressed,
                 downButton.pressed);
-
-            return res;
         }
     }
 

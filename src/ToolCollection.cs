@@ -37,7 +37,6 @@ public class ToolCollection : MonoBehaviour
 
     public GameObject CreateToolOfType(PlayerTool tool)
     {
-        var inst = Instantiate(GetToolByType(tool).gameObject);
-        return inst;
+        return Instantiate(GetToolByType(tool).gameObject);
     }
 }
