@@ -8,7 +8,7 @@ public class GatherAction
 {
     private bool isPerforming;
 
-    public void PerformAction(GameObject obj, CollectableInteractable interactable, PlayerController controller)
+    public void PerformAction(GameObject button, CollectableInteractable interactable, PlayerController controller)
     {
         if (isPerforming)
         {
@@ -20,8 +20,8 @@ public class GatherAction
         EnableGameplayButtons(false);
 
         float time = Manager.Get<ItemManager>().GetGatherTime(interactable.collectable);
-        obj.GetComponent<Animator>().SetFloat("Speed", 1 / time);
-        obj.GetComponent<Animator>().SetTrigger("StartGathering");
+        button.GetComponent<Animator>().SetFloat("Speed", 1 / time);
+        button.GetComponent<Animator>().SetTrigger("StartGathering");
         Manager.Get<ItemManager>().StartCoroutine(WaitAndCallback(time, interactable, controller));
     }
 

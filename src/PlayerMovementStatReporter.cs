@@ -67,10 +67,10 @@ public class PlayerMovementStatReporter : MonoBehaviour
         if (currentTime >= timeBetweenChecks)
         {
             currentTime = 0;
-            var temp = ChunkIndex.GetFromPosition(transform.position, WorldSupervisor.instance.worldConfig.sizeOfChunk);
-            if (temp != lastChunk)
+            var chunk = ChunkIndex.GetFromPosition(transform.position, WorldSupervisor.instance.worldConfig.sizeOfChunk);
+            if (chunk != lastChunk)
             {
-                lastChunk = temp;
+                lastChunk = chunk;
             }
 
             int district = WorldSupervisor.instance.sectorKeeper.GetDistrictFromChunkAndPosition(lastChunk, transform.position);
