@@ -104,7 +104,7 @@ public class Chunk : MonoBehaviour, IIndexable
             data = dto.provider.GetChunkData(index, lodInfo.lodDataSize, lodInfo.sizeOfStep, dto.scale, lod, out texturePos);
             shouldCreateMesh = false;
         }
-        ApplyContexInformation(data, lod);
+        ApplyContextInformation(data, lod);
         if (instant)
         {
             GenerateMeshInstant(data, lodInfo);
@@ -230,7 +230,7 @@ public class Chunk : MonoBehaviour, IIndexable
         }
     }
 
-    private void ApplyContexInformation(ChunkData chunkData, int lod)
+    private void ApplyContextInformation(ChunkData chunkData, int lod)
     {
         for (int i = 0; i < chunkData.points.GetLength(0); i++)
         {

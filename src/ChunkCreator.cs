@@ -156,7 +156,7 @@ public class ChunkCreator : MonoBehaviour
             {
                 continue;
             }
-            ActivateColldersOnNear(chunk, distance);            
+            ActivateCollidersOnNear(chunk, distance);            
             int lod = GetLodNumber(distance);
             if (lod != chunk.currentLodNumber)
             {
@@ -250,7 +250,7 @@ public class ChunkCreator : MonoBehaviour
         SpawnNewChunks();
     }
 
-    void ActivateColldersOnNear(Chunk chunk, float distance)
+    void ActivateCollidersOnNear(Chunk chunk, float distance)
     {
         chunk.EnableCollider(distance < worldConfig.colliderChunkDisance);
     }

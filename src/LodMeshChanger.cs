@@ -27,7 +27,7 @@ public class LodMeshChanger : MonoBehaviour
         bool hiddenHere = hideIfNoLod && currentLod >= lodMeshes.Length;
         if (meshFilter == null || lodMeshes.Length == 0 || (!isActiveAndEnabled && !hiddenHere)) return;
         if (currentLod == lod) return;
-        EnableTagedChildren(lod == 0);
+        EnableTaggedChildren(lod == 0);
         ChangeMeshLod(lod);
     }
 
@@ -46,7 +46,7 @@ public class LodMeshChanger : MonoBehaviour
 
     }
 
-    void EnableTagedChildren(bool enabled)
+    void EnableTaggedChildren(bool enabled)
     {
         foreach (Transform t in transform)
         {

@@ -34,7 +34,7 @@ public class SectorKeeper : MonoBehaviour
         if (sectorAsset != null)
             currentSector = sectorAsset;
 
-        InitDiscricts();
+        InitDistricts();
         lastSave = Time.realtimeSinceStartup;
         this.scale = scale;
         PrepareLakesInformation(scale);
@@ -42,7 +42,7 @@ public class SectorKeeper : MonoBehaviour
         ReadHeightMap();
     }
 
-    void InitDiscricts()
+    void InitDistricts()
     {
         currentSector.sector.InitPolygons();
         discrictsToChunks = new Dictionary<int, List<ChunkIndex>>();
