@@ -55,7 +55,7 @@ public class CollectableInteractable : Interactable
         string id = GetId();
         items.playerItems.AddItem(collectable.itemName, 1);
         items.collectableKeeper.Collect(id, collectable.growTime);
-        items.playerGoals.OnGathered(WorldSupervisor.instance.sectorKeeper.GetResourceDistric(id), collectable.itemName);
+        items.playerGoals.OnGathered(WorldSupervisor.instance.sectorKeeper.GetResourceDistrict(id), collectable.itemName);
         Show(false);
         return true;
     }

@@ -17,8 +17,8 @@ public class SectorKeeper : MonoBehaviour
     float lastSave;
     public float timeBetweenSaves = 60f;
     public Texture2D runtimeHeightMapTexture;
-    public Dictionary<int, List<ChunkIndex>> discrictsToChunks;
-    public Dictionary<ChunkIndex, List<SimplePolygon>> chunksToDiscricts;
+    public Dictionary<int, List<ChunkIndex>> districtsToChunks;
+    public Dictionary<ChunkIndex, List<SimplePolygon>> chunksToDistricts;
     public Dictionary<int, HashSet<string>> resourcesToDistricts;
     public Dictionary<string, int> resourceToDistrict;
     public Dictionary<string, string> resourceToResourceType;
@@ -45,20 +45,20 @@ public class SectorKeeper : MonoBehaviour
     void InitDistricts()
     {
         currentSector.sector.InitPolygons();
-        discrictsToChunks = new Dictionary<int, List<ChunkIndex>>();
-        chunksToDiscricts = new Dictionary<ChunkIndex, List<SimplePolygon>>();
+        districtsToChunks = new Dictionary<int, List<ChunkIndex>>();
+        chunksToDistricts = new Dictionary<ChunkIndex, List<SimplePolygon>>();
         resourcesToDistricts = new Dictionary<int, HashSet<string>>();
         resourceToResourceType = new Dictionary<string, string>();
         resourceToDistrict = new Dictionary<string, int>();
         foreach (var d in currentSector.sector.polygons)
         {
-            discrictsToChunks[d.id] = new List<ChunkIndex>(d.GetChunks());
+            districtsToChunks[d.id] = new List<ChunkIndex>(d.GetChunks());
             d.realWorldPosition = GetMapPositionFromPolygon(d.centroid);
-            foreach (var chunk in discrictsToChunks[d.id])
+            foreach (var chunk in districtsToChunks[d.id])
             {
-                if (!chunksToDiscricts.ContainsKey(chunk) || chunksToDiscricts[chunk] == null)
-                    chunksToDiscricts[chunk] = new List<SimplePolygon>();
-                chunksToDiscricts[chunk].Add(d);
+                if (!chunksToDistricts.ContainsKey(chunk) || chunksToDistricts[chunk] == null)
+                    chunksToDistricts[chunk] = new List<SimplePolygon>();
+                chunksToDistricts[chunk].Add(d);
             }
         }
     }
@@ -66,8 +66,8 @@ public class SectorKeeper : MonoBehaviour
     Vector3 GetMapPositionFromPolygon(Vector2i centroid)
     {
         int size = WorldSupervisor.instance.worldConfig.sizeOfTexture;
-        float x =  -(centroid.x - size/2) * WorldSupervisor.GetDataSizeDiffrence() + WorldSupervisor.instance.worldConfig.dataSize/2;
-        float z = (centroid.y - size/2) * WorldSupervisor.GetDataSizeDiffrence() - WorldSupervisor.instance.worldConfig.dataSize/2;
+        float x =  -(centroid.x - size/2) * WorldSupervisor.GetDataSizeDifference() + WorldSupervisor.instance.worldConfig.dataSize/2;
+        float z = (centroid.y - size/2) * WorldSupervisor.GetDataSizeDifference() - WorldSupervisor.instance.worldConfig.dataSize/2;
         return new Vector3(x, 0, z);
     }
 
@@ -103,9 +103,9 @@ public class SectorKeeper : MonoBehaviour
 
     public bool WasDistrictFullyGenerated(int id)
     {
-        if (!discrictsToChunks.ContainsKey(id))
+        if (!districtsToChunks.ContainsKey(id))
             return false;
-        foreach (var chunk in discrictsToChunks[id])
+        foreach (var chunk in districtsToChunks[id])
         {
             if (!WorldSupervisor.instance.structureDataProvider.WasPlaced(chunk)) return false;
         }
@@ -123,7 +123,7 @@ public class SectorKeeper : MonoBehaviour
         resourceToDistrict[resourceId] = districtId;
     }
 
-    public int GetResourceDistric(string resourceId)
+    public int GetResourceDistrict(string resourceId)
     {
         return resourceToDistrict.GetValue(resourceId, -1);
     }
@@ -131,11 +131,11 @@ public class SectorKeeper : MonoBehaviour
     public int GetDistrictFromChunkAndPosition(ChunkIndex index, Vector3 position)
     {
         position = position.WithY(0);
-        if (!chunksToDiscricts.ContainsKey(index))
+        if (!chunksToDistricts.ContainsKey(index))
             return -1;
         float minDist = float.MaxValue;
         int districtId = -1;
-        foreach (var d in chunksToDiscricts[index])
+        foreach (var d in chunksToDistricts[index])
         {
             float dist = d.realWorldPosition.DistanceTo(position);
             if (dist < minDist)
@@ -264,7 +264,7 @@ public class SectorKeeper : MonoBehaviour
     }
 
     public Texture2D GetBiomTexture(int lod = 0) { return currentSector.biomesTextures[lod]; }
-    public Color GetPosibleWaterColor()
+    public Color GetPossibleWaterColor()
     {
         return GetBiomTexture().GetPixel(0,0);
     }

@@ -74,22 +74,22 @@ public class Stitching : MonoBehaviour
 
 public class StitchingController : MonoBehaviour
 {
-    public Dictionary<ChunkPair, Stitching> stichings = new Dictionary<ChunkPair, Stitching>();
+    public Dictionary<ChunkPair, Stitching> stitchings = new Dictionary<ChunkPair, Stitching>();
 
-    public Stitching GetStichingBetween(ChunkIndex first, ChunkIndex second)
+    public Stitching GetStitchingBetween(ChunkIndex first, ChunkIndex second)
     {
         ChunkPair pair = new ChunkPair(first, second);
 
-        if (stichings.ContainsKey(pair))
+        if (stitchings.ContainsKey(pair))
         {
-            return stichings[pair];
+            return stitchings[pair];
         }
 
         pair = new ChunkPair(second, first);
 
-        if (stichings.ContainsKey(pair))
+        if (stitchings.ContainsKey(pair))
         {
-            return stichings[pair];
+            return stitchings[pair];
         }
 
         return null;

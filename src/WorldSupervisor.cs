@@ -277,12 +277,12 @@ public class WorldSupervisor : MonoBehaviour
     {
         // Divides by the chunk-to-data ratio. With sizeOfChunk 32 and dataSize 16, a position of
         // (10, 4, 6) becomes (5, 2, 3).
-        return GetPlayerPosition() / GetDataSizeDiffrence();
+        return GetPlayerPosition() / GetDataSizeDifference();
     }
 
     public Vector3 GetStartPositionNormalized()
     {
-        return playerController.defaultStartPosition / GetDataSizeDiffrence();
+        return playerController.defaultStartPosition / GetDataSizeDifference();
     }
 
     public Vector3 GetPlayerPosition()
@@ -350,7 +350,7 @@ public class WorldSupervisor : MonoBehaviour
         return GetGridPosition(playerPos);
     }
 
-    public static float GetDataSizeDiffrence()
+    public static float GetDataSizeDifference()
     {
         return (float)WorldSupervisor.instance.worldConfig.sizeOfChunk / (float)WorldSupervisor.instance.worldConfig.dataSize;
     }

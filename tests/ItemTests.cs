@@ -65,7 +65,7 @@ public class ItemTests
     {
         Enter(TestWorld.NewData());
         CollectableInteractable tree = Nearest("Wood");
-        int district = WorldSupervisor.instance.sectorKeeper.GetResourceDistric(tree.GetId());
+        int district = WorldSupervisor.instance.sectorKeeper.GetResourceDistrict(tree.GetId());
         PlayerGoals.GatherGoals goals = Manager.Get<ItemManager>().playerGoals;
         PlayerGoals.GoalGather goal = goals.GetGatherGoal(district, true);
         Assert.True(goal.neededItems["Wood"] > 0);

@@ -79,7 +79,7 @@ public class MapTests
         Assert.Equal("GameplayState", State());
         Vector2i centroid = WorldSupervisor.instance.sectorKeeper.GetCurrentSector().sector.polygons[5].centroid;
         int half = WorldSupervisor.instance.worldConfig.sizeOfTexture / 2;
-        float scale = WorldSupervisor.GetDataSizeDiffrence();
+        float scale = WorldSupervisor.GetDataSizeDifference();
         Vector2 district = new Vector2(-(centroid.x - half) * scale, (centroid.y - half) * scale);
         Assert.InRange(Vector2.Distance(new Vector2(Player().x, Player().z), district), 0, 2);
 

@@ -73,7 +73,7 @@ public class SettingsSkinsTests
             host.Set("PlayerBody", "timeBetweenChecks", "0.1");
             Transform body = WorldSupervisor.instance.playerController.playerObject.transform;
             Vector3 start = body.position;
-            var districts = WorldSupervisor.instance.sectorKeeper.chunksToDiscricts.Values.SelectMany(p => p).Distinct()
+            var districts = WorldSupervisor.instance.sectorKeeper.chunksToDistricts.Values.SelectMany(p => p).Distinct()
                 .OrderBy(p => (p.realWorldPosition - new Vector3(start.x, 0, start.z)).magnitude).Take(6).ToList();
             foreach (var district in districts)
             {

@@ -25,7 +25,7 @@ namespace Menu
         public void OpenMapState()
         {
             SectorKeeper sectorKeeper = WorldSupervisor.instance.sectorKeeper;
-            Manager.Get<StateMachineManager>().PushState<MapState>(new MapStartState(sectorKeeper.GetPosibleWaterColor(), sectorKeeper.GetBiomTexture()));
+            Manager.Get<StateMachineManager>().PushState<MapState>(new MapStartState(sectorKeeper.GetPossibleWaterColor(), sectorKeeper.GetBiomTexture()));
         }
 
         public void OpenBuildState()

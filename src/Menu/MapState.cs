@@ -138,7 +138,7 @@ namespace Menu
             newObj.transform.SetParent(mapParent.transform);
             newObj.layer = LayerConst.GetMapLayer();
             int sizeOfTexture = WorldSupervisor.instance.worldConfig.sizeOfTexture;
-            float difference = mapPointer.transform.localScale.x / WorldSupervisor.GetDataSizeDiffrence();
+            float difference = mapPointer.transform.localScale.x / WorldSupervisor.GetDataSizeDifference();
             newObj.transform.localPosition = new Vector3(sizeOfTexture * 0.5f - position.x + difference, 0.6f, position.z + sizeOfTexture * 0.5f + difference);
 
             thingsToScale.Add(newObj);
@@ -284,9 +284,9 @@ namespace Menu
             Vector2i positionInWorld = polygonSectorDrawer.polygonsData[polygonId].centroid;
             int sizeOfTexture = WorldSupervisor.instance.worldConfig.sizeOfTexture;
             return new Vector3(
-                                    -(positionInWorld.x - sizeOfTexture / 2) * WorldSupervisor.GetDataSizeDiffrence() + mapPointer.transform.localScale.x,
+                                    -(positionInWorld.x - sizeOfTexture / 2) * WorldSupervisor.GetDataSizeDifference() + mapPointer.transform.localScale.x,
                                     WorldSupervisor.instance.sectorKeeper.GetHeightReal(positionInWorld),
-                                    (positionInWorld.y - sizeOfTexture / 2) * WorldSupervisor.GetDataSizeDiffrence() - mapPointer.transform.localScale.x
+                                    (positionInWorld.y - sizeOfTexture / 2) * WorldSupervisor.GetDataSizeDifference() - mapPointer.transform.localScale.x
                                 );
         }
 

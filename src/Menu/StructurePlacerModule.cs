@@ -25,7 +25,7 @@ namespace Menu
 
         protected override Vector3 GetPlacePosition(Vector3 point)
         {
-            float step = WorldSupervisor.GetDataSizeDiffrence();
+            float step = WorldSupervisor.GetDataSizeDifference();
             return new Vector3(RoundPosition.RoundToNearest(point.x, step), point.y, RoundPosition.RoundToNearest(point.z, step));
         }
     }
