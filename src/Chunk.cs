@@ -340,13 +340,13 @@ public class Chunk : MonoBehaviour, IIndexable
         int xIndex = Mathf.FloorToInt(pos.x);
         int yIndex = Mathf.FloorToInt(pos.y);
 
-        float chunkOffsetX = (dto.sizeOfChunk / (float)(rowCount - 1));
-        float chunkOffsetZ = dto.sizeOfChunk / 2f;
+        float cellSize = (dto.sizeOfChunk / (float)(rowCount - 1));
+        float halfChunkSize = dto.sizeOfChunk / 2f;
         var dir = GetTriangleType(pos);
-        float botLeftX = xIndex * chunkOffsetX + transform.GetPositionX() - chunkOffsetZ;
-        float botRightX = (xIndex + 1) * chunkOffsetX + transform.GetPositionX() - chunkOffsetZ;
-        float botLeftZ = yIndex * chunkOffsetX + transform.GetPositionZ() - chunkOffsetZ;
-        float topLeftZ = (yIndex + 1) * chunkOffsetX + transform.GetPositionZ() - chunkOffsetZ;
+        float botLeftX = xIndex * cellSize + transform.GetPositionX() - halfChunkSize;
+        float botRightX = (xIndex + 1) * cellSize + transform.GetPositionX() - halfChunkSize;
+        float botLeftZ = yIndex * cellSize + transform.GetPositionZ() - halfChunkSize;
+        float topLeftZ = (yIndex + 1) * cellSize + transform.GetPositionZ() - halfChunkSize;
         if (xIndex + 1 >= rowCount || yIndex + 1 >= rowCount)
         {
             return plane;

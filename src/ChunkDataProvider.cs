@@ -11,11 +11,11 @@ public class ChunkData
     public Color[,] colors;
     public WorldGenerator.Vector2i texturePos;
 
-    public ChunkData(float[,] points, Color[,] colors, WorldGenerator.Vector2i texurePos)
+    public ChunkData(float[,] points, Color[,] colors, WorldGenerator.Vector2i texturePos)
     {
         this.points = points;
         this.colors = colors;
-        this.texturePos = texurePos;
+        this.texturePos = texturePos;
     }
 
     public static Color[] GetSmallerData(int sizeOfData, Color[] bigger)

@@ -121,15 +121,15 @@ public class ChunkIndex : IVector3Index
 
     public Vector2 RealPositionToGrid(Vector3 position, int size, int gridSize)
     {
-        float toFloat = (float)size / (float)gridSize;
+        float cellSize = (float)size / (float)gridSize;
         Vector3 vectorOnChunk = position - GetBottomLeftPosition(size);
-        return new Vector2(vectorOnChunk.x / toFloat, vectorOnChunk.z / toFloat);
+        return new Vector2(vectorOnChunk.x / cellSize, vectorOnChunk.z / cellSize);
     }
 
     public Vector3 GridPositionToRealPosition(Vector2 gridPos, int size, int gridSize, float yPos = 0)
     {
-        float toFloat = (float)size / (float)gridSize;
-        Vector3 vectorOnChunk = new Vector3(gridPos.x * toFloat, yPos, gridPos.y * toFloat);
+        float cellSize = (float)size / (float)gridSize;
+        Vector3 vectorOnChunk = new Vector3(gridPos.x * cellSize, yPos, gridPos.y * cellSize);
         return vectorOnChunk + GetBottomLeftPosition(size);
     }
 

@@ -25,12 +25,12 @@ public class SectorDataProvider : ChunkDataProvider {
     private int halfSize;
 
     public override void Init(InitializationProviderData data) {
-        SectorDataInitialization asketchedData = data as SectorDataInitialization;
-        if (asketchedData == null) {
+        SectorDataInitialization initData = data as SectorDataInitialization;
+        if (initData == null) {
             return;
         }
-        keeper = asketchedData.sectorKeeper;
-        blockSize = asketchedData.blockSize;
+        keeper = initData.sectorKeeper;
+        blockSize = initData.blockSize;
         sectorSize = keeper.GetCurrentSector().width;
         halfSize = sectorSize / 2;
     }
@@ -66,13 +66,13 @@ public class SectorDataProvider : ChunkDataProvider {
 
     /// <summary>
     /// Reads the flat array row by row, with j as the row and i as the column, and flips the first
-    /// axis. With size 4, orginal[1] (i = 1, j = 0) lands in result[2, 0].
+    /// axis. With size 4, original[1] (i = 1, j = 0) lands in result[2, 0].
     /// </summary>
-    private Color[,] To2D(Color[] orginal, int size) {
+    private Color[,] To2D(Color[] original, int size) {
         Color[,] result = new Color[size, size];
         for (int i = 0; i < size; i++) {
             for (int j = 0; j < size; j++) {
-                result[size - i - 1, j] = orginal[j * size + i];
+                result[size - i - 1, j] = original[j * size + i];
             }
         }
         return result;

@@ -16,12 +16,12 @@ public class SectorDataRuntime : ChunkDataProvider {
     private int halfSize;
 
     public override void Init(InitializationProviderData data) {
-        SectorDataInitialization asketchedData = data as SectorDataInitialization;
-        if (asketchedData == null) {
+        SectorDataInitialization initData = data as SectorDataInitialization;
+        if (initData == null) {
             return;
         }
-        keeper = asketchedData.sectorKeeper;
-        blockSize = asketchedData.blockSize;
+        keeper = initData.sectorKeeper;
+        blockSize = initData.blockSize;
         sectorSize = keeper.GetCurrentSector().width;
         halfSize = sectorSize / 2;
     }

@@ -207,16 +207,16 @@ public class SectorKeeper : MonoBehaviour
 
     List<ChunkIndex> GetChunksInRect(ChunkIndex min, ChunkIndex max)
     {
-        List<ChunkIndex> arrendOut = new List<ChunkIndex>();
+        List<ChunkIndex> indexes = new List<ChunkIndex>();
         for (int x = min.x; x < max.x - min.x; x++)
         {
             for (int z = max.z; z < min.z - max.z; z++)
             {
-                arrendOut.Add(new ChunkIndex(x,0,z));
+                indexes.Add(new ChunkIndex(x,0,z));
             }
         }
 
-        return arrendOut;
+        return indexes;
     }
 
     public void SetMapDirty()
@@ -276,14 +276,14 @@ public class SectorKeeper : MonoBehaviour
 
     public float GetHeightOfLake(int x, int y)
     {
-        var minDiffrence = int.MaxValue;
+        var minDifference = int.MaxValue;
         var nearestLake = 0;
         for(int i = 0; i < lakes.Count; i++)
         {
-            var diffrence = Mathf.Abs(x - lakes[i].possibleCenter.x) + Mathf.Abs(y - lakes[i].possibleCenter.y);
-            if (minDiffrence > diffrence)
+            var difference = Mathf.Abs(x - lakes[i].possibleCenter.x) + Mathf.Abs(y - lakes[i].possibleCenter.y);
+            if (minDifference > difference)
             {
-                minDiffrence = diffrence;
+                minDifference = difference;
                 nearestLake = i;
             }
         }
@@ -291,14 +291,14 @@ public class SectorKeeper : MonoBehaviour
     }
     public float GetHeightOfNearestLake(Vector3 pos)
     {
-        var minDiffrence =  float.MaxValue;
+        var minDifference =  float.MaxValue;
         var nearestLake = 0;
         for(int i = 0; i < lakes.Count; i++)
         {
-            float diffrence = Vector3.Distance(pos, lakes[i].possibleCenter.GetVec3());
-            if (minDiffrence > diffrence)
+            float difference = Vector3.Distance(pos, lakes[i].possibleCenter.GetVec3());
+            if (minDifference > difference)
             {
-                minDiffrence = diffrence;
+                minDifference = difference;
                 nearestLake = i;
             }
         }

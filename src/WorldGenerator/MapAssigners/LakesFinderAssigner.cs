@@ -33,17 +33,17 @@ namespace WorldGenerator.MapAssigners
                 }
 
                 int minx = int.MaxValue, miny = int.MaxValue, maxx = Int32.MinValue, maxy = Int32.MinValue; 
-                float evelLev = float.MaxValue;
+                float minElevation = float.MaxValue;
                 var set = new HashSet<Polygon>();
                 visited.Add(set);
-                CheckPolygonForLake(polygon, set, ref minx, ref miny, ref maxx, ref maxy, ref evelLev);
+                CheckPolygonForLake(polygon, set, ref minx, ref miny, ref maxx, ref maxy, ref minElevation);
                 if(set.Count > 0)
-                    sector.lakes.Add( new Lake(new Vector2i(minx, miny), new Vector2i(maxx, maxy), evelLev));
+                    sector.lakes.Add( new Lake(new Vector2i(minx, miny), new Vector2i(maxx, maxy), minElevation));
 
             }
         }
 
-        public void CheckPolygonForLake(Polygon polygon, HashSet<Polygon> visited, ref int minX, ref int minY, ref int maxX, ref int maxY, ref float evelLev)
+        public void CheckPolygonForLake(Polygon polygon, HashSet<Polygon> visited, ref int minX, ref int minY, ref int maxX, ref int maxY, ref float minElevation)
         {
             if (polygon.biomeID != (int)PixelColorsProvider.PixelType.LAKE)
             {
@@ -79,15 +79,15 @@ namespace WorldGenerator.MapAssigners
                     maxY = corner.position.y;
                 }
 
-                if (corner.elevation < evelLev)
+                if (corner.elevation < minElevation)
                 {
-                    evelLev = corner.elevation;
+                    minElevation = corner.elevation;
                 }
             }
 
             foreach (var neighbour in polygon.neighbors)
             {
-                CheckPolygonForLake(neighbour, visited, ref minX, ref minY, ref maxX, ref maxY, ref evelLev);
+                CheckPolygonForLake(neighbour, visited, ref minX, ref minY, ref maxX, ref maxY, ref minElevation);
             }
         }
     }
