@@ -56,7 +56,7 @@ public class MeshInformation
         foreach (KeyValuePair<Color, List<int>> kvp in subtris)
         {
             PixelColorsProvider.PixelType type = PixelColorsProvider.ColorToPixelType(kvp.Key);
-            if((int)type == 0)
+            if(type == PixelColorsProvider.PixelType.UNASSIGNED)
             {
                 type = PixelColorsProvider.PixelType.OCEAN;
             }

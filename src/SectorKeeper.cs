@@ -328,7 +328,7 @@ public class SectorKeeper : MonoBehaviour
 
     public Color GetColor(Vector2i pos, int lod = 0)
     {
-        return GetColor((int)pos.x, (int)pos.y, lod);
+        return GetColor(pos.x, pos.y, lod);
     }
 
     public void SetColor(Vector2i pos, Color col, int lod = 0)

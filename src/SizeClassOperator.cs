@@ -5,7 +5,7 @@ public static class SizeClassOperator
     public static SizeClass GetSmaller(SizeClass sizeClass)
     {
         var value = (int)sizeClass;
-        if (value == 0) return SizeClass.Small;
+        if (sizeClass == SizeClass.Small) return SizeClass.Small;
         return (SizeClass)(value - 1);
     }
 

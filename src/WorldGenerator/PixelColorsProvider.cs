@@ -28,9 +28,9 @@ namespace WorldGenerator
         {
             Color.black, Color.blue, Color.red,
             Color.Lerp(Color.yellow, Color.white, 0.5f),
-            Color.white, (Color32)new Color32(255,153,153,255),
+            Color.white, new Color32(255,153,153,255),
             Color.gray, Color.yellow, Color.green,
-            (Color32)new Color32(0,255,204,255),
+            new Color32(0,255,204,255),
             Color.cyan, Color.magenta, new Color(0.1f,0,0,1)
         };
 
