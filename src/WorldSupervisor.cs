@@ -367,8 +367,6 @@ public class WorldSupervisor : MonoBehaviour
         var chunkIndex = ChunkIndex.GetFromPosition(input, WorldSupervisor.instance.worldConfig.sizeOfChunk);
         var gridPosition = chunkIndex.GetGridPosition(WorldSupervisor.instance.worldConfig.sizeOfChunk);
         var positionInChunk = chunkIndex.RealPositionToGridRound(input, WorldSupervisor.instance.worldConfig.sizeOfChunk, WorldSupervisor.instance.worldConfig.dataSize);
-        Vector2i result = gridPosition + positionInChunk;
-
-        return result;
+        return gridPosition + positionInChunk;
     }
 }

@@ -114,8 +114,7 @@ namespace WorldGenerator
                 height = height
             };
             SectorDrawer drawer = new SectorDrawer(sector, config);
-            Texture2D texture = drawer.Draw();
-            return texture;
+            return drawer.Draw();
         }
 
         private PixelColorsProvider GetBiomesProvider()
