@@ -104,7 +104,7 @@ public class Chunk : MonoBehaviour, IIndexable
             data = dto.provider.GetChunkData(index, lodInfo.lodDataSize, lodInfo.sizeOfStep, dto.scale, lod, out texturePos);
             shouldCreateMesh = false;
         }
-        ApplyContexInformation(data, lod);
+        ApplyContextInformation(data, lod);
         if (instant)
         {
             GenerateMeshInstant(data, lodInfo);
@@ -230,7 +230,7 @@ public class Chunk : MonoBehaviour, IIndexable
         }
     }
 
-    private void ApplyContexInformation(ChunkData chunkData, int lod)
+    private void ApplyContextInformation(ChunkData chunkData, int lod)
     {
         for (int i = 0; i < chunkData.points.GetLength(0); i++)
         {
@@ -340,13 +340,13 @@ public class Chunk : MonoBehaviour, IIndexable
         int xIndex = Mathf.FloorToInt(pos.x);
         int yIndex = Mathf.FloorToInt(pos.y);
 
-        float chunkOffsetX = (dto.sizeOfChunk / (float)(rowCount - 1));
-        float chunkOffsetZ = dto.sizeOfChunk / 2f;
+        float cellSize = (dto.sizeOfChunk / (float)(rowCount - 1));
+        float halfChunkSize = dto.sizeOfChunk / 2f;
         var dir = GetTriangleType(pos);
-        float botLeftX = xIndex * chunkOffsetX + transform.GetPositionX() - chunkOffsetZ;
-        float botRightX = (xIndex + 1) * chunkOffsetX + transform.GetPositionX() - chunkOffsetZ;
-        float botLeftZ = yIndex * chunkOffsetX + transform.GetPositionZ() - chunkOffsetZ;
-        float topLeftZ = (yIndex + 1) * chunkOffsetX + transform.GetPositionZ() - chunkOffsetZ;
+        float botLeftX = xIndex * cellSize + transform.GetPositionX() - halfChunkSize;
+        float botRightX = (xIndex + 1) * cellSize + transform.GetPositionX() - halfChunkSize;
+        float botLeftZ = yIndex * cellSize + transform.GetPositionZ() - halfChunkSize;
+        float topLeftZ = (yIndex + 1) * cellSize + transform.GetPositionZ() - halfChunkSize;
         if (xIndex + 1 >= rowCount || yIndex + 1 >= rowCount)
         {
             return plane;
