@@ -56,12 +56,12 @@ public class StructureSupervisor : MonoBehaviour
 
             foreach (var sizeClass in Enum.GetValues(typeof(SizeClass)))
             {
-                groupsByBiomsAndSize.Add(GetBiomSizeIndentifier(converted, (SizeClass) sizeClass), new List<StructureGroup>());
+                groupsByBiomsAndSize.Add(GetBiomSizeIdentifier(converted, (SizeClass) sizeClass), new List<StructureGroup>());
             }
 
             foreach (var structureType in Enum.GetValues(typeof(Structures.Type)))
             {
-                structuresByBiomAndType.Add(GetBiomTypeIndentifier(converted, (Structures.Type) structureType), new List<StructureToPlace>());
+                structuresByBiomAndType.Add(GetBiomTypeIdentifier(converted, (Structures.Type) structureType), new List<StructureToPlace>());
             }
         }
 
@@ -72,12 +72,12 @@ public class StructureSupervisor : MonoBehaviour
         }
     }
 
-    private int GetBiomSizeIndentifier(PixelColorsProvider.PixelType pixelType, SizeClass size)
+    private int GetBiomSizeIdentifier(PixelColorsProvider.PixelType pixelType, SizeClass size)
     {
         return (int)pixelType + (int)size * 315;
     }
 
-    private int GetBiomTypeIndentifier(PixelColorsProvider.PixelType pixelType, Structures.Type sType)
+    private int GetBiomTypeIdentifier(PixelColorsProvider.PixelType pixelType, Structures.Type sType)
     {
         return (int) pixelType + (int) sType * 315;
     }
@@ -109,8 +109,8 @@ public class StructureSupervisor : MonoBehaviour
             var converted = (WorldGenerator.PixelColorsProvider.PixelType) pixelType;
             if (ShouldAddToBiom(structureGroup.allowedBioms, converted))
             {
-                var biomSizeIndentifier = GetBiomSizeIndentifier(converted, structureGroup.sizeClass);
-                groupsByBiomsAndSize[biomSizeIndentifier].Add(structureGroup);
+                var biomSizeIdentifier = GetBiomSizeIdentifier(converted, structureGroup.sizeClass);
+                groupsByBiomsAndSize[biomSizeIdentifier].Add(structureGroup);
                 groupsForBioms[converted].Add(structureGroup);
             }
         }
@@ -131,7 +131,7 @@ public class StructureSupervisor : MonoBehaviour
             {
                 var newToPlace = new StructureToPlace(structure);
                 structuresForBioms[converted].Add(newToPlace);
-                structuresByBiomAndType[GetBiomTypeIndentifier(converted, structure.type)].Add(newToPlace);
+                structuresByBiomAndType[GetBiomTypeIdentifier(converted, structure.type)].Add(newToPlace);
             }
         }
     }
@@ -149,7 +149,7 @@ public class StructureSupervisor : MonoBehaviour
         return null;
     }
 
-    public BasicStructure GetStructureDoPlace(string id)
+    public BasicStructure GetStructureToPlace(string id)
     {
         BasicStructure str = null;
 
@@ -193,7 +193,7 @@ public class StructureSupervisor : MonoBehaviour
     public List<StructureToPlace> GetStructuresPerBiomOfType(PixelColorsProvider.PixelType biom,
         Structures.Type sType)
     {
-        return structuresByBiomAndType[GetBiomTypeIndentifier(biom, sType)];
+        return structuresByBiomAndType[GetBiomTypeIdentifier(biom, sType)];
     }
     
     public List<StructureToPlace> GetStructuresPerBiom(Color color)
@@ -211,10 +211,10 @@ public class StructureSupervisor : MonoBehaviour
 
     public StructureGroup GetRandomGroup(PixelColorsProvider.PixelType biom, SizeClass size)
     {
-        var idetifier = GetBiomSizeIndentifier(biom, size);
-        if (groupsByBiomsAndSize[idetifier].Count > 0)
+        var identifier = GetBiomSizeIdentifier(biom, size);
+        if (groupsByBiomsAndSize[identifier].Count > 0)
         {
-            return (groupsByBiomsAndSize[idetifier]).GetRandomItem();
+            return (groupsByBiomsAndSize[identifier]).GetRandomItem();
         }
 
         return null;

@@ -72,7 +72,7 @@ namespace Structures
 				GetStructureAffectedVertices();
 			}
 
-			coroutineProvider.StartCoroutine(UpdateStructuresCoorutine(data, lod));
+			coroutineProvider.StartCoroutine(UpdateStructuresCoroutine(data, lod));
 		}
 
 		public void ApplyStructureData()
@@ -228,7 +228,7 @@ namespace Structures
 			return false;
 		}
 
-		public IEnumerator UpdateStructuresCoorutine(ChunkData data, int lod)
+		public IEnumerator UpdateStructuresCoroutine(ChunkData data, int lod)
 		{
 			if (chunkStructures == null)
 			{
@@ -310,7 +310,7 @@ namespace Structures
 
 		private BasicStructure CreateStructure(StructureInstanceData data, int lod)
 		{
-			BasicStructure structure = dto.structureSpawner.GetStructureDoPlace(data.prefabID);
+			BasicStructure structure = dto.structureSpawner.GetStructureToPlace(data.prefabID);
 			if (structure == null)
 			{
 				return null;
