@@ -8,7 +8,7 @@ using UnityExtensions;
 public class GridRandomStructureProvider : StructureDataProvider
 {
     float gridPosRandom = 0.5f;
-    public int resoulution;
+    public int resolution;
 
     public ProbabilityByType probability;
 
@@ -22,7 +22,7 @@ public class GridRandomStructureProvider : StructureDataProvider
         var list = GetStructuresForIndex(index);
         if (list == null || list.Count == 0 || dataKeeper.ShouldRandomize(index))
         {
-            RandomizeStrutures(index, list, biomData, sizeReal);
+            RandomizeStructures(index, list, biomData, sizeReal);
             dataKeeper.SaveStructuresForIndex(list, index);
             dataKeeper.SetRandomized(index);
         }
@@ -34,17 +34,17 @@ public class GridRandomStructureProvider : StructureDataProvider
         return dataKeeper.LoadStructuresForIndex(index);
     }
 
-    void RandomizeStrutures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
+    void RandomizeStructures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
     {
         var matchSize = (float)biomData.GetLength(0) / sizeReal;
-        var gridSize = sizeReal / resoulution;
+        var gridSize = sizeReal / resolution;
         var halfSize = gridSize * 0.5f;
 
         var rand = RNG.GetRandom(index.GetHashCode());
 
-        for (int x = 0; x < resoulution; x++)
+        for (int x = 0; x < resolution; x++)
         {
-            for (int y = 0; y < resoulution; y++)
+            for (int y = 0; y < resolution; y++)
             {
                 var type = probability.GetRandom(rand);
                 if (type == Structures.Type.NONE) continue;

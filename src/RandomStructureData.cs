@@ -17,7 +17,7 @@ public class RandomStructureData : StructureDataProvider
         var list = GetStructuresForIndex(index);
         if (list == null || list.Count == 0 || dataKeeper.ShouldRandomize(index))
         {
-            RandomizeStrutures(index, list, biomData, sizeReal);
+            RandomizeStructures(index, list, biomData, sizeReal);
             dataKeeper.SetRandomized(index);
         }
         dataKeeper.SaveStructuresForIndex(list, index);
@@ -29,7 +29,7 @@ public class RandomStructureData : StructureDataProvider
         return dataKeeper.LoadStructuresForIndex(index);
     }
 
-    void RandomizeStrutures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
+    void RandomizeStructures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
     {
         var rand = RNG.GetRandom(index.GetHashCode());
 

@@ -16,7 +16,7 @@ public class RandomStructureProvider : StructureDataProvider
         var list = GetStructuresForIndex(index);
         if (list == null || list.Count == 0 || dataKeeper.ShouldRandomize(index))
         {
-            RandomizeStrutures(index, list, biomData, sizeReal);
+            RandomizeStructures(index, list, biomData, sizeReal);
             dataKeeper.SaveStructuresForIndex(list, index);
             dataKeeper.SetRandomized(index);
         }
@@ -28,7 +28,7 @@ public class RandomStructureProvider : StructureDataProvider
         return dataKeeper.LoadStructuresForIndex(index);
     }
 
-    void RandomizeStrutures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
+    void RandomizeStructures(ChunkIndex index, List<StructureInstanceData> list, Color[,] biomData, int sizeReal)
     {
         var matchSize = (float)biomData.GetLength(0) / sizeReal;
 

@@ -304,7 +304,7 @@ public class WorldSupervisor : MonoBehaviour
     {
         GridRandomStructureProvider gridRandomStructureProvider = new GridRandomStructureProvider();
         // The grid resolution is fixed here; only the per-type probabilities come from the config.
-        gridRandomStructureProvider.resoulution = 8;
+        gridRandomStructureProvider.resolution = 8;
         gridRandomStructureProvider.probability = worldConfig.probabilityByType;
         gridRandomStructureProvider.Init(new StructureDataKeeper(), structureSupervisor);
         return gridRandomStructureProvider;
