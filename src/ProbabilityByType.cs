@@ -21,10 +21,10 @@ public class ProbabilityByType : ScriptableObject
             }
 
             float sum = 0;
-            foreach (var key in typeToFloat)
+            foreach (var entry in typeToFloat)
             {
-                sum += key.Value;
-                sumsToRandom.Add(key.Key, sum);
+                sum += entry.Value;
+                sumsToRandom.Add(entry.Key, sum);
             }
         }
    

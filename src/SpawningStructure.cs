@@ -32,8 +32,8 @@ public class SpawningStructure : BasicStructure
 	private void OnTimerFinished()
 	{
 
-		int sizeOfChun = WorldSupervisor.instance.worldConfig.sizeOfChunk;
-		ChunkIndex index = ChunkIndex.GetFromPosition(transform.position, sizeOfChun);
+		int chunkSize = WorldSupervisor.instance.worldConfig.sizeOfChunk;
+		ChunkIndex index = ChunkIndex.GetFromPosition(transform.position, chunkSize);
 
 		runtimeData.spawnedPlaceable.GetCurrentWorldRep().Place(index,
 																runtimeData.placePosition,

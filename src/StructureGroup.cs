@@ -31,8 +31,8 @@ public class StructureGroup : BaseStructure
         {
             var position = Quaternion.AngleAxis(yRot, Vector3.up) *
                            new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y);
-            var str = (((structurePosition + new Vector2(position.x, position.z)) * resize));
-            list.Add(new StructureInstanceData(structuresUsed[i].structName, str, Vector3.zero, yRotations[i] + yRot, allowedBioms, scales[i], false));
+            var placePosition = (((structurePosition + new Vector2(position.x, position.z)) * resize));
+            list.Add(new StructureInstanceData(structuresUsed[i].structName, placePosition, Vector3.zero, yRotations[i] + yRot, allowedBioms, scales[i], false));
         }
     }
 
@@ -46,11 +46,11 @@ public class StructureGroup : BaseStructure
         for (int i = 0; i < structuresUsed.Count; i++)
         {
             var obj = Instantiate(structuresUsed[i].prefab);
-            var basicSrt = obj.GetComponent<BasicStructure>();
+            var basicStructure = obj.GetComponent<BasicStructure>();
 
             obj.transform.SetParent(parent);
             obj.transform.localPosition = new Vector3(positionsFromCenter[i].x, 0f, positionsFromCenter[i].y).DiffEveryAxis(parent.localScale) - offset;
-            obj.transform.position -= basicSrt.GetGroundPositionDiff();
+            obj.transform.position -= basicStructure.GetGroundPositionDiff();
             obj.transform.eulerAngles = new Vector3(0f, yRotations[i], 0f);
             obj.transform.localScale = scales[i].DiffEveryAxis(parent.localScale);
 

@@ -87,12 +87,12 @@ public class StructureInfo : BaseStructure
     {
         var list = new List<GameObject>();
         var obj = Instantiate(prefab);
-        var basicSrt = obj.GetComponent<BasicStructure>();
+        var basicStructure = obj.GetComponent<BasicStructure>();
         
         obj.transform.SetParent(parent);
         obj.transform.localPosition = new Vector3(placePosition.x, 0f, placePosition.y).DiffEveryAxis(parent.localScale) - offset;
 
-        obj.transform.position -= basicSrt.GetGroundPositionDiff();
+        obj.transform.position -= basicStructure.GetGroundPositionDiff();
             
         obj.transform.eulerAngles = Vector3.zero;
         obj.transform.localScale = Vector3.one.DiffEveryAxis(parent.localScale);

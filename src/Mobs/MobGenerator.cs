@@ -142,9 +142,9 @@ namespace Mobs
             }
 
             chunk.GetPositionsFromGrid(values.GetLength(0), placePos, out hitPoint, out hitPosition);
-            var t = chunk.GetTriangleHit(values, hitPoint);
+            var plane = chunk.GetTriangleHit(values, hitPoint);
             float dist = 0;
-            t.Raycast(new Ray(hitPosition, Vector3.up), out dist);
+            plane.Raycast(new Ray(hitPosition, Vector3.up), out dist);
             obj.Place(hitPosition.WithY(dist), false);
 
         }

@@ -45,8 +45,8 @@ namespace Mobs {
             int count = UnityEngine.Random.Range(randMin, randMax);
             Dictionary<string, int> countDictionary = new Dictionary<string, int>();
             for (int i = 0; i < count; i++) {
-                Vector2 t = new Vector2(Random.Range(0f, sizeReal - 2), Random.Range(0f, sizeReal - 2));
-                Vector2i biomPosition = Vector2i.RoundVec2(t * divider);
+                Vector2 spot = new Vector2(Random.Range(0f, sizeReal - 2), Random.Range(0f, sizeReal - 2));
+                Vector2i biomPosition = Vector2i.RoundVec2(spot * divider);
 
                 // Both axes are clamped with the first dimension's length, so rounding past the
                 // edge reads the last row or column.
@@ -58,7 +58,7 @@ namespace Mobs {
                     if (countDictionary.ContainsKey(mob.mobName) && countDictionary[mob.mobName] > mob.limitPerChunk) {
                         continue;
                     }
-                    list.Add(new MobInstanceData(mob.mobName, t, Vector3.zero, 0, pType));
+                    list.Add(new MobInstanceData(mob.mobName, spot, Vector3.zero, 0, pType));
                     countDictionary.AddToValueOrCreate(mob.mobName, 1);
                 }
             }
@@ -73,20 +73,20 @@ namespace Mobs {
             foreach (string key in countDictionary.Keys) {
                 MobInfo info = supervisor.GetInfoByName(key);
                 if (countDictionary[key] >= info.minimalGroupSize) {
-                    float i = Random.Range(0.0f, 1f);
+                    float roll = Random.Range(0.0f, 1f);
                     // The float Range includes 1, so a groupingProbability of 1 always groups.
-                    if (info.groupingProbability >= i) {
+                    if (info.groupingProbability >= roll) {
                         // Matches by the MobInfo reference returned for each instance, not by
                         // name.
-                        List<MobInstanceData> filterd = list.FindAll(x => x.ProvideInfo() == info);
-                        MobInstanceData newCenter = filterd.GetRandomItem();
-                        filterd.Remove(newCenter);
+                        List<MobInstanceData> filtered = list.FindAll(x => x.ProvideInfo() == info);
+                        MobInstanceData newCenter = filtered.GetRandomItem();
+                        filtered.Remove(newCenter);
                         // The prefab's bounds set the spacing, so members stand just outside each
                         // other's size.
                         Bounds bounds = RenderersBounds.MaximumBounds(newCenter.ProvideInfo().prefab);
-                        List<Vector2> positions = GetHerdPositions(newCenter.placePosition, filterd.Count, bounds.size, sizeReal);
-                        for (int t = 0; t < filterd.Count; t++) {
-                            filterd[t].placePosition = positions[t];
+                        List<Vector2> positions = GetHerdPositions(newCenter.placePosition, filtered.Count, bounds.size, sizeReal);
+                        for (int i = 0; i < filtered.Count; i++) {
+                            filtered[i].placePosition = positions[i];
                         }
                     }
                 }
@@ -101,11 +101,11 @@ namespace Mobs {
         /// </summary>
         private List<Vector2> GetHerdPositions(Vector2 herdCenter, int herdSize, Vector3 boundsSize, int sizeReal) {
             List<Vector2> positions = new List<Vector2>(herdSize);
-            float boundsBigestAxis = boundsSize.BiggestAxis();
+            float boundsBiggestAxis = boundsSize.BiggestAxis();
 
             Vector2 center = herdCenter;
             for (int i = 0; i < herdSize; i++) {
-                float distance = UnityEngine.Random.Range(boundsBigestAxis + 0.2f, boundsBigestAxis + 0.5f);
+                float distance = UnityEngine.Random.Range(boundsBiggestAxis + 0.2f, boundsBiggestAxis + 0.5f);
                 // Clamped to the same 0 to sizeReal - 2 range used for the spawn spots.
                 Vector2 newPosition = new Vector2(Mathf.Clamp(center.x + RandomSign() * distance, 0, sizeReal - 2), Mathf.Clamp(center.y + RandomSign() * distance, 0, sizeReal - 2));
 
