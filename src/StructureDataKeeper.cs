@@ -12,13 +12,13 @@ public class StructureDataKeeper
 {
     private Dictionary<ChunkIndex, List<StructureInstanceData>> _loadedData;
     private HashSet<ChunkIndex> randomized;
-    private HashSet<ChunkIndex> dirt;
+    private HashSet<ChunkIndex> dirty;
 
     public StructureDataKeeper()
     {
         _loadedData = new Dictionary<ChunkIndex, List<StructureInstanceData>>();
         randomized = new HashSet<ChunkIndex>();
-        dirt = new HashSet<ChunkIndex>();
+        dirty = new HashSet<ChunkIndex>();
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class StructureDataKeeper
 
     public void SetAsDirty(ChunkIndex index)
     {
-        dirt.Add(index);
+        dirty.Add(index);
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class StructureDataKeeper
     /// </summary>
     public void SaveChunk(ChunkIndex index, bool force)
     {
-        if (!force && !dirt.Contains(index))
+        if (!force && !dirty.Contains(index))
         {
             return;
         }
@@ -97,7 +97,7 @@ public class StructureDataKeeper
         string temporaryPath = path + ".tmp";
         File.WriteAllText(temporaryPath, JsonUtility.ToJson(saved));
         File.Move(temporaryPath, path, true);
-        dirt.Remove(index);
+        dirty.Remove(index);
         randomized.Add(index);
     }
 

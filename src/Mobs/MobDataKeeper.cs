@@ -9,12 +9,12 @@ namespace Mobs
     public class MobDataKeeper
     {
         private Dictionary<ChunkIndex, List<MobInstanceData>> _loadedData;
-        private Dictionary<ChunkIndex, bool> dirt;
+        private Dictionary<ChunkIndex, bool> dirty;
 
         public MobDataKeeper()
         {
             _loadedData = new Dictionary<ChunkIndex, List<MobInstanceData>>();
-            dirt = new Dictionary<ChunkIndex, bool>();
+            dirty = new Dictionary<ChunkIndex, bool>();
             LoadFromFile();
         }
 
@@ -33,7 +33,7 @@ namespace Mobs
             {
                 mobs.AddRange(LoadMobsForIndex(index));
             }
-            dirt[index] = true;
+            dirty[index] = true;
             _loadedData[index] = mobs;
         }
 
@@ -103,9 +103,9 @@ namespace Mobs
         public void SaveToFile()
         {
             CheckAndCreateFolder();
-            foreach (var index in new List<ChunkIndex>(dirt.Keys))
+            foreach (var index in new List<ChunkIndex>(dirty.Keys))
             {
-                if (!dirt[index])
+                if (!dirty[index])
                 {
                     continue;
                 }
@@ -116,7 +116,7 @@ namespace Mobs
                 string path = GetFilePath(index);
                 File.WriteAllText(path + ".tmp", JsonUtility.ToJson(saved));
                 File.Move(path + ".tmp", path, true);
-                dirt[index] = false;
+                dirty[index] = false;
             }
         }
 
