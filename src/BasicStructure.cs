@@ -120,8 +120,7 @@ public class BasicStructure : MonoBehaviour
         }
         else
         {
-            var mat = WorldSupervisor.instance.biomMaterials.GetStructureMaterial(runtimeData.biom);
-            meshRenderer.material = mat;
+            meshRenderer.material = WorldSupervisor.instance.biomMaterials.GetStructureMaterial(runtimeData.biom);
         }
     }
 

@@ -86,8 +86,7 @@ public class ConstructionSiteSpawningStructure : SpawningStructure
 				if (Physics.Raycast(decoration.transform.position + Vector3.up * boxSize.y, Vector3.down, out hit, boxSize.y * 2, LayerConst.GetTerrainLayerMask()))
 				{
 					decoration.transform.position = new Vector3(decoration.transform.position.x, hit.point.y, decoration.transform.position.z);
-					Quaternion rot = Quaternion.FromToRotation(decoration.transform.up, hit.normal) * decoration.transform.rotation;
-					decoration.transform.rotation = rot;
+					decoration.transform.rotation = Quaternion.FromToRotation(decoration.transform.up, hit.normal) * decoration.transform.rotation;
 				}
 			}
 		}

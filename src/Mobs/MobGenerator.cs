@@ -71,7 +71,7 @@ namespace Mobs
                 {
                     if (!mobs.ContainsKey(chunkMobs[i].GetHashCode()))
                     {
-                        var mo = CreateMob(chunkMobs[i], lod);
+                        CreateMob(chunkMobs[i], lod);
                     }
                     mobs[chunkMobs[i].GetHashCode()].gameObject.SetActive(true);
                     mobs[chunkMobs[i].GetHashCode()].LoadLod(lod);
