@@ -1,4 +1,4 @@
-// The namespace HybridMultifractal is imported by first-commit files, though none of its types is used there.
+// The namespace HybridMultifractal is imported by files that use none of its types.
 namespace HybridMultifractal
 {
 }

@@ -1,4 +1,4 @@
-// The namespace Common.Waterfall is imported by first-commit files, though none of its types is used there.
+// The namespace Common.Waterfall is imported by files that use none of its types.
 namespace Common.Waterfall
 {
 }
