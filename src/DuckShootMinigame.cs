@@ -228,7 +228,7 @@ public class DuckShootMinigame : TapMinigame
         // Hit or miss is decided by the showing duck's remaining time alone, not by where the tap landed.
         if (duckShowing && currentDuckTime > 0.0f)
         {
-            OnSuccesfulTap();
+            OnSuccessfulTap();
         }
         else
         {
@@ -249,7 +249,7 @@ public class DuckShootMinigame : TapMinigame
         }
     }
 
-    public override void OnSuccesfulTap()
+    public override void OnSuccessfulTap()
     {
         Menu.TapMinigameState state = Common.Managers.Manager.Get<Common.Managers.StateMachineManager>().currentState as Menu.TapMinigameState;
         hits++;

@@ -39,7 +39,7 @@ public abstract class TapMinigame : MonoBehaviour
     {
     }
 
-    public virtual void OnSuccesfulTap()
+    public virtual void OnSuccessfulTap()
     {
     }
 

@@ -46,7 +46,7 @@ public class ThrowMinigame : TapMinigame
     /// respawn.
     /// </summary>
     private bool startedSpawning = false;
-    private Coroutine spawningCorutine;
+    private Coroutine spawningCoroutine;
 
     public override void InitMinigame(TapMinigameInit init)
     {
@@ -119,17 +119,17 @@ public class ThrowMinigame : TapMinigame
     {
         base.OnFailedTap();
         // The handle is kept so that EndGame can stop a pending respawn.
-        spawningCorutine = CorutineProvider.instance.StartCoroutine(SpawnNewBall());
+        spawningCoroutine = CorutineProvider.instance.StartCoroutine(SpawnNewBall());
     }
 
-    public override void OnSuccesfulTap()
+    public override void OnSuccessfulTap()
     {
         if(endingStarted)
         {
             return;
         }
         endingStarted = true;
-        base.OnSuccesfulTap();
+        base.OnSuccessfulTap();
         // The Animator is fetched again from the referenced component's object.
         animator.GetComponent<Animator>().SetTrigger("Hit");
 
@@ -163,9 +163,9 @@ public class ThrowMinigame : TapMinigame
         // acting from here on.
         endingStarted = true;
         WorldSupervisor.instance.playerController.EnableMovement(true);
-        if(spawningCorutine != null)
+        if(spawningCoroutine != null)
         {
-            CorutineProvider.instance.StopCoroutine(spawningCorutine);
+            CorutineProvider.instance.StopCoroutine(spawningCoroutine);
         }
         DestroyBall();
 
@@ -197,7 +197,7 @@ public class ThrowMinigame : TapMinigame
             }
             if (collision.gameObject.name == "Target")
             {
-                OnSuccesfulTap();
+                OnSuccessfulTap();
             }
             else
             {

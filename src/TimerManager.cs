@@ -118,9 +118,9 @@ public class TimerManager : Manager, IGameCallbacksListener
 			if (nameToTimer [key].timeLeft == 0) {
 				// Repeating listeners run on every Update for as long as the timer stays at zero,
 				// until SetTimer gives it a new duration.
-				foreach(var listenerr in nameToTimer[key].onTimerFinishedActions.ToList ())
+				foreach(var listener in nameToTimer[key].onTimerFinishedActions.ToList ())
 				{
-					listenerr ();
+					listener ();
 				}
 				// One-shot listeners are collected and removed after the loop, because removing
 				// items from a list while iterating over it with foreach throws; both loops run over

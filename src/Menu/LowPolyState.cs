@@ -94,7 +94,7 @@ namespace Menu
             onWatched?.Invoke(true);
         }
 
-        public void CloseAndPerformActionAync(System.Action action)
+        public void CloseAndPerformActionAsync(System.Action action)
         {
             Manager.Get<StateMachineManager>().PopState();
             StartCoroutine(WaitForChangeState(action));

@@ -320,8 +320,8 @@ namespace Menu
 
         private void InitConnectorButtons()
         {
-            connector.zoomInButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomRelased);
-            connector.zoomOutButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomRelased);
+            connector.zoomInButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomReleased);
+            connector.zoomOutButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomReleased);
 
             connector.backToBaseButton.onClick.AddListener(() =>
             {
@@ -377,7 +377,7 @@ namespace Menu
             TeleportScale();
         }
 
-        private void ZoomRelased(int fingerId)
+        private void ZoomReleased(int fingerId)
         {
             wasZoomPressed = false;
             currentZoomSpeed = this.zoomSpeed;
