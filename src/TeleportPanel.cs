@@ -23,8 +23,8 @@ public class TeleportPanel : MonoBehaviour
     {
         if (WorldSupervisor.instance == null) return;
 
-        var playerTransform = WorldSupervisor.instance.GetPlayerObject();
-        if (playerTransform != null)
+        var playerObject = WorldSupervisor.instance.GetPlayerObject();
+        if (playerObject != null)
         {
             playerPos.text = WorldSupervisor.instance.GetPlayerObject().transform.position.ToString();
         }

@@ -178,9 +178,9 @@ public class TimerManager : Manager, IGameCallbacksListener
 	}
 
 	void LoadTimers(){
-		var ProfileJSONText = PlayerPrefs.GetString("TIMERS_SAVED", string.Empty);
-		if (ProfileJSONText.IsNOTNullOrEmpty ()) {
-			var deserializedTimers = JsonUtility.FromJson<SavedTimers> (ProfileJSONText).savedTimers;
+		var savedJson = PlayerPrefs.GetString("TIMERS_SAVED", string.Empty);
+		if (savedJson.IsNOTNullOrEmpty ()) {
+			var deserializedTimers = JsonUtility.FromJson<SavedTimers> (savedJson).savedTimers;
 			foreach (var tm in deserializedTimers) {
 				if (tm.backgroundTime) {
 					// Example: timeLeft 30 and a stamp gap of 10 gives 20, while a gap of 45 gives

@@ -18,12 +18,12 @@ namespace Menu
 			this.itemName.text = text;
 		}
 
-		public void Init(Sprite image, string text1, string text2)
+		public void Init(Sprite image, string nameText, string countText)
 		{
 			this.icon.sprite = image;
 			this.icon.preserveAspect = true;
-			this.itemName.text = text1;
-			this.count.text = text2;
+			this.itemName.text = nameText;
+			this.count.text = countText;
 		}
 
 		public void Init(ItemEntry entry)

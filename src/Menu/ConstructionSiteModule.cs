@@ -27,10 +27,10 @@ namespace Menu
             GameobjectStartData gbsd = data as GameobjectStartData;
             skipText = skipButton.GetComponentInChildren<Text>();
 
-            int buildingSeconds = (int) (Manager.Get<ModelManager>().adRewardsSettings.GetConfigForName("buildingskip")
+            int buildingMinutes = (int) (Manager.Get<ModelManager>().adRewardsSettings.GetConfigForName("buildingskip")
                                              .value / 60f);
             skipText.text = string.Format(
-                Manager.Get<TranslationsManager>().GetText("building.finish", "Skip {0} Minutes"), buildingSeconds);
+                Manager.Get<TranslationsManager>().GetText("building.finish", "Skip {0} Minutes"), buildingMinutes);
 
             constructionSite = gbsd.obj.GetComponent<SpawningStructure>();
             constructionProgress.minValue = 0f;

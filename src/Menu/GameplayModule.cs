@@ -60,8 +60,8 @@ namespace Menu
         
         void SetButtonPosition(Vector3 pos, RectTransform rectTrans)
         {
-            Vector2 tmp = CameraCache.mainCamera.WorldToViewportPoint(pos);
-            rectTrans.anchorMin = rectTrans.anchorMax = tmp;
+            Vector2 viewportPoint = CameraCache.mainCamera.WorldToViewportPoint(pos);
+            rectTrans.anchorMin = rectTrans.anchorMax = viewportPoint;
             rectTrans.anchoredPosition = Vector2.zero;
         }
     }
