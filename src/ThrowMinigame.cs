@@ -178,7 +178,7 @@ public class ThrowMinigame : TapMinigame
         // Cleared first so that a miss with this ball can queue the next respawn.
         startedSpawning = false;
         parentObj = new GameObject("BallParent");
-        ballInstance = GameObject.Instantiate(objectToThrow) as GameObject;
+        ballInstance = GameObject.Instantiate(objectToThrow);
         ballInstance.transform.SetParent(cameraPos.transform);
 
         RoseMovement roseMovement = ballInstance.AddComponent<RoseMovement>();

@@ -186,7 +186,7 @@ public class TimerManager : Manager, IGameCallbacksListener
 					// Example: timeLeft 30 and a stamp gap of 10 gives 20, while a gap of 45 gives
 					// -15, which the next line clamps to 0. A negative gap is clamped to 0, so it
 					// never adds time.
-					tm.timeLeft -= Mathf.Clamp ((float)(Misc.GetTimeStampDouble() - (double)tm.savedTime), 0, float.MaxValue);
+					tm.timeLeft -= Mathf.Clamp ((float)(Misc.GetTimeStampDouble() - tm.savedTime), 0, float.MaxValue);
 					tm.timeLeft = Mathf.Clamp (tm.timeLeft, 0, float.MaxValue);
 				}
 				// On the Init path this fills the dictionary that PrepareDictionaries has just
