@@ -324,9 +324,7 @@ public class DuckShootMinigame : TapMinigame
         duckMoving = (UnityEngine.Random.Range(0, 100) > 50 ? true : false);
 
         float randomXPosition = UnityEngine.Random.Range(duckMinX, duckMaxX);
-        Vector3 duckPos = new Vector3(randomXPosition, duck.transform.localPosition.y, duck.transform.localPosition.z);
-
-        duck.transform.localPosition = duckPos;
+        duck.transform.localPosition = new Vector3(randomXPosition, duck.transform.localPosition.y, duck.transform.localPosition.z);
 
         duckAnimator.SetTrigger("reset");
 

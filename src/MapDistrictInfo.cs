@@ -142,7 +142,6 @@ public class MapDistrictInfo : MonoBehaviour
             currentGoal.Claim();
             SetProgress();
         };
-        var startState = new GiftStartParam(afterAction, goldText);
-        Manager.Get<StateMachineManager>().PushState<GiftState>(startState);
+        Manager.Get<StateMachineManager>().PushState<GiftState>(new GiftStartParam(afterAction, goldText));
     }
 }

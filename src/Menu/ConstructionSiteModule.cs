@@ -53,8 +53,7 @@ namespace Menu
         {
             if (constructionSite == null)
             {
-                PlayerController p = WorldSupervisor.instance.GetPlayerScript();
-                p.TryToUpdateGameplay();
+                WorldSupervisor.instance.GetPlayerScript().TryToUpdateGameplay();
             }
             else
             {

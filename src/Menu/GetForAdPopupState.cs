@@ -18,9 +18,7 @@ namespace Menu
         public override void StartState(StartParameter startParameter)
         {
             base.StartState(startParameter);
-            GetForAdPopupStartParameter parameter = startParameter as GetForAdPopupStartParameter;
-
-            connector.Init(parameter);
+            connector.Init(startParameter as GetForAdPopupStartParameter);
         }
 
         public class GetForAdPopupStartParameter : StartParameter

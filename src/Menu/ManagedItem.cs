@@ -45,8 +45,7 @@ namespace Menu
 			maxUpgradedPanel.SetActive(placeable.currentLevel == placeable.maxLevel);
 
 
-			List<PlaceableUpgradeCost> costs = placeable.GetCostsForNextLevel();
-			CreateCostItems(costs);
+			CreateCostItems(placeable.GetCostsForNextLevel());
 
 			button.onClick.AddListener(() =>
 			{

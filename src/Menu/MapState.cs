@@ -162,8 +162,7 @@ namespace Menu
                 connector.currentMapDistrict.DestroyNotification();
                 CheckNotifications();
             };
-            var param = new GiftStartParam(onClaim, text);
-            Manager.Get<StateMachineManager>().PushState<GiftState>(param);
+            Manager.Get<StateMachineManager>().PushState<GiftState>(new GiftStartParam(onClaim, text));
         }
 
         private void CreatePointer(Vector3 playerPosition)
