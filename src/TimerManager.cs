@@ -118,9 +118,9 @@ public class TimerManager : Manager, IGameCallbacksListener
 			if (nameToTimer [key].timeLeft == 0) {
 				// Repeating listeners run on every Update for as long as the timer stays at zero,
 				// until SetTimer gives it a new duration.
-				foreach(var listenerr in nameToTimer[key].onTimerFinishedActions.ToList ())
+				foreach(var listener in nameToTimer[key].onTimerFinishedActions.ToList ())
 				{
-					listenerr ();
+					listener ();
 				}
 				// One-shot listeners are collected and removed after the loop, because removing
 				// items from a list while iterating over it with foreach throws; both loops run over
@@ -178,15 +178,15 @@ public class TimerManager : Manager, IGameCallbacksListener
 	}
 
 	void LoadTimers(){
-		var ProfileJSONText = PlayerPrefs.GetString("TIMERS_SAVED", string.Empty);
-		if (ProfileJSONText.IsNOTNullOrEmpty ()) {
-			var deserializedTimers = JsonUtility.FromJson<SavedTimers> (ProfileJSONText).savedTimers;
+		var savedJson = PlayerPrefs.GetString("TIMERS_SAVED", string.Empty);
+		if (savedJson.IsNOTNullOrEmpty ()) {
+			var deserializedTimers = JsonUtility.FromJson<SavedTimers> (savedJson).savedTimers;
 			foreach (var tm in deserializedTimers) {
 				if (tm.backgroundTime) {
 					// Example: timeLeft 30 and a stamp gap of 10 gives 20, while a gap of 45 gives
 					// -15, which the next line clamps to 0. A negative gap is clamped to 0, so it
 					// never adds time.
-					tm.timeLeft -= Mathf.Clamp ((float)(Misc.GetTimeStampDouble() - (double)tm.savedTime), 0, float.MaxValue);
+					tm.timeLeft -= Mathf.Clamp ((float)(Misc.GetTimeStampDouble() - tm.savedTime), 0, float.MaxValue);
 					tm.timeLeft = Mathf.Clamp (tm.timeLeft, 0, float.MaxValue);
 				}
 				// On the Init path this fills the dictionary that PrepareDictionaries has just

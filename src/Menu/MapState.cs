@@ -162,8 +162,7 @@ namespace Menu
                 connector.currentMapDistrict.DestroyNotification();
                 CheckNotifications();
             };
-            var param = new GiftStartParam(onClaim, text);
-            Manager.Get<StateMachineManager>().PushState<GiftState>(param);
+            Manager.Get<StateMachineManager>().PushState<GiftState>(new GiftStartParam(onClaim, text));
         }
 
         private void CreatePointer(Vector3 playerPosition)
@@ -320,8 +319,8 @@ namespace Menu
 
         private void InitConnectorButtons()
         {
-            connector.zoomInButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomRelased);
-            connector.zoomOutButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomRelased);
+            connector.zoomInButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomReleased);
+            connector.zoomOutButton.onFingerUp = new SimpleRepeatButton.OnFingerDown(ZoomReleased);
 
             connector.backToBaseButton.onClick.AddListener(() =>
             {
@@ -377,7 +376,7 @@ namespace Menu
             TeleportScale();
         }
 
-        private void ZoomRelased(int fingerId)
+        private void ZoomReleased(int fingerId)
         {
             wasZoomPressed = false;
             currentZoomSpeed = this.zoomSpeed;
